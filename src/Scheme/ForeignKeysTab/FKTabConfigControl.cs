@@ -1,0 +1,159 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+
+namespace Quest.Toad.Odbc.Scheme.ForeignKeysTab
+{
+    /// <summary>
+    /// Settings panel for a foreign keys tab. Besides the base settings, it maps one column of the
+    /// metadata query to the foreign key name.
+    /// </summary>
+    public sealed class FKTabConfigControl : BasicTab.BasicTabConfigControl
+    {
+        private System.ComponentModel.IContainer components = null;
+        private DevExpress.XtraEditors.ComboBoxEdit nameColumnEdit;
+        private DevExpress.XtraEditors.LabelControl nameColumnLabel;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FKTabConfigControl));
+            this.nameColumnEdit = new DevExpress.XtraEditors.ComboBoxEdit();
+            this.nameColumnLabel = new DevExpress.XtraEditors.LabelControl();
+            ((System.ComponentModel.ISupportInitialize)(this.bottomPanel)).BeginInit();
+            this.bottomPanel.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.bottomGroup)).BeginInit();
+            this.bottomGroup.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.topPanel)).BeginInit();
+            this.topPanel.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.basicGroup)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nameColumnEdit.Properties)).BeginInit();
+            this.SuspendLayout();
+            // 
+            // settingsSplitter
+            // 
+            this.helpTopicProvider.SetHelpFile(this.settingsSplitter, "");
+            this.helpTopicProvider.SetHelpTopic(this.settingsSplitter, "");
+            resources.ApplyResources(this.settingsSplitter, "settingsSplitter");
+            this.toolTip.SetSuperTip(this.settingsSplitter, null);
+            // 
+            // bottomPanel
+            // 
+            this.helpTopicProvider.SetHelpFile(this.bottomPanel, "");
+            this.helpTopicProvider.SetHelpTopic(this.bottomPanel, "");
+            resources.ApplyResources(this.bottomPanel, "bottomPanel");
+            this.toolTip.SetSuperTip(this.bottomPanel, null);
+            // 
+            // bottomGroup
+            // 
+            resources.ApplyResources(this.bottomGroup, "bottomGroup");
+            this.bottomGroup.Controls.Add(this.nameColumnLabel);
+            this.bottomGroup.Controls.Add(this.nameColumnEdit);
+            this.helpTopicProvider.SetHelpFile(this.bottomGroup, "");
+            this.helpTopicProvider.SetHelpTopic(this.bottomGroup, "");
+            this.toolTip.SetSuperTip(this.bottomGroup, null);
+            this.bottomGroup.Controls.SetChildIndex(this.nameColumnEdit, 0);
+            this.bottomGroup.Controls.SetChildIndex(this.nameColumnLabel, 0);
+            // 
+            // dataDefinitionControl
+            // 
+            this.helpTopicProvider.SetHelpFile(this.dataDefinitionControl, "");
+            this.helpTopicProvider.SetHelpTopic(this.dataDefinitionControl, "");
+            resources.ApplyResources(this.dataDefinitionControl, "dataDefinitionControl");
+            this.toolTip.SetSuperTip(this.dataDefinitionControl, null);
+            // 
+            // topPanel
+            // 
+            this.helpTopicProvider.SetHelpFile(this.topPanel, "");
+            this.helpTopicProvider.SetHelpTopic(this.topPanel, "");
+            resources.ApplyResources(this.topPanel, "topPanel");
+            this.toolTip.SetSuperTip(this.topPanel, null);
+            // 
+            // basicGroup
+            // 
+            resources.ApplyResources(this.basicGroup, "basicGroup");
+            this.helpTopicProvider.SetHelpFile(this.basicGroup, "");
+            this.helpTopicProvider.SetHelpTopic(this.basicGroup, "");
+            this.toolTip.SetSuperTip(this.basicGroup, null);
+            // 
+            // nameColumnEdit
+            // 
+            resources.ApplyResources(this.nameColumnEdit, "nameColumnEdit");
+            this.helpTopicProvider.SetHelpFile(this.nameColumnEdit, "");
+            this.helpTopicProvider.SetHelpTopic(this.nameColumnEdit, "");
+            this.nameColumnEdit.Name = "nameColumnEdit";
+            this.nameColumnEdit.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
+            new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
+            // 
+            // nameColumnLabel
+            // 
+            resources.ApplyResources(this.nameColumnLabel, "nameColumnLabel");
+            this.helpTopicProvider.SetHelpFile(this.nameColumnLabel, "");
+            this.helpTopicProvider.SetHelpTopic(this.nameColumnLabel, "");
+            this.nameColumnLabel.Name = "nameColumnLabel";
+            // 
+            // FKTabConfigControl
+            // 
+            this.helpTopicProvider.SetHelpFile(this, "");
+            this.helpTopicProvider.SetHelpTopic(this, "");
+            this.Name = "FKTabConfigControl";
+            this.toolTip.SetSuperTip(this, null);
+            ((System.ComponentModel.ISupportInitialize)(this.bottomPanel)).EndInit();
+            this.bottomPanel.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.bottomGroup)).EndInit();
+            this.bottomGroup.ResumeLayout(false);
+            this.bottomGroup.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.topPanel)).EndInit();
+            this.topPanel.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.basicGroup)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nameColumnEdit.Properties)).EndInit();
+            this.ResumeLayout(false);
+
+        }
+
+        public FKTabConfigControl()
+        {
+            this.InitializeComponent();
+            // The foreign key query for this tab is edited without parameters.
+            DataDefinitionControl.AllowParameters = false;
+        }
+
+        protected override void UpdateAvailableColumns(List<string> columns)
+        {
+            base.UpdateAvailableColumns(columns);
+            
+            nameColumnEdit.Properties.Items.Clear();
+            nameColumnEdit.Properties.Items.AddRange(columns);
+        }
+
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public override BaseTrlDefinition Definition
+        {
+            get
+            {
+                FKTabDefinition definition = (FKTabDefinition)base.Definition;
+                // An empty selection is saved as null, so an unmapped name stays null rather than
+                // an empty string.
+                definition.NameColumn = string.IsNullOrEmpty(nameColumnEdit.Text) ? null : nameColumnEdit.Text;
+                definition.Definition = DataDefinitionControl.DataDefinition;
+                return definition;
+            }
+            set
+            {
+                FKTabDefinition definition = (FKTabDefinition)value;
+                nameColumnEdit.Text = definition.NameColumn;
+                base.Definition = value;
+            }
+        }
+    }
+}

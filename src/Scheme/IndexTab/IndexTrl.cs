@@ -1,0 +1,105 @@
+using System;
+using System.Text;
+
+using Quest.Toad.Util;
+using Quest.Toad.Trl;
+using Quest.Toad.Odbc.Scheme.TableList;
+using Quest.Toad.Exceptions;
+using Quest.Toad.Odbc.Options;
+using Quest.Toad.Db;
+using Quest.Toad.NativeOdbc;
+
+namespace Quest.Toad.Odbc.Scheme.IndexTab
+{
+    /// <summary>
+    /// Index node under a table; builds the DROP INDEX statement for it.
+    /// </summary>
+    sealed class IndexTrl : BaseTrl, ITrlDrop
+    {
+        private bool _nonUnique;
+
+        public IndexTrl(bool unique, string trl, string indexName, IConnection conn)
+            : base(TrlStrings.CreateNewStringTrl(typeof(IndexTrl), trl, indexName, null), conn)
+        {
+            // The constructor argument is stored as NonUnique as given.
+            _nonUnique = unique;
+        }
+
+        public bool NonUnique
+        {
+            get { return _nonUnique; }
+            set { _nonUnique = value; }
+        }
+
+        public override string Description
+        {
+            get { return Global.GetString(typeof(IndexTrl), "Index {0}", Name); }
+            set { throw new NotSupportedException("Directly setting IndexTrl.Description is not supported."); }
+        }
+
+        public TableTrl Table
+        {
+            get { return new TableTrl(Location, null, null, Connection); }
+        }
+
+        #region ITrlDrop Members
+
+        public string GetDropSql(object options)
+        {
+            bool isInformix;
+
+            NativeOdbcConnection conn = (NativeOdbcConnection)Connection.Db(ConnectionType.OdbcQueryData);
+            try
+            {
+                isInformix = conn.IsInformix;
+            }
+            finally
+            {
+                Connection.Release(conn);
+            }
+
+            var scheme = TrlScheme.SchemeHandler(TrlParser.GetScheme(this));
+            StringBuilder sb = new StringBuilder();
+            sb.Append("DROP INDEX ");
+            if (isInformix)
+            {
+                // On Informix the index is qualified by the path's first extra part, used
+                // unquoted, instead of the schema.
+                sb.Append(Parser.Extra[0]);
+            }
+            else
+            {
+                // Identifiers are quoted only when the scheme says they need it, so plain names
+                // stay as the user sees them. Example: schema S and index IX give "DROP INDEX
+                // S.IX".
+                if (scheme.NeedsQuoteInSql(Connection, Parser.Schema))
+                {
+                    sb.Append(scheme.Quote(Connection, Parser.Schema, true));
+                }
+                else
+                {
+                    sb.Append(Parser.Schema);
+                }
+            }
+
+            sb.Append(".");
+            if (scheme.NeedsQuoteInSql(Connection, this.Name))
+            {
+                sb.Append(scheme.Quote(Connection, this.Name, true));
+            }
+            else
+            {
+                sb.Append(this.Name);
+            }
+
+            return sb.ToString();
+        }
+
+        public ITrl[] GetDropExtraTrls(object options)
+        {
+            return null;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,112 @@
+using Quest.Toad.Db;
+using Quest.Toad.Exceptions;
+using Quest.Toad.Util;
+using NativeOdbcConnection = Quest.Toad.NativeOdbc.NativeOdbcConnection;
+using System.Collections;
+using Quest.Toad.Odbc.Trl;
+using Quest.FastData;
+using System.Collections.Generic;
+using Quest.Toad.Trl;
+using Quest.Toad.NativeOdbc;
+
+namespace Quest.Toad.Odbc.Scheme.ProjectionList
+{
+	internal sealed class ProjectionListTrl : OdbcCachedTrl, ITrlImages
+	{
+		public ProjectionListTrl(string trl, IConnection conn)
+			: base(TrlStrings.CreateNewStringTrl(typeof(ProjectionListTrl),trl, null, null), conn)
+		{
+		}
+
+		public override string Description
+		{
+			get
+			{
+				return "List of Projections";
+			}
+		}
+
+		/// <summary>
+		/// One child per projection row; a schema that is missing or empty is passed as an empty
+		/// string.
+		/// </summary>
+		public override TrlCollection GetTrls()
+		{
+			TrlCollection trls = new TrlCollection();
+
+			FastTable table = (FastTable)Data;
+			if (table != null)
+			{
+				foreach (FastRow row in table)
+				{
+					string ProjSchema = string.Empty;
+					if ((row["projection_schema"] != null) && ! string.IsNullOrEmpty(row["projection_schema"].ToString()))
+					{
+						ProjSchema = row["projection_schema"].ToString();
+					}
+					ProjectionTrl projTrl = new ProjectionTrl(Location, row["projection_name"].ToString(), ProjSchema, Connection);
+               (trls as List<ITrl>).Add(projTrl);
+				}
+			}
+
+			return trls;
+		}
+
+		/// <summary>
+		/// The count is 0 unless the data is a string dictionary, and the list data is a FastTable.
+		/// </summary>
+		public override int GetTrlCount()
+		{
+			IDictionary<string, string> dict = Data as IDictionary<string, string>;
+			return (dict == null) ? 0 : dict.Count;
+		}
+
+		public override string Name
+		{
+			get
+			{
+				return "Projections";
+			}
+		}
+
+		protected override object GenerateData
+		{
+			get
+			{
+				NativeOdbcConnection conn = (NativeOdbcConnection)Connection.Db(ConnectionType.Opened);
+				try
+				{
+					return conn.GetProjectionList(Parser.Schema);
+				}
+				catch(NativeOdbcException exp)
+				{
+					// Driver errors are rethrown as database exceptions that carry the connection.
+					throw new DatabaseException(exp.Message, Connection, exp);
+				}
+				finally
+				{
+					Connection.Release(conn);
+				}
+			}
+		}
+
+		#region ITrlImages Members
+		
+		int ITrlImages.ImageIndex
+		{
+			get { return 277;}
+		}
+		
+		int ITrlImages.SelectedImageIndex
+		{
+			get { return 277;}
+		}
+
+		int ITrlImages.StateImageIndex
+		{
+			get { return -1;}
+		}
+		
+		#endregion
+	}
+}

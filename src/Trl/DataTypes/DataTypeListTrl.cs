@@ -1,0 +1,117 @@
+using System.Text;
+using System.Data;
+using System.Windows.Forms;
+using Quest.Toad.Db;
+using Quest.Toad.NativeOdbc;
+
+using Quest.Toad.Trl;
+using Quest.Toad.Forms;
+using Quest.Toad.Forms.Template;
+using Quest.Toad.Util;
+using Quest.Toad.Controls.Grid;
+using Quest.Toad.Wrapper;
+using Quest.Toad.Options;
+using Quest.FastData;
+
+
+namespace Quest.Toad.Odbc.Trl.DataTypes
+{
+    public class DataTypeListTrl : BaseTrl, ITrlList, ITrlType
+    {
+        #region Constructors
+        public DataTypeListTrl(string trl, IConnection conn) : base(trl, conn)
+        {
+        }
+
+        #endregion Constructors
+
+        #region Properties
+
+        public override string Name
+        {
+            get
+            {
+                TrlParser trlP = new TrlParser(Location);
+                // With no schema in the location, a fixed localized label is shown instead of the
+                // base name.
+                if (trlP.Schema == null)
+                    return Global.GetString(typeof(DataTypeListTrl), "Data Types");
+                else
+                    return base.Name;
+            }
+        }
+
+        protected FastTable Data
+        {
+            get
+            {
+                NativeOdbcConnection oracConn = (NativeOdbcConnection)Connection.Db(ConnectionType.Read);
+                try
+                {
+                    // Each read of Data queries the connection again, so GetTrls and GetTrlCount
+                    // each fetch the list separately.
+                    return oracConn.GetSupportedDataTypes();
+                }
+                finally
+                {
+                    // The read connection is released in finally so it goes back even when the
+                    // query throws.
+                    Connection.Release(oracConn);
+                }
+            }
+        }
+
+        #endregion Properties
+        #region Methods
+
+        public virtual TrlCollection GetTrls()
+        {
+            FastTable d = Data;
+            TrlCollection trls = new TrlCollection();
+            foreach (FastRow row in d.Rows)
+            {
+                ITrl trl = CreateTrl(row);
+                if (trl != null)
+                {
+                    trls.Add(trl);
+                }
+            }
+            return trls;
+        }
+
+        protected ITrl CreateTrl(FastRow row)
+        {
+            // Each child location is this list's location plus one encoded segment from the row's
+            // TYPE_NAME column.
+            return new DataTypeTrl(Location + "/" + TrlParser.Encode(row["TYPE_NAME"].ToString()), Connection, row);
+        }
+
+        public virtual int GetTrlCount()
+        {
+            FastTable d = Data;
+            return d == null ? 0 : d.Rows.Count;
+        }
+
+        #endregion Methods
+
+        #region ITrlType properties
+
+        bool ITrlType.InSchema
+        {
+            // Data types belong to the data source, not to any schema.
+            get { return false; }
+        }
+
+        string ITrlType.ParentDescription
+        {
+            get { return null; }
+        }
+
+        string ITrlType.SubFolder
+        {
+            get { return null; }
+        }
+
+        #endregion ITrlType properties
+    }
+}
