@@ -7,18 +7,12 @@ using System.Xml;
 using DevExpress.XtraBars;
 using Quest.Toad.Cache;
 using Quest.Toad.CodeInsight;
-using Quest.Toad.Convert;
 using Quest.Toad.Db;
-using Quest.Toad.Dialog;
 using Quest.Toad.Doe;
 using Quest.Toad.Editor;
 using Quest.Toad.Gui;
-using Quest.Toad.Odbc.Doe.Column;
-using Quest.Toad.Odbc.Doe.Constraint;
 using Quest.Toad.Odbc.Doe.Table;
 using Quest.Toad.Odbc.Trl;
-using Quest.Toad.Query;
-using Quest.Toad.Table;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 
@@ -138,7 +132,7 @@ namespace Quest.Toad.Odbc.Scheme.ViewList
 			TableList.TableDropOptions op = options as TableList.TableDropOptions;
 			// The drop option is appended by its enum name, for example " Cascade"; None adds
 			// nothing.
-			if (op != null && op.Constraints != DropConstraints.None)
+			if (op != null && op.Constraints != TableList.TableDropConstraint.None)
 				sb.Append(string.Format(" {0}", op.Constraints));
 			return sb.ToString();
 		}

@@ -4,7 +4,6 @@ using System.Data;
 
 using Quest.Toad.Db;
 using Quest.Toad.Util;
-using Quest.Toad.Globalization;
 
 namespace Quest.Toad.Odbc {
 	public sealed class OdbcQuoteFunction : SqlFunction {

@@ -27,7 +27,6 @@ using Microsoft.Win32;
 
 using Quest.FastData;
 using Quest.QP5;
-using Quest.Toad.ConnectionManager;
 using Quest.Toad.CodeInsight;
 using Quest.Toad.Db;
 using Quest.Toad.Excel;
@@ -37,11 +36,9 @@ using Quest.Toad.Grid;
 using Quest.Toad.Notification;
 using Quest.Toad.NativeOdbc;
 using Quest.Toad.NativeOdbc.OdbcTypes;
-using Quest.Toad.LocalStorage;
 using Quest.Toad.Util;
 using Quest.Toad.Parser;
 using Quest.Toad.Processing;
-using Quest.Toad.Properties;
 using Quest.Toad.SupportBundle;
 using Quest.Toad.Trl;
 
@@ -550,6 +547,16 @@ namespace Quest.Toad.Odbc
 			{
 				Lock.Release(syncObject);
 			}
+		}
+
+		/// <summary>
+		/// Makes the object's schema the current one on the connection, so that a script about
+		/// the object runs where the object is.
+		/// </summary>
+		public void SelectDatabase(IDbConnection conn, ITrl trl)
+		{
+			if (!string.IsNullOrEmpty(trl.Parser.Schema))
+				ChangeSchema(conn, trl.Parser.Schema);
 		}
 
 		public override ConnectionCapabilities Capabilities

@@ -486,7 +486,7 @@ namespace Quest.Toad.Odbc {
 		/// schema or catalog. 3 adds the owner as well. Checks run in order, so the driver-type
 		/// rules win over extras.
 		/// </summary>
-		public static int NumSchemaArgs(OdbcToadConnection conn, string schema, string[] extra) {
+		public static int NumSchemaArgs(OdbcToadConnection conn, string schema, string[] extra = null) {
 			NativeOdbcConnection db = (NativeOdbcConnection)conn.Db(ConnectionType.ReadOnlyShared);
 			try {
 				if (db.IsUniVerse || db.IsInformix || db.IsSSPS) {

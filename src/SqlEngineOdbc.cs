@@ -2,11 +2,9 @@ using System;
 using System.Collections;
 using System.Text;
 using Quest.Toad.Db;
-using Quest.Toad.ModelerDrawing.DrawingControls;
 using Quest.Toad.QueryBuilder;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
-using Quest.Toad.ProjectManager.ToadView;
 
 namespace Quest.Toad.Odbc
 {

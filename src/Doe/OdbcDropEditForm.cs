@@ -196,7 +196,7 @@ namespace Quest.Toad.Odbc.Doe
 							ScriptEngine engine = this.CreateScriptEngine();
 							if (engine.DbConnection != null)
 							{
-								((OdbcConnection)Connection).SelectDatabase(engine.DbConnection, notifInfo.Trl);
+								((OdbcToadConnection)Connection).SelectDatabase(engine.DbConnection, notifInfo.Trl);
 								engine.Connection.CommitConnection(engine.DbConnection);
 							}
 							try

@@ -6,18 +6,14 @@ using System.Text;
 using System.Windows.Forms;
 using Quest.FastData;
 using Quest.Toad.ActionManagement;
-using Quest.Toad.ActionManagement.Actions;
-using Quest.Toad.Ado;
 using Quest.Toad.Db;
 using Quest.Toad.Dov;
 using Quest.Toad.Editor;
 using Quest.Toad.Gui;
 using Quest.Toad.Util;
 using Quest.Toad.Trl;
-using Quest.Toad.Dov.Grid;
 using Quest.Toad.Controls;
 using Quest.Toad.Map;
-using Quest.Toad.Schedule;
 using DevExpress.XtraBars;
 
 namespace Quest.Toad.Odbc.Dov

@@ -4,10 +4,8 @@ using System.Windows.Forms;
 using System.Xml;
 using Quest.FastData;
 using Quest.Toad.Db;
-using Quest.Toad.Images;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
-using Quest.Toad.Xml;
 
 namespace Quest.Toad.Odbc.Scheme
 {

@@ -30,10 +30,8 @@ using Quest.Toad.Odbc.Scheme.TableList;
 using Quest.Toad.Odbc.Scheme.DataTab;
 using Quest.Toad.Odbc.Scheme.QueryList;
 using Quest.Toad.Odbc.Scheme.ViewList;
-using Quest.Toad.Odbc.Scheme.PackageList;
 using System.Net;
 using Quest.Toad.Notification;
-using Quest.Toad.Odbc.Scheme.SearchTree;
 using System.Web;
 
 namespace Quest.Toad.Odbc.Scheme

@@ -2,15 +2,9 @@ using System;
 using System.Text;
 using Quest.Toad.Odbc.Scheme.ColumnList;
 using Quest.Toad.Odbc.Scheme.ColumnTab;
-using Quest.Toad.Odbc.Scheme.ForeignKeyList;
 using Quest.Toad.Odbc.Scheme.ForeignKeysTab;
-using Quest.Toad.Odbc.Scheme.IndexList;
 using Quest.Toad.Odbc.Scheme.IndexTab;
-using Quest.Toad.Odbc.Scheme.PackageBodyList;
-using Quest.Toad.Odbc.Scheme.PackageList;
-using Quest.Toad.Odbc.Scheme.PrimaryKeyList;
 using Quest.Toad.Odbc.Scheme.PrimaryKeysTab;
-using Quest.Toad.Odbc.Scheme.PrivilegesList;
 using Quest.Toad.Odbc.Scheme.PrivilegesTab;
 using Quest.Toad.Odbc.Scheme.ProcedureList;
 using Quest.Toad.Odbc.Scheme.ProjectionList;
@@ -30,7 +24,7 @@ namespace Quest.Toad.Odbc.Scheme
         /// context fill in any name or owner left null or empty. An unknown type returns the
         /// context unchanged.
         /// </summary>
-        public static string CreateNewStringTrl(Type type, string context, string objectName, string objectOwner)
+        public static string CreateNewStringTrl(Type type, string context, string objectName = null, string objectOwner = null)
         {
             TrlReadOnlyParser parser = new TrlReadOnlyParser(context);
 

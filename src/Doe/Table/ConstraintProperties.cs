@@ -6,7 +6,6 @@ using System.Drawing.Design;
 using Quest.Toad.Db;
 using Quest.Toad.GlobalizedProperties;
 using Quest.Toad.NativeOdbc;
-using Quest.Toad.Odbc.Db;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using DevExpress.Data;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraEditors.ViewInfo;
-using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
@@ -131,7 +128,7 @@ namespace Quest.Toad.Odbc.Doe.Table
             this.gridView.CustomDrawCell += new RowCellCustomDrawEventHandler(this.gridView_CustomDrawCell);
             this.gridView.CellValueChanged += new CellValueChangedEventHandler(this.gridView_CellValueChanged);
             this.gridView.MouseDown += new MouseEventHandler(this.gridView_MouseDown);
-            this.gridView.MasterRowGetRelationCount += new MasterRowGetRelationCountEventHandler(this.gridView_MasterRowGetRelationCount);
+            this.gridView.MasterRowGetRelationCount += new MasterRowGetRelationCountEventHandler(gridView_MasterRowGetRelationCount);
         }
         #endregion
 

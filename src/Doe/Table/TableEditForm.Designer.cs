@@ -8,7 +8,6 @@ using System.Configuration;
 using Quest.Toad.Doe.Base;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraTreeList;
 using Quest.Toad.Doe;
 using Quest.Toad.Util;
 using Quest.Toad.Trl;
@@ -322,7 +321,7 @@ namespace Quest.Toad.Odbc.Doe.Table
                     }
 
                     ninfo.Append(string.Format(" FOREIGN KEY ({0}) REFERENCES {1} {2}", foreignKey, scheme.GetObjectName(constraint.ReferenceTable, scheme), referenceList));
-                    if (constraint.Match != ConstraintMatchEnum.None)
+                    if (constraint.Match != MatchEnum.None)
                     {
                         ninfo.Append(string.Format(" MATCH {0}", constraint.Match.ToString().ToUpper()));
                     }

@@ -11,8 +11,6 @@ using Quest.Toad.Db;
 using Quest.Toad.Processing;
 using Quest.Toad.Trl;
 using Quest.FastData;
-using ToadOdbcProvider;
-using Quest.Toad.Intfce;
 
 namespace Quest.Toad.Odbc.Scheme.BasicTab {
 	public class BasicOdbcTabTrl : BackgroundCachedTrl, ITrlShowExtended, ITrlSchemeDefinition, ITrlList {

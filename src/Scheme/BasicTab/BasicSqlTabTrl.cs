@@ -6,7 +6,6 @@ using System.Data;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.Db;
-using Quest.Toad.Odbc.Scheme.Connection;
 using Quest.Toad.Dov;
 
 namespace Quest.Toad.Odbc.Scheme.BasicTab

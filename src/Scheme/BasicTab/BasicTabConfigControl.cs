@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Quest.Toad.Odbc.Scheme.Editor;
-using Quest.Toad.Config;
 using Quest.Toad.TreeList;
 using Quest.Toad.Util.Iterators;
-using Quest.Toad.Enum;
-using Quest.Toad.Prefix;
-using Quest.Toad.SchemeBrowser;
 
 namespace Quest.Toad.Odbc.Scheme.BasicTab
 {

@@ -3,8 +3,6 @@ using System.Xml;
 using Quest.Toad.Db;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
-using Quest.Toad.Scheme.BasicTab;
-using Quest.Toad.Util.Scheme;
 
 namespace Quest.Toad.Odbc.Scheme.BasicTab
 {

@@ -5,13 +5,8 @@ using System.Data;
 using Quest.FastData;
 using Quest.Toad;
 using Quest.Toad.Trl;
-using Quest.Toad.Productivity;
-using Quest.Toad.Parsing;
 using Quest.Toad.Db;
 using Quest.Toad.Util;
-using Quest.Toad.Odbc.Doe.Column;
-using Quest.Toad.Settings;
-using Quest.Toad.Odbc.Settings;
 using Quest.Toad.Exceptions;
 using Quest.Toad.NativeOdbc;
 

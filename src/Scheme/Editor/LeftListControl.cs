@@ -7,7 +7,6 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList.Columns;
 using Quest.Toad.Controls;
 using Quest.Toad.Db;
-using Quest.Toad.SampleData;
 using Quest.Toad.TreeList;
 using Quest.Toad.Util;
 

@@ -6,7 +6,6 @@ using Quest.Toad.Trl;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Odbc.Scheme.TableList;
 using Quest.Toad.Odbc.Scheme.BasicTab;
-using Quest.Toad.Odbc.Scheme.Connection;
 using Quest.Toad.NativeOdbc;
 
 namespace Quest.Toad.Odbc.Scheme.ForeignKeysTab

@@ -16,7 +16,7 @@ namespace Quest.Toad.Odbc.Scheme.IndexTab
 		public IndexTabBackgroundData(BasicTabDefinition definition, string location, IConnection connection)
 			: base(definition, TrlStrings.CreateNewStringTrl(typeof(IndexTabBackgroundData), location), connection) { }
 
-		public IndexTabBackgroundData(BasicTabDefinition definition, string location, IConnection connection, Trl.CreateTrlCallback createtrlCallback)
+		public IndexTabBackgroundData(BasicTabDefinition definition, string location, IConnection connection, Quest.Toad.Trl.CreateTrlCallback createtrlCallback)
 			: base(definition, TrlStrings.CreateNewStringTrl(typeof(IndexTabBackgroundData), location), connection, createtrlCallback) { }
 
 		protected override object BackgroundData

@@ -5,7 +5,6 @@ using Quest.Toad.Util;
 using Quest.Toad.Trl;
 using Quest.Toad.Odbc.Scheme.TableList;
 using Quest.Toad.Exceptions;
-using Quest.Toad.Odbc.Options;
 using Quest.Toad.Db;
 using Quest.Toad.NativeOdbc;
 

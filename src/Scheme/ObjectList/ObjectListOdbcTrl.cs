@@ -9,7 +9,6 @@ using Quest.Toad.Util;
 using Quest.Toad.Db;
 using Quest.Toad.Filter;
 using Quest.Toad.Processing;
-using Quest.Toad.Odbc.Scheme.Connection;
 
 namespace Quest.Toad.Odbc.Scheme.ObjectList
 {

@@ -4,7 +4,6 @@ using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using statPro = Quest.Toad.StatusTab.StatusProperty;
 using Quest.Toad.Odbc.Scheme.BasicTab;
-using Quest.Toad.Navigation;
 using Quest.Toad.Db;
 
 namespace Quest.Toad.Odbc.Scheme.ObjectList {

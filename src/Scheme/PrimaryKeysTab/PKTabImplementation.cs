@@ -1,13 +1,10 @@
 using Quest.FastData;
 using Quest.Toad.Db;
-using Quest.Toad.Net;
 using Quest.Toad.Odbc.Scheme;
 using Quest.Toad.Odbc.Scheme.BasicTab;
 using Quest.Toad.Odbc.Scheme.IndexTab;
 using Quest.Toad.Trl;
-using Quest.Toad.Trl.Provider;
 using System.Xml;
-using Quest.Toad.Util.Tabs;
 using Quest.Toad.Util;
 
 namespace Quest.Toad.Odbc.Scheme.PrimaryKeysTab

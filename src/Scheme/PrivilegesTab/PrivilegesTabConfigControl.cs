@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using Quest.Toad.Odbc.Scheme.BasicTab;
-using Quest.Toad.Config;
-using Quest.Toad.Odbc.Util;
 
 namespace Quest.Toad.Odbc.Scheme.PrivilegesTab
 {

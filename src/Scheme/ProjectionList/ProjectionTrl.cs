@@ -2,11 +2,8 @@ using System.Windows.Forms;
 using Quest.FastData;
 using Quest.Toad.Cache;
 using Quest.Toad.Db;
-using Quest.Toad.Gui.Schema;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
-using Quest.Toad.PlatformProxy;
-using Quest.Toad.Globalization;
 
 namespace Quest.Toad.Odbc.Scheme.ProjectionList {
 	sealed class ProjectionTrl : ObjectTrl, ITrlSource, ITrlImages {

@@ -1,9 +1,7 @@
 using System;
 using System.Drawing.Design;
 using System.Xml;
-using Quest.Toad.Props;
 using Quest.Toad.Db;
-using Quest.Toad.Scheme;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 

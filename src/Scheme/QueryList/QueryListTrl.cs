@@ -9,8 +9,6 @@ using Quest.FastData;
 using Quest.Toad.Db;
 using Quest.Toad.Processing;
 using Quest.Toad.Exceptions;
-using Quest.Toad.Odbc.Scheme.Connection;
-using Quest.Toad.Odbc.Options;
 using Quest.Toad.NativeOdbc;
 
 namespace Quest.Toad.Odbc.Scheme.QueryList

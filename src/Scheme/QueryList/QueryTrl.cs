@@ -8,7 +8,6 @@ using Quest.Toad;
 using Quest.Toad.Db;
 using Quest.Toad.Trl;
 using Quest.Toad.Controls;
-using Quest.Toad.Parsing;
 using Quest.Toad.Util;
 using Quest.Toad.Exceptions;
 using Quest.Toad.NativeOdbc;

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using Quest.Toad.Odbc.Scheme;
 using Quest.Toad.Util;
 using DevExpress.XtraEditors;
-using Quest.Toad.Odbc.Util;
-using Quest.Toad.Odbc.Connection.ConnectionTab;
 
 namespace Quest.Toad.Odbc.Scheme.RelationTab
 {
@@ -279,7 +277,7 @@ namespace Quest.Toad.Odbc.Scheme.RelationTab
                 parameters["Schema"] = ExampleSchema;
                 // Without an example object, Object and Owner are left out entirely. Owner also
                 // needs at least one Extra entry.
-                Trl.ITrl otrl = ExampleObjectTrl;
+                Quest.Toad.Trl.ITrl otrl = ExampleObjectTrl;
                 if (otrl != null)
                 {
                     parameters["Object"] = otrl.Parser.DatabaseObject;

@@ -1,4 +1,3 @@
-using Quest.Toad.Odbc.Db.SchemaProviders;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Quest.Toad.Db;
@@ -7,7 +6,7 @@ using System.Xml;
 
 namespace Quest.Toad.Odbc.Scheme.RelationTab
 {
-    public sealed class RelationTabImplementation : Quest.Toad.Trl.BaseTrlImplementation
+    public sealed class RelationTabImplementation : BaseTrlImplementation
 	{
         private static RelationTabImplementation instance;
         /// <summary>

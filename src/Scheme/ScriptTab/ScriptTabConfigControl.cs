@@ -48,12 +48,12 @@ namespace Quest.Toad.Odbc.Scheme.ScriptTab
             }
         }
 
-        protected override Dictionary<string, object> DataParameters(Grid.DataDefinitionItem item)
+        protected override Dictionary<string, object> DataParameters(DataDefinitionItem item)
         {
             Dictionary<string, object> result = new Dictionary<string, object>();
 
             result.Add("Schema", ExampleSchema);
-            Trl.ITrl exampleTrl = ExampleObjectTrl;
+            Quest.Toad.Trl.ITrl exampleTrl = ExampleObjectTrl;
             if (exampleTrl != null)
             {
                 result.Add("Object", exampleTrl.Parser.DatabaseObject);
@@ -65,7 +65,7 @@ namespace Quest.Toad.Odbc.Scheme.ScriptTab
             return result;
         }
 
-        protected override string[] AvailableParameters(Grid.DataDefinitionItem item)
+        protected override string[] AvailableParameters(DataDefinitionItem item)
         {
             // These names match the keys DataParameters fills; Owner and Object are absent when
             // there is no example object.

@@ -2,7 +2,6 @@ using System.Xml;
 
 using Quest.FastData;
 using Quest.Toad.Db;
-using Quest.Toad.Intfce;
 using Quest.Toad.Util;
 using Quest.Toad.Trl;
 

@@ -1,7 +1,5 @@
 using System.Xml;
-using Quest.Toad.CodeObjects;
 using Quest.Toad.Db;
-using Quest.Toad.ScriptTab;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 
@@ -32,7 +30,7 @@ namespace Quest.Toad.Odbc.Scheme.ScriptTab
         {
             get
             {
-                return FacilityFactory.GetFacility("Database:Odbc/Scheme:Odbc/Tabs:Basic");
+                return FacilityFactory.GetFacility("Database:Odbc/Scheme:Odbc/Tabs:Script");
             }
         }
 

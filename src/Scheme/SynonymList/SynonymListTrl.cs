@@ -5,6 +5,7 @@ using Quest.Toad.Odbc.Trl;
 using Quest.Toad.Trl;
 using Quest.FastData;
 using Quest.Toad.Db;
+using Quest.Toad.Util;
 
 using Quest.Toad.Processing;
 using Quest.Toad.Exceptions;

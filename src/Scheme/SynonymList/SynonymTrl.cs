@@ -2,11 +2,8 @@ using System;
 using System.Data.Odbc;
 using System.Text;
 using System.Windows.Forms;
-using Quest.Toad.Data;
-using Quest.Toad.Sql;
 using Quest.Toad.Trl;
 using Quest.Toad.Db;
-using Quest.Toad.Scheme;
 
 namespace Quest.Toad.Odbc.Scheme.SynonymList {
     public sealed class SynonymTrl : ObjectTrl, ITrlDrop, ICloneable, ITrlColumnList {

@@ -5,7 +5,6 @@ using Quest.Toad.Db;
 using Quest.Toad.Excel;
 using Quest.Toad.Exceptions;
 using Quest.Toad.NativeOdbc;
-using Quest.Toad.Odbc.Db;
 using Quest.Toad.Odbc.Trl;
 using Quest.Toad.Trl;
 

@@ -4,11 +4,9 @@ using Quest.Toad.Util;
 
 using Quest.Toad.Odbc.Scheme.ObjectList;
 using Quest.Toad.Odbc.Scheme.ProcedureList;
-using Quest.Toad.Odbc.Scheme.Version;
 using Quest.Toad.NativeOdbc;
 using System.Xml;
 using Quest.FastData;
-using Quest.Toad.Odbc.Db.SchemaProviders;
 
 namespace Quest.Toad.Odbc.Scheme.ViewList
 {

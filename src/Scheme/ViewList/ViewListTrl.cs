@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Quest.FastData;
 using Quest.Toad.Db;
 using Quest.Toad.Exceptions;
-using Quest.Toad.Intfce;
 using Quest.Toad.NativeOdbc;
 using Quest.Toad.Odbc.Scheme.BasicTab;
 using Quest.Toad.Odbc.Trl;

@@ -5,12 +5,7 @@ using Quest.Toad.Db;
 using Quest.Toad.NativeOdbc;
 
 using Quest.Toad.Trl;
-using Quest.Toad.Forms;
-using Quest.Toad.Forms.Template;
 using Quest.Toad.Util;
-using Quest.Toad.Controls.Grid;
-using Quest.Toad.Wrapper;
-using Quest.Toad.Options;
 using Quest.FastData;
 
 

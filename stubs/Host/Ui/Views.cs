@@ -1,0 +1,208 @@
+// Stand-in for the host program's data views, SQL editor, diagram and browser controls (Quest.Toad.Dov, .Editor, .Diagramming, .WebBrowser): only what the ODBC plug-in uses.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Text;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using Quest.Toad.Db;
+using Quest.Toad.Grid;
+using Quest.Toad.Trl;
+
+namespace Quest.Toad.Dov
+{
+	public class BaseGridViewControl : UserControl
+	{
+		public BaseGridViewControl()
+		{
+			Grid = new ToadGridControl();
+			Grid.Dock = DockStyle.Fill;
+			Controls.Add(Grid);
+		}
+
+		public ToadGridControl Grid { get; private set; }
+
+		public ITrl Trl { get; set; }
+
+		public static BaseGridViewControl CheckControl(ITrl trl, Control previous, CreateTrlCallback createTrlCallback)
+		{
+			BaseGridViewControl control = previous as BaseGridViewControl;
+			return control ?? new BaseGridViewControl();
+		}
+	}
+
+	public class BasePropertyViewControl : UserControl
+	{
+		public ITrl Trl { get; set; }
+
+		public static BasePropertyViewControl CheckControl(ITrl trl, Control previous)
+		{
+			BasePropertyViewControl control = previous as BasePropertyViewControl;
+			return control ?? new BasePropertyViewControl();
+		}
+	}
+
+	public class ScriptControl : UserControl
+	{
+		public ITrl Trl { get; set; }
+	}
+}
+
+namespace Quest.Toad.Editor
+{
+	public class EditorDocument
+	{
+		public bool ReadOnly { get; set; }
+	}
+
+	// The text area of an EditorControl.
+	public class EditorTextBox : TextBox
+	{
+		public EditorTextBox()
+		{
+			Multiline = true;
+		}
+
+		public EditorDocument Document { get; } = new EditorDocument();
+	}
+
+	public class EditorControl : UserControl
+	{
+		public EditorControl()
+		{
+			Editor = new EditorTextBox();
+			Editor.Dock = DockStyle.Fill;
+			Controls.Add(Editor);
+		}
+
+		public EditorTextBox Editor { get; private set; }
+		public BarManager BarManager { get; } = new BarManager();
+		public PopupMenu PopupMenu { get; } = new PopupMenu();
+		public bool AutoList { get; set; }
+		public IConnection Connection { get; set; }
+		public EditorForm EditorForm { get; set; }
+		public Encoding Encoding { get; set; }
+		public bool HighPerformanceMode { get; set; }
+		public string SelectedDatabase { get; set; }
+
+		public bool ReadOnly
+		{
+			get { return Editor.ReadOnly; }
+			set { Editor.ReadOnly = value; }
+		}
+
+		public string SelectedText
+		{
+			get { return Editor.SelectedText; }
+		}
+
+		public string SendSql()
+		{
+			return Editor.SelectionLength > 0 ? Editor.SelectedText : Editor.Text;
+		}
+	}
+
+	public class EditorForm : Form
+	{
+		private readonly EditorControl editorControl;
+
+		public EditorForm()
+		{
+			editorControl = new EditorControl();
+			editorControl.Dock = DockStyle.Fill;
+			editorControl.EditorForm = this;
+			Controls.Add(editorControl);
+		}
+
+		public IConnection Connection
+		{
+			get { return editorControl.Connection; }
+			set { editorControl.Connection = value; }
+		}
+
+		public string SelectedDatabase
+		{
+			get { return editorControl.SelectedDatabase; }
+			set { editorControl.SelectedDatabase = value; }
+		}
+
+		public void ReceiveSql(string sql)
+		{
+			editorControl.Editor.Text = sql;
+		}
+
+		public void ExecuteSqlStatement()
+		{
+		}
+	}
+
+	public static class EditorLanguages
+	{
+		public static IEnumerable<string> GetLexicalPatterns(IConnection connection, string token)
+		{
+			return new string[0];
+		}
+	}
+
+	public class BindParameterControl : UserControl
+	{
+		public object Variables { get; set; }
+
+		public IDataParameter[] GetParameters()
+		{
+			return new IDataParameter[0];
+		}
+	}
+
+	public class BindVariablesForm : Form
+	{
+		public BindVariablesForm(IConnection connection)
+		{
+			ParameterControl = new BindParameterControl();
+			ParameterControl.Dock = DockStyle.Fill;
+			Controls.Add(ParameterControl);
+		}
+
+		public BindParameterControl ParameterControl { get; private set; }
+	}
+}
+
+namespace Quest.Toad.Diagramming
+{
+	public class ErDiagramDovControl : UserControl
+	{
+		public ITrl Trl { get; set; }
+	}
+}
+
+namespace Quest.Toad.WebBrowser
+{
+	public class BrowserControl : Control
+	{
+		public string LocationURL { get; set; }
+	}
+
+	// Maps the host's toad:// links to a local server whose base URL is taken from the
+	// TOAD_LINK_BASE environment variable (http://localhost:8765/ when unset).
+	public static class ToadResolver
+	{
+		public static string ResolveLink(string link)
+		{
+			const string prefix = "toad://";
+			if (link == null || !link.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
+			{
+				return link;
+			}
+			string baseUrl = Environment.GetEnvironmentVariable("TOAD_LINK_BASE");
+			if (string.IsNullOrEmpty(baseUrl))
+			{
+				baseUrl = "http://localhost:8765/";
+			}
+			if (!baseUrl.EndsWith("/"))
+			{
+				baseUrl += "/";
+			}
+			return baseUrl + link.Substring(prefix.Length);
+		}
+	}
+}
