@@ -1,11 +1,94 @@
-// The start: does the host program's part for the ODBC plug-in (see README.md).
+// The start: does the host program's part for the ODBC plug-in. It loads the plug-in and runs its init
+// steps, creates the connection through the plug-in's provider from an ODBC connection string, connects,
+// does one host action (the verb), and disconnects. See README.md for the verbs.
+using System;
+using System.Data.Odbc;
+using Quest.Toad.Loading;
+using Quest.Toad.NativeOdbc;
+using Quest.Toad.Odbc;
+using Quest.Toad.Util;
+
 namespace Example
 {
-	internal static class Program
+	public static class Program
 	{
 		private static int Main(string[] args)
 		{
-			return 0;
+			if (args.Length < 2)
+			{
+				Console.Error.WriteLine("usage: Example.exe \"<ODBC connection string>\" connect|support-info");
+				return 2;
+			}
+			PluginLoader.Load("Quest.Toad.Odbc");
+			var connection = (OdbcToadConnection)new OdbcProvider().CreateConnection(Mediator(args[0]));
+			Global.MainForm.Connection = connection;
+			Global.CurrentConnection = connection;
+			try
+			{
+				connection.Connect();
+				try
+				{
+					return Run(connection, args[1]);
+				}
+				finally
+				{
+					connection.Close();
+				}
+			}
+			catch (Exception e)
+			{
+				Console.Error.WriteLine(e.GetType().Name + ": " + e.Message);
+				return 1;
+			}
+		}
+
+		private static int Run(OdbcToadConnection connection, string verb)
+		{
+			switch (verb)
+			{
+				case "connect":
+					var db = (NativeOdbcConnection)connection.Db();
+					try
+					{
+						Console.WriteLine("DBMS: " + connection.OdbcDBType);
+						Console.WriteLine("Version: " + connection.VersionString);
+						Console.WriteLine("Driver: " + db.DriverInformation.DriverName + " " + db.DriverInformation.DriverVersion);
+						Console.WriteLine("Default schema: " + connection.DefaultSchema);
+					}
+					finally
+					{
+						connection.Release(db);
+					}
+					return 0;
+				case "support-info":
+					Console.WriteLine(connection.SupportBundleInfo);
+					return 0;
+			}
+			Console.Error.WriteLine("unknown verb: " + verb);
+			return 2;
+		}
+
+		/// <summary>
+		/// The connect options the host's connection dialog would give: the driver and the password in
+		/// their own fields, the other attributes as they are.
+		/// </summary>
+		public static OdbcConnectMediator Mediator(string connectString)
+		{
+			var attributes = new OdbcConnectionStringBuilder(connectString);
+			var mediator = new OdbcConnectMediator { ProviderType = "ODBC" };
+			if (attributes.ContainsKey("Driver"))
+			{
+				mediator.Driver = attributes.Driver;
+				attributes.Remove("Driver");
+			}
+			if (attributes.ContainsKey("PWD"))
+			{
+				mediator.Password = (string)attributes["PWD"];
+				attributes.Remove("PWD");
+			}
+			mediator.Attributes = attributes.ConnectionString;
+			mediator.Name = attributes.ContainsKey("DSN") ? attributes.Dsn : mediator.Driver;
+			return mediator;
 		}
 	}
 }

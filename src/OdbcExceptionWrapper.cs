@@ -27,6 +27,7 @@ namespace Quest.Toad.Odbc {
 		}
 
 		public static void Init() {
+			new OdbcExceptionWrapper();
 		}
 
 		public void HandleException(object sender, ExceptionEventArgs args) {

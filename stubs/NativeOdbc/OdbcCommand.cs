@@ -1,20 +1,259 @@
-// Stand-in for the host program's native ODBC ADO.NET classes (Quest.Toad.NativeOdbc: OdbcCommand,
-// OdbcDataAdapter, OdbcCommandBuilder): only what the ODBC plug-in calls.
+// Stand-in for the host program's native ODBC ADO.NET classes (Quest.Toad.NativeOdbc: OdbcCommand, OdbcDataAdapter,
+// OdbcCommandBuilder, and the transaction BeginTransaction returns): only what the ODBC plug-in calls. A command runs
+// as a System.Data.Odbc command on the wrapped connection, inside the connection's open transaction; driver errors of
+// commands stay System.Data.Odbc.OdbcException (the plug-in's exception sink handles that type).
 
 using System;
+using System.Collections;
 using System.Data;
 using System.Data.Common;
+using Odbc = System.Data.Odbc;
 
 namespace Quest.Toad.NativeOdbc
 {
-	// The statement over an ODBC statement handle; the concrete class comes with the unixODBC calls.
-	public abstract class OdbcCommand : DbCommand
+	public class OdbcCommand : DbCommand
 	{
-		// Rows to fetch at most (-1: all).
+		private readonly Odbc.OdbcCommand _inner = new Odbc.OdbcCommand();
+		private readonly OdbcParameterCollection _parameters = new OdbcParameterCollection();
+		private NativeOdbcConnection _connection;
+
+		public OdbcCommand()
+		{
+			RowLimit = -1;
+		}
+
+		// Rows the reader returns at most (0 or -1: all).
 		public int RowLimit { get; set; }
 
-		// Rows per block-cursor fetch (SQL_ATTR_ROW_ARRAY_SIZE).
+		// Rows per block-cursor fetch (SQL_ATTR_ROW_ARRAY_SIZE); a hint the wrapped reader does not take.
 		public int RowSize { get; set; }
+
+		public override string CommandText
+		{
+			get { return _inner.CommandText; }
+			set { _inner.CommandText = value; }
+		}
+
+		public override int CommandTimeout
+		{
+			get { return _inner.CommandTimeout; }
+			set { _inner.CommandTimeout = value; }
+		}
+
+		public override CommandType CommandType
+		{
+			get { return _inner.CommandType; }
+			set { _inner.CommandType = value; }
+		}
+
+		public override UpdateRowSource UpdatedRowSource
+		{
+			get { return _inner.UpdatedRowSource; }
+			set { _inner.UpdatedRowSource = value; }
+		}
+
+		public override bool DesignTimeVisible { get; set; }
+
+		protected override DbConnection DbConnection
+		{
+			get { return _connection; }
+			set { _connection = (NativeOdbcConnection)value; }
+		}
+
+		protected override DbParameterCollection DbParameterCollection
+		{
+			get { return _parameters; }
+		}
+
+		// Kept for callers; the statement always runs in the connection's open transaction.
+		protected override DbTransaction DbTransaction { get; set; }
+
+		public override void Cancel()
+		{
+			_inner.Cancel();
+		}
+
+		public override void Prepare()
+		{
+			Run(() => _inner.Prepare());
+		}
+
+		protected override DbParameter CreateDbParameter()
+		{
+			return new OdbcParameter();
+		}
+
+		public override int ExecuteNonQuery()
+		{
+			int count = 0;
+			Run(() => count = _inner.ExecuteNonQuery());
+			return count;
+		}
+
+		public override object ExecuteScalar()
+		{
+			object value = null;
+			Run(() => value = _inner.ExecuteScalar());
+			return value;
+		}
+
+		protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
+		{
+			DbDataReader reader = null;
+			Run(() => reader = _inner.ExecuteReader(behavior));
+			return RowLimit > 0 ? new LimitedReader(reader, RowLimit) : reader;
+		}
+
+		// Binds the parameters, runs, copies output values back; a lost link is reported to the connection.
+		private void Run(Action action)
+		{
+			if (_connection == null)
+				throw new InvalidOperationException("The command has no connection.");
+			_inner.Connection = _connection.Inner;
+			_inner.Transaction = _connection.InnerTransaction;
+			_inner.Parameters.Clear();
+			foreach (OdbcParameter parameter in _parameters)
+				_inner.Parameters.Add(parameter.ToProvider());
+			try
+			{
+				action();
+			}
+			catch (Exception e) when (NativeOdbcConnection.DriverError(e) != null)
+			{
+				_connection.Inspect(NativeOdbcConnection.DriverError(e));
+				throw;
+			}
+			for (int i = 0; i < _parameters.Count; i++)
+			{
+				if (_parameters[i].Direction != ParameterDirection.Input)
+					_parameters[i].Value = _inner.Parameters[i].Value;
+			}
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				_inner.Dispose();
+			base.Dispose(disposing);
+		}
+	}
+
+	// A reader that stops after RowLimit rows.
+	internal sealed class LimitedReader : DbDataReader
+	{
+		private readonly DbDataReader _reader;
+		private readonly int _limit;
+		private int _read;
+
+		internal LimitedReader(DbDataReader reader, int limit)
+		{
+			_reader = reader;
+			_limit = limit;
+		}
+
+		public override bool Read()
+		{
+			if (_read >= _limit)
+				return false;
+			_read++;
+			return _reader.Read();
+		}
+
+		public override bool NextResult()
+		{
+			_read = 0;
+			return _reader.NextResult();
+		}
+
+		public override void Close() => _reader.Close();
+		public override int Depth => _reader.Depth;
+		public override int FieldCount => _reader.FieldCount;
+		public override bool HasRows => _reader.HasRows;
+		public override bool IsClosed => _reader.IsClosed;
+		public override int RecordsAffected => _reader.RecordsAffected;
+		public override object this[int ordinal] => _reader[ordinal];
+		public override object this[string name] => _reader[name];
+		public override bool GetBoolean(int ordinal) => _reader.GetBoolean(ordinal);
+		public override byte GetByte(int ordinal) => _reader.GetByte(ordinal);
+		public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length) => _reader.GetBytes(ordinal, dataOffset, buffer, bufferOffset, length);
+		public override char GetChar(int ordinal) => _reader.GetChar(ordinal);
+		public override long GetChars(int ordinal, long dataOffset, char[] buffer, int bufferOffset, int length) => _reader.GetChars(ordinal, dataOffset, buffer, bufferOffset, length);
+		public override string GetDataTypeName(int ordinal) => _reader.GetDataTypeName(ordinal);
+		public override DateTime GetDateTime(int ordinal) => _reader.GetDateTime(ordinal);
+		public override decimal GetDecimal(int ordinal) => _reader.GetDecimal(ordinal);
+		public override double GetDouble(int ordinal) => _reader.GetDouble(ordinal);
+		public override IEnumerator GetEnumerator() => new DbEnumerator(this);
+		public override Type GetFieldType(int ordinal) => _reader.GetFieldType(ordinal);
+		public override float GetFloat(int ordinal) => _reader.GetFloat(ordinal);
+		public override Guid GetGuid(int ordinal) => _reader.GetGuid(ordinal);
+		public override short GetInt16(int ordinal) => _reader.GetInt16(ordinal);
+		public override int GetInt32(int ordinal) => _reader.GetInt32(ordinal);
+		public override long GetInt64(int ordinal) => _reader.GetInt64(ordinal);
+		public override string GetName(int ordinal) => _reader.GetName(ordinal);
+		public override int GetOrdinal(string name) => _reader.GetOrdinal(name);
+		public override DataTable GetSchemaTable() => _reader.GetSchemaTable();
+		public override string GetString(int ordinal) => _reader.GetString(ordinal);
+		public override object GetValue(int ordinal) => _reader.GetValue(ordinal);
+		public override int GetValues(object[] values) => _reader.GetValues(values);
+		public override bool IsDBNull(int ordinal) => _reader.IsDBNull(ordinal);
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				_reader.Dispose();
+			base.Dispose(disposing);
+		}
+	}
+
+	// The connection's transaction over the wrapped connection's.
+	internal sealed class NativeOdbcTransaction : DbTransaction
+	{
+		private readonly NativeOdbcConnection _connection;
+
+		internal NativeOdbcTransaction(NativeOdbcConnection connection, Odbc.OdbcTransaction inner)
+		{
+			_connection = connection;
+			Inner = inner;
+		}
+
+		internal Odbc.OdbcTransaction Inner { get; private set; }
+
+		public override IsolationLevel IsolationLevel
+		{
+			get { return Inner.IsolationLevel; }
+		}
+
+		protected override DbConnection DbConnection
+		{
+			get { return _connection; }
+		}
+
+		public override void Commit()
+		{
+			End(Inner.Commit);
+		}
+
+		public override void Rollback()
+		{
+			End(Inner.Rollback);
+		}
+
+		private void End(Action end)
+		{
+			try
+			{
+				end();
+			}
+			catch (Exception e) when (NativeOdbcConnection.DriverError(e) != null)
+			{
+				_connection.Inspect(NativeOdbcConnection.DriverError(e));
+				throw _connection.Wrap(NativeOdbcConnection.DriverError(e));
+			}
+			finally
+			{
+				_connection.EndTransaction(this);
+			}
+		}
 	}
 
 	public class OdbcDataAdapter : DbDataAdapter
@@ -29,6 +268,8 @@ namespace Quest.Toad.NativeOdbc
 		}
 	}
 
+	// Builds INSERT/UPDATE/DELETE for a single-table SELECT from the reader's key information. The plug-in reaches
+	// the framework's non-public GetUpdateCommand(DataRow, bool) of DbCommandBuilder through reflection.
 	public class OdbcCommandBuilder : DbCommandBuilder
 	{
 		public OdbcCommandBuilder(OdbcDataAdapter adapter)
@@ -36,15 +277,35 @@ namespace Quest.Toad.NativeOdbc
 			DataAdapter = adapter;
 		}
 
-		// Reached by the plug-in through reflection (non-public). For now the command built from the
-		// select command's schema, not yet narrowed to the row's changed columns.
-		private DbCommand GetUpdateCommand(DataRow dataRow, bool useColumnsForParameterNames)
+		// Identifiers are quoted with the driver's quote character.
+		protected override DataTable GetSchemaTable(DbCommand sourceCommand)
 		{
-			return GetUpdateCommand(useColumnsForParameterNames);
+			var connection = sourceCommand.Connection as NativeOdbcConnection;
+			string quote = connection == null ? null : connection.SupportedSQLInformation.IdentifierQuoteChar;
+			if (string.IsNullOrEmpty(QuotePrefix) && !string.IsNullOrWhiteSpace(quote))
+			{
+				QuotePrefix = quote;
+				QuoteSuffix = quote;
+			}
+			return base.GetSchemaTable(sourceCommand);
 		}
 
+		// The parameter takes the column's provider type, precision and scale.
 		protected override void ApplyParameterInfo(DbParameter parameter, DataRow row, StatementType statementType, bool whereClause)
 		{
+			var p = (OdbcParameter)parameter;
+			object providerType = row[SchemaTableColumn.ProviderType];
+			if (!(providerType is DBNull))
+				p.OdbcType = OdbcParameter.FromProvider((Odbc.OdbcType)Convert.ToInt32(providerType));
+			p.Precision = Byte(row[SchemaTableColumn.NumericPrecision]);
+			p.Scale = Byte(row[SchemaTableColumn.NumericScale]);
+		}
+
+		// 0xff stands for "not given".
+		private static byte Byte(object value)
+		{
+			int number = value is DBNull ? 0 : Convert.ToInt32(value) & 0xff;
+			return number == 0xff ? (byte)0 : (byte)number;
 		}
 
 		protected override string GetParameterName(int parameterOrdinal)

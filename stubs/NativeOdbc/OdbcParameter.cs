@@ -1,5 +1,6 @@
 // Stand-in for the host program's native ODBC parameters (Quest.Toad.NativeOdbc: OdbcParameter,
-// OdbcParameterCollection): only what the ODBC plug-in calls.
+// OdbcParameterCollection): only what the ODBC plug-in calls. A command hands each parameter to the driver as a
+// System.Data.Odbc parameter of the same type (OdbcType by name, or DbType when that was set last).
 
 using System;
 using System.Collections;
@@ -7,6 +8,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using OdbcType = Quest.Toad.Db.OdbcAPI.OdbcType;
+using ProviderType = System.Data.Odbc.OdbcType;
 
 namespace Quest.Toad.NativeOdbc
 {
@@ -33,8 +35,30 @@ namespace Quest.Toad.NativeOdbc
 			Value = value;
 		}
 
-		public OdbcType OdbcType { get; set; }
-		public override DbType DbType { get; set; }
+		private OdbcType _odbcType;
+		private DbType _dbType;
+		private bool _dbTypeLast;
+
+		public OdbcType OdbcType
+		{
+			get { return _odbcType; }
+			set
+			{
+				_odbcType = value;
+				_dbTypeLast = false;
+			}
+		}
+
+		public override DbType DbType
+		{
+			get { return _dbType; }
+			set
+			{
+				_dbType = value;
+				_dbTypeLast = true;
+			}
+		}
+
 		public override ParameterDirection Direction { get; set; }
 		public override bool IsNullable { get; set; }
 		public override string ParameterName { get; set; }
@@ -48,7 +72,42 @@ namespace Quest.Toad.NativeOdbc
 
 		public override void ResetDbType()
 		{
-			DbType = default(DbType);
+			_dbType = default(DbType);
+			_dbTypeLast = false;
+		}
+
+		// The type of the same name; their Image is LongVarBinary, SmallDateTime DateTime, Timestamp (a row version) Binary.
+		internal static OdbcType FromProvider(ProviderType type)
+		{
+			switch (type)
+			{
+				case ProviderType.Image:
+					return OdbcType.LongVarBinary;
+				case ProviderType.SmallDateTime:
+					return OdbcType.DateTime;
+				case ProviderType.Timestamp:
+					return OdbcType.Binary;
+			}
+			return (OdbcType)Enum.Parse(typeof(OdbcType), type.ToString());
+		}
+
+		internal System.Data.Odbc.OdbcParameter ToProvider()
+		{
+			var p = new System.Data.Odbc.OdbcParameter
+			{
+				ParameterName = ParameterName,
+				Direction = Direction,
+				IsNullable = IsNullable,
+				Size = Size,
+				Precision = Precision,
+				Scale = Scale,
+				Value = Value ?? DBNull.Value
+			};
+			if (_dbTypeLast)
+				p.DbType = _dbType;
+			else if (Enum.IsDefined(typeof(OdbcType), _odbcType))
+				p.OdbcType = _odbcType == OdbcType.LongVarBinary ? ProviderType.Image : (ProviderType)Enum.Parse(typeof(ProviderType), _odbcType.ToString());
+			return p;
 		}
 	}
 

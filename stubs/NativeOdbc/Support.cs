@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
+using System.Runtime.InteropServices;
 using System.Text;
 
 namespace Quest.Toad.NativeOdbc
@@ -16,12 +17,16 @@ namespace Quest.Toad.NativeOdbc
 		}
 	}
 
+	// A driver error: the driver's own message and its SQLSTATE.
 	public class NativeOdbcException : DbException
 	{
-		public NativeOdbcException(string message)
-			: base(message)
+		public NativeOdbcException(string message, string sqlState, Exception innerException)
+			: base(message, innerException)
 		{
+			SqlState = sqlState;
 		}
+
+		public string SqlState { get; private set; }
 	}
 
 	// SQL data type codes from sql.h / sqlext.h.
@@ -38,9 +43,17 @@ namespace Quest.Toad.NativeOdbc
 
 	public static class OdbcUtils
 	{
+		[DllImport("libodbcinst.so.2")]
+		private static extern int SQLGetPrivateProfileString(string section, string entry, string defaultValue, StringBuilder value, int size, string fileName);
+
+		// The Driver entry of the DSN in unixODBC's odbc.ini (user, then system); empty without a DSN.
 		public static string GetODBCDriverForDSN(string dsn)
 		{
-			throw new NotImplementedException("unixODBC call pending");
+			if (string.IsNullOrEmpty(dsn))
+				return string.Empty;
+			var value = new StringBuilder(1024);
+			int length = SQLGetPrivateProfileString(dsn, "Driver", string.Empty, value, value.Capacity, "odbc.ini");
+			return length > 0 ? value.ToString() : string.Empty;
 		}
 	}
 

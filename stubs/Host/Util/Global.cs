@@ -10,11 +10,14 @@ namespace Quest.Toad.Util
 {
 	public static class Global
 	{
-		private static readonly string root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "odbc-plugin");
+		// The user's folders of the host: the setting ODBC_PLUGIN_HOME, else odbc-plugin under the user's local data.
+		private static readonly string root = Environment.GetEnvironmentVariable("ODBC_PLUGIN_HOME")
+			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "odbc-plugin");
 		private static System.Windows.Forms.ImageList imageList;
 
 		public static string ApplicationDataDirectory { get; set; } = Path.Combine(root, "data");
-		public static string ApplicationDirectory { get; set; } = Path.Combine(root, "app");
+		// Where the host and its plug-ins are installed.
+		public static string ApplicationDirectory { get; set; } = AppDomain.CurrentDomain.BaseDirectory;
 		public static string ApplicationLocalData { get; set; } = Path.Combine(root, "local");
 		public static string ApplicationTitle { get; set; } = "ODBC plug-in host";
 		public static BindVariableStore BindVariables { get; } = new BindVariableStore();

@@ -17,6 +17,31 @@ namespace Quest.Toad.Loading
 		InitSteps GetInitializationSteps { get; }
 	}
 
+	// The host's plug-in loading: loads the assembly and runs the init steps of every IAssemblyInit class
+	// in it (public or not), higher priority first.
+	public static class PluginLoader
+	{
+		private static readonly HashSet<System.Reflection.Assembly> loaded = new HashSet<System.Reflection.Assembly>();
+
+		public static System.Reflection.Assembly Load(string assemblyName)
+		{
+			var assembly = System.Reflection.Assembly.Load(assemblyName);
+			lock (loaded)
+			{
+				if (!loaded.Add(assembly))
+					return assembly;
+				var steps = new List<InitStep>();
+				foreach (Type type in assembly.GetTypes())
+				{
+					if (typeof(IAssemblyInit).IsAssignableFrom(type) && !type.IsAbstract)
+						steps.AddRange(((IAssemblyInit)Activator.CreateInstance(type, true)).GetInitializationSteps);
+				}
+				new InitSteps(steps.ToArray()).Run();
+			}
+			return assembly;
+		}
+	}
+
 	public enum InitPriority
 	{
 		HIGH,
