@@ -3,6 +3,7 @@
 // does one host action (the verb), and disconnects. See README.md for the verbs.
 using System;
 using System.Data.Odbc;
+using System.Linq;
 using Quest.Toad.Loading;
 using Quest.Toad.NativeOdbc;
 using Quest.Toad.Odbc;
@@ -10,13 +11,13 @@ using Quest.Toad.Util;
 
 namespace Example
 {
-	public static class Program
+	public static partial class Program
 	{
 		private static int Main(string[] args)
 		{
 			if (args.Length < 2)
 			{
-				Console.Error.WriteLine("usage: Example.exe \"<ODBC connection string>\" connect|support-info");
+				Console.Error.WriteLine("usage: Example.exe \"<ODBC connection string>\" <verb> [arguments] (README.md lists the verbs)");
 				return 2;
 			}
 			PluginLoader.Load("Quest.Toad.Odbc");
@@ -28,7 +29,7 @@ namespace Example
 				connection.Connect();
 				try
 				{
-					return Run(connection, args[1]);
+					return Run(connection, args[1], args.Skip(2).ToArray());
 				}
 				finally
 				{
@@ -42,7 +43,7 @@ namespace Example
 			}
 		}
 
-		private static int Run(OdbcToadConnection connection, string verb)
+		private static int Run(OdbcToadConnection connection, string verb, string[] args)
 		{
 			switch (verb)
 			{
