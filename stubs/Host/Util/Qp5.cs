@@ -1,4 +1,5 @@
-// Stand-in for the host program's SQL parser (Quest.QP5): statements split on terminators, each typed by its first keyword.
+// Stand-in for the host program's SQL parser (Quest.QP5): statements split on terminators, each typed by its first keyword;
+// a SELECT's parse information lists the table references of its FROM clause.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -47,7 +48,7 @@ namespace Quest.QP5
 			ChunkType = type;
 		}
 
-		internal string Text { get; private set; }
+		public string Text { get; private set; }
 
 		public ChunkTypes ChunkType { get; private set; }
 
@@ -56,9 +57,62 @@ namespace Quest.QP5
 			get { return ChunkType != ChunkTypes.Other; }
 		}
 
+		// /PARSEINFO/CHUNK/SELECT/EXPR/TABLE_REF_LIST/TABLE_REF/QNAME@value: each name of the FROM clause as written.
 		public XmlDocument ParseInfo()
 		{
-			return new XmlDocument();
+			var doc = new XmlDocument();
+			XmlElement chunk = Append(Append(doc, "PARSEINFO"), "CHUNK");
+			if (ChunkType != ChunkTypes.SelectStatement)
+				return doc;
+			XmlElement list = Append(Append(Append(chunk, "SELECT"), "EXPR"), "TABLE_REF_LIST");
+			foreach (string name in FromNames(Text))
+				Append(Append(list, "TABLE_REF"), "QNAME").SetAttribute("value", name);
+			return doc;
+		}
+
+		private static XmlElement Append(XmlNode parent, string name)
+		{
+			XmlDocument doc = parent as XmlDocument ?? parent.OwnerDocument;
+			return (XmlElement)parent.AppendChild(doc.CreateElement(name));
+		}
+
+		private const string Part = @"(?:""[^""]*""|\[[^\]]*\]|`[^`]*`|[\w$#@]+)";
+		private static readonly Regex Word = new Regex(@"""[^""]*""|'[^']*'|\[[^\]]*\]|`[^`]*`|[\w$#@]+|\S");
+		private static readonly Regex Name = new Regex(@"\G\s*(" + Part + @"(?:\s*\.\s*" + Part + @")*)");
+
+		// The names after the first FROM outside parentheses, each one after FROM, a comma or JOIN, up to the clause's end.
+		private static List<string> FromNames(string text)
+		{
+			var names = new List<string>();
+			int depth = 0;
+			bool inFrom = false, expectName = false;
+			foreach (Match m in Word.Matches(text))
+			{
+				string word = m.Value.ToUpperInvariant();
+				if (word == "(")
+					depth++;
+				else if (word == ")")
+					depth--;
+				if (depth != 0)
+					continue;
+				if (!inFrom)
+				{
+					inFrom = expectName = word == "FROM";
+					continue;
+				}
+				if (Array.IndexOf(new[] { "WHERE", "GROUP", "ORDER", "HAVING", "UNION", "LIMIT", "INTERSECT", "EXCEPT" }, word) >= 0)
+					break;
+				if (expectName)
+				{
+					Match name = Name.Match(text, m.Index);
+					if (name.Success)
+						names.Add(name.Groups[1].Value);
+					expectName = false;
+				}
+				else if (word == "," || word == "JOIN")
+					expectName = true;
+			}
+			return names;
 		}
 
 		public void Dispose()
@@ -132,6 +186,8 @@ namespace Quest.QP5
 				}
 				if (c == '\'' || c == '"' || c == '`')
 					quote = c;
+				else if (c == '[')
+					quote = ']';
 				if (c == ';')
 				{
 					Add(current.ToString(), result);
@@ -193,6 +249,11 @@ namespace Quest.Toad.Parser
 		}
 
 		internal Shell Shell { get; private set; }
+
+		public IEnumerable<Chunk> Chunks(string text)
+		{
+			return Shell.Chunks(text);
+		}
 	}
 
 	public class UnchunkedParserShell : ParserShell
