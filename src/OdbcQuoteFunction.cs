@@ -1,5 +1,5 @@
 using System.Text;
-using System.Data.Odbc;
+using Quest.Toad.NativeOdbc;
 using System.Data;
 
 using Quest.Toad.Db;
@@ -17,7 +17,7 @@ namespace Quest.Toad.Odbc {
 		/// twice.
 		/// </summary>
 		public override string ImplementCall(Connection conn, string function, string par) {
-			OdbcConnection dbConn = (OdbcConnection)conn.Db(ConnectionType.Default);
+			NativeOdbcConnection dbConn = (NativeOdbcConnection)conn.Db(ConnectionType.Default);
 			try {
 				OdbcCommandBuilder bld = new OdbcCommandBuilder();
 				return bld.QuoteIdentifier(bld.UnquoteIdentifier(par, dbConn), dbConn);

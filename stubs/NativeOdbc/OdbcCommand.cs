@@ -272,6 +272,10 @@ namespace Quest.Toad.NativeOdbc
 	// the framework's non-public GetUpdateCommand(DataRow, bool) of DbCommandBuilder through reflection.
 	public class OdbcCommandBuilder : DbCommandBuilder
 	{
+		public OdbcCommandBuilder()
+		{
+		}
+
 		public OdbcCommandBuilder(OdbcDataAdapter adapter)
 		{
 			DataAdapter = adapter;
@@ -280,14 +284,46 @@ namespace Quest.Toad.NativeOdbc
 		// Identifiers are quoted with the driver's quote character.
 		protected override DataTable GetSchemaTable(DbCommand sourceCommand)
 		{
-			var connection = sourceCommand.Connection as NativeOdbcConnection;
+			UseQuoteOf(sourceCommand.Connection as NativeOdbcConnection);
+			return base.GetSchemaTable(sourceCommand);
+		}
+
+		private void UseQuoteOf(NativeOdbcConnection connection)
+		{
 			string quote = connection == null ? null : connection.SupportedSQLInformation.IdentifierQuoteChar;
 			if (string.IsNullOrEmpty(QuotePrefix) && !string.IsNullOrWhiteSpace(quote))
 			{
 				QuotePrefix = quote;
 				QuoteSuffix = quote;
 			}
-			return base.GetSchemaTable(sourceCommand);
+		}
+
+		// As System.Data.Odbc's builder: the connection's quote around the name, a quote inside it doubled.
+		public string QuoteIdentifier(string unquotedIdentifier, NativeOdbcConnection connection)
+		{
+			UseQuoteOf(connection);
+			return QuoteIdentifier(unquotedIdentifier);
+		}
+
+		public override string QuoteIdentifier(string unquotedIdentifier)
+		{
+			if (string.IsNullOrEmpty(QuotePrefix))
+				return unquotedIdentifier;
+			return QuotePrefix + unquotedIdentifier.Replace(QuoteSuffix, QuoteSuffix + QuoteSuffix) + QuoteSuffix;
+		}
+
+		// The name without the connection's quotes, a doubled quote inside it made single; other names as they are.
+		public string UnquoteIdentifier(string quotedIdentifier, NativeOdbcConnection connection)
+		{
+			UseQuoteOf(connection);
+			return UnquoteIdentifier(quotedIdentifier);
+		}
+
+		public override string UnquoteIdentifier(string quotedIdentifier)
+		{
+			if (string.IsNullOrEmpty(QuotePrefix) || quotedIdentifier.Length < 2 || !quotedIdentifier.StartsWith(QuotePrefix) || !quotedIdentifier.EndsWith(QuoteSuffix))
+				return quotedIdentifier;
+			return quotedIdentifier.Substring(QuotePrefix.Length, quotedIdentifier.Length - QuotePrefix.Length - QuoteSuffix.Length).Replace(QuoteSuffix + QuoteSuffix, QuoteSuffix);
 		}
 
 		// The parameter takes the column's provider type, precision and scale.
