@@ -91,6 +91,12 @@ namespace Quest.Toad.NativeOdbc
 			return (OdbcType)Enum.Parse(typeof(OdbcType), type.ToString());
 		}
 
+		// The provider has no mapping of the unsigned types; the framework's binds them as these wider ones.
+		private static readonly Dictionary<DbType, ProviderType> Unsigned = new Dictionary<DbType, ProviderType>
+		{
+			{ DbType.UInt16, ProviderType.Int }, { DbType.UInt32, ProviderType.BigInt }, { DbType.UInt64, ProviderType.Numeric }
+		};
+
 		internal System.Data.Odbc.OdbcParameter ToProvider()
 		{
 			var p = new System.Data.Odbc.OdbcParameter
@@ -103,7 +109,10 @@ namespace Quest.Toad.NativeOdbc
 				Scale = Scale,
 				Value = Value ?? DBNull.Value
 			};
-			if (_dbTypeLast)
+			ProviderType wider;
+			if (_dbTypeLast && Unsigned.TryGetValue(_dbType, out wider))
+				p.OdbcType = wider;
+			else if (_dbTypeLast)
 				p.DbType = _dbType;
 			else if (Enum.IsDefined(typeof(OdbcType), _odbcType))
 				p.OdbcType = _odbcType == OdbcType.LongVarBinary ? ProviderType.Image : (ProviderType)Enum.Parse(typeof(ProviderType), _odbcType.ToString());
