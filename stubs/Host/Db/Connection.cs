@@ -33,6 +33,7 @@ namespace Quest.Toad.Db
 		private readonly ConnectMediator connectOptions;
 		private Quest.Toad.Db.DatabaseVersion version;
 		private bool open;
+		private bool autoCommit;
 
 		protected Connection(ConnectionProvider provider, ConnectMediator connectOptions)
 		{
@@ -68,7 +69,23 @@ namespace Quest.Toad.Db
 
 		public string LastSchema { get; set; }
 
-		public bool AutoCommit { get; set; }
+		// A change applies to the pooled connections at once: each ends its transaction (committing, as ODBC does when
+		// auto-commit is turned on) and begins the next in the new mode.
+		public bool AutoCommit
+		{
+			get { return autoCommit; }
+			set
+			{
+				if (autoCommit == value)
+					return;
+				autoCommit = value;
+				List<PoolEntry> entries;
+				lock (pool)
+					entries = new List<PoolEntry>(pool);
+				foreach (PoolEntry e in entries)
+					CommitConnection(e.Db);
+			}
+		}
 
 		public bool UseUnChunkParser { get; set; }
 
@@ -450,6 +467,17 @@ namespace Quest.Toad.Db
 		protected virtual IDbCommand GetFullInsertCommand(object commandBuilder)
 		{
 			return null;
+		}
+
+		// The grid's way to the builder and the insert command when it saves edited rows.
+		public object GetCommandBuilder(IDbDataAdapter adapter)
+		{
+			return CommandBuilder(adapter);
+		}
+
+		public IDbCommand GetInsertCommand(object commandBuilder)
+		{
+			return GetFullInsertCommand(commandBuilder);
 		}
 
 		public virtual IDbCommand GetDeleteCommand(DataTable changes, object commandBuilder)

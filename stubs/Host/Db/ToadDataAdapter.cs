@@ -38,6 +38,9 @@ namespace Quest.Toad.Db
 		public string OriginalSql { get; set; }
 		public bool SpoolResults { get; set; }
 
+		// Rows the statement changed (-1 for a query).
+		public int RecordsAffected { get; private set; }
+
 		// Runs the select command; columns come from the connection's CreateTableColumn, rows from its ReadRow.
 		public int Fill(FastTable table)
 		{
@@ -57,6 +60,7 @@ namespace Quest.Toad.Db
 					connection.ReadRow(reader, table, options, null);
 					rows++;
 				}
+				RecordsAffected = reader.RecordsAffected;
 			}
 			return rows;
 		}
