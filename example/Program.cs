@@ -64,6 +64,14 @@ namespace Example
 				case "support-info":
 					Console.WriteLine(connection.SupportBundleInfo);
 					return 0;
+				case "sql":
+					return Sql(connection, args);
+				case "count":
+					return Count(connection, args[0]);
+				case "save":
+					return Save(connection, args);
+				case "inserts":
+					return Inserts(connection, args[0]);
 			}
 			Console.Error.WriteLine("unknown verb: " + verb);
 			return 2;
