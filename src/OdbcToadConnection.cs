@@ -29,7 +29,6 @@ using Quest.FastData;
 using Quest.QP5;
 using Quest.Toad.CodeInsight;
 using Quest.Toad.Db;
-using Quest.Toad.Excel;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Gui.Confirmations;
 using Quest.Toad.Grid;

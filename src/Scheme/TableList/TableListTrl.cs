@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Quest.FastData;
 using Quest.Toad.Db;
-using Quest.Toad.Excel;
 using Quest.Toad.Exceptions;
 using Quest.Toad.NativeOdbc;
 using Quest.Toad.Odbc.Trl;
