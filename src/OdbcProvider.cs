@@ -7,7 +7,7 @@ namespace Quest.Toad.Odbc
 	/// The ODBC connection provider: creates OdbcToadConnections and builds the ODBC connection
 	/// string from a mediator.
 	/// </summary>
-	public sealed class OdbcProvider : ConnectionProvider
+	public class OdbcProvider : ConnectionProvider
 	{
 		public override string Type
 		{

@@ -28,6 +28,8 @@ namespace Quest.Toad.Db
 			public readonly object Sync = new object();
 		}
 
+		// The host's connection manager: the open connections, which cross queries address by name.
+		private static readonly List<Connection> openConnections = new List<Connection>();
 		private readonly List<PoolEntry> pool = new List<PoolEntry>();
 		private readonly ConnectionProvider provider;
 		private readonly ConnectMediator connectOptions;
@@ -108,6 +110,14 @@ namespace Quest.Toad.Db
 				Close();
 				throw;
 			}
+			lock (openConnections)
+				openConnections.Add(this);
+		}
+
+		internal static Connection FindOpen(string name)
+		{
+			lock (openConnections)
+				return openConnections.Find(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase));
 		}
 
 		public void Close()
@@ -132,6 +142,8 @@ namespace Quest.Toad.Db
 			}
 			open = false;
 			version = null;
+			lock (openConnections)
+				openConnections.Remove(this);
 		}
 
 		public void Dispose()

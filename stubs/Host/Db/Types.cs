@@ -1,9 +1,11 @@
 // Stand-in for the host program's connection interface, connect options, provider and small Db types
-// (Quest.Toad.Db): only what the ODBC plug-in calls.
+// (Quest.Toad.Db), with the cross-query mapping of table references: only what the ODBC plug-in calls.
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Security;
+using System.Text;
+using System.Text.RegularExpressions;
 
 using Quest.Toad.Exceptions;
 using Quest.Toad.Trl;
@@ -223,6 +225,8 @@ namespace Quest.Toad.Db
 		}
 	}
 
+	// A table reference of a cross query: <connection>.<schema>.<object>, its first part the name of an open
+	// connection.
 	public class StatementTableReference
 	{
 		public StatementTableReference(string name)
@@ -234,17 +238,32 @@ namespace Quest.Toad.Db
 
 		public Connection GetConnection(CrossQueryMapping mapping)
 		{
-			return mapping.Connection;
+			string name = CrossQueryMapping.Identifiers(Name)[0];
+			Connection connection = Connection.FindOpen(name);
+			if (connection == null)
+				throw new DatabaseException(string.Format("No open connection is named {0}.", name), mapping.Connection);
+			return connection;
 		}
 
+		// The object in its connection: the last part names it, a middle part its schema.
 		public ITrl GetObjectTrl(CrossQueryMapping mapping)
 		{
-			return null;
+			Connection connection = GetConnection(mapping);
+			List<string> parts = CrossQueryMapping.Identifiers(Name);
+			string schema = parts.Count > 2 ? parts[1] : string.Empty;
+			return connection.Scheme.ImplementTrl("TABLE", schema, parts[parts.Count - 1], null, null, connection);
 		}
 	}
 
 	public abstract class CrossQueryMapping
 	{
+		private const string Part = @"(?:""(?:[^""]|"""")*""|\[[^\]]*\]|`(?:[^`]|``)*`|[\w$#]+)";
+		private const string Name = Part + @"(?:\.(?:" + Part + ")?)*";
+		private const string Alias = @"(?:\s+(?:AS\s+)?(?!(?:WHERE|JOIN|INNER|LEFT|RIGHT|FULL|CROSS|OUTER|ON|GROUP|ORDER|HAVING|UNION)\b)[\w$#]+)?";
+		// The names after FROM (each of its comma list) and after JOIN.
+		private static readonly Regex References = new Regex(@"\bFROM\s+(?<ref>" + Name + ")" + Alias + @"(?:\s*,\s*(?<ref>" + Name + ")" + Alias + @")*|\bJOIN\s+(?<ref>" + Name + ")",
+			RegexOptions.IgnoreCase);
+
 		protected CrossQueryMapping(Connection connection)
 		{
 			Connection = connection;
@@ -258,17 +277,47 @@ namespace Quest.Toad.Db
 			return reference.Name;
 		}
 
-		// Cross queries need the host's registry of other connections, which is not stood in for: the
-		// statement is left to the caller unchanged.
+		// The statement with each table reference replaced by the name GenerateReference gives it; the
+		// connection to run it on is the first one a reference names (null: the cross-query connection).
 		public string MapStatement(Quest.QP5.Chunk chunk, out Connection newConnection)
 		{
 			newConnection = null;
-			return null;
+			var captures = new List<Capture>();
+			foreach (Match match in References.Matches(chunk.Text))
+				foreach (Capture capture in match.Groups["ref"].Captures)
+					captures.Add(capture);
+			captures.Sort((a, b) => b.Index.CompareTo(a.Index));
+			var sql = new StringBuilder(chunk.Text);
+			foreach (Capture capture in captures)
+			{
+				Connection connection;
+				string mapped = GenerateReference(new StatementTableReference(capture.Value), out connection);
+				sql.Remove(capture.Index, capture.Length).Insert(capture.Index, mapped);
+				if (connection != null)
+					newConnection = connection;
+			}
+			return sql.ToString();
 		}
 
 		protected List<string> UnquotedIdentifiers(StatementTableReference reference)
 		{
-			return new List<string>((reference.Name ?? string.Empty).Split('.'));
+			return Identifiers(reference.Name);
+		}
+
+		// The dot-separated parts of a name, each without its quotes ("", [] or ``).
+		internal static List<string> Identifiers(string name)
+		{
+			var parts = new List<string>();
+			foreach (Match part in Regex.Matches(name ?? string.Empty, "(?:^|\\.)(" + Part + ")?"))
+			{
+				string value = part.Groups[1].Value;
+				if (value.Length > 1 && (value[0] == '"' || value[0] == '`'))
+					value = value.Substring(1, value.Length - 2).Replace(new string(value[0], 2), value[0].ToString());
+				else if (value.Length > 1 && value[0] == '[')
+					value = value.Substring(1, value.Length - 2);
+				parts.Add(value);
+			}
+			return parts;
 		}
 	}
 }
