@@ -1,4 +1,7 @@
-// Stand-in for the host program's code insight dialects (Quest.Toad.CodeInsight): only what the ODBC plug-in calls and overrides.
+// Stand-in for the host program's code insight dialects (Quest.Toad.CodeInsight): only what the ODBC plug-in calls and
+// overrides, and the object lists that code insight offers for a schema, from the dialect's definition
+// (<Include Type="Type" Name="TABLE" /> elements).
+using System;
 using System.Collections.Generic;
 using System.Xml;
 using Quest.Toad.Db;
@@ -13,6 +16,12 @@ namespace Quest.Toad.CodeInsight
 
 	public class IncludeInsight
 	{
+		internal IncludeInsight(IncludeTypeEnum type, string name)
+		{
+			Type = type;
+			Name = name;
+		}
+
 		public IncludeInsight(IncludeInsight source, string name)
 		{
 			Type = source.Type;
@@ -32,6 +41,30 @@ namespace Quest.Toad.CodeInsight
 		{
 			this.caseInsensitive = caseInsensitive;
 			this.definition = definition;
+		}
+
+		// The names code insight offers after "<schema>." (or with no schema, where the source has none): for
+		// each included object type (as the dialect processes it), the names of that type's list in the schema.
+		public Dictionary<string, List<string>> ObjectLists(IConnection connection, string schema)
+		{
+			var lists = new Dictionary<string, List<string>>();
+			string unquoted = string.IsNullOrEmpty(schema) ? schema : UnquotedName(connection, schema);
+			foreach (XmlElement element in definition.SelectNodes("//Include"))
+			{
+				var include = new IncludeInsight((IncludeTypeEnum)Enum.Parse(typeof(IncludeTypeEnum), element.GetAttribute("Type")), element.GetAttribute("Name"));
+				foreach (IncludeInsight processed in ProcessInclude(include))
+				{
+					string location = connection.TypeTrl.Location + processed.Name + "/" + TrlParser.Encode(unquoted);
+					var names = new List<string>();
+					var list = TrlScheme.CreateTrl(location, connection) as ITrlList;
+					if (list != null)
+						foreach (ITrl trl in list.GetTrls())
+							names.Add(trl.Name);
+					names.Sort(caseInsensitive ? StringComparer.OrdinalIgnoreCase : StringComparer.Ordinal);
+					lists[processed.Name] = names;
+				}
+			}
+			return lists;
 		}
 
 		public virtual string GetOwner(ITrl trl)
