@@ -177,9 +177,20 @@ namespace Quest.Toad.Diagramming
 
 namespace Quest.Toad.WebBrowser
 {
-	public class BrowserControl : Control
+	// Shows the address it is given (the host's help pages are not part of this repository).
+	public class BrowserControl : Label
 	{
-		public string LocationURL { get; set; }
+		private string locationUrl;
+
+		public string LocationURL
+		{
+			get { return locationUrl; }
+			set
+			{
+				locationUrl = value;
+				Text = value;
+			}
+		}
 	}
 
 	// Maps the host's toad:// links to a local server whose base URL is taken from the

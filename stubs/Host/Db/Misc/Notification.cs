@@ -66,6 +66,18 @@ namespace Quest.Toad.Notification
 			return args.Exception;
 		}
 
+		// The main window switched to another document group: every document-group sink is told.
+		public static void DocumentGroupChanged(object sender, DocumentGroup.DocumentGroupEnum group)
+		{
+			var args = new DocumentGroupChangedEventArgs(group);
+			foreach (object s in Subscribers())
+			{
+				var sink = s as IDocumentGroupEventSink;
+				if (sink != null)
+					sink.GroupChanged(sender, args);
+			}
+		}
+
 		public static void ADOCommandCancelled(object sender, Connection connection, IDbCommand command)
 		{
 		}
