@@ -64,6 +64,20 @@ namespace Example
 				case "support-info":
 					Console.WriteLine(connection.SupportBundleInfo);
 					return 0;
+				case "explain":
+					return Explain(connection, args[0]);
+				case "insight":
+					return Insight(connection, args[0]);
+				case "query-builder":
+					return QueryBuilder(connection, args.FirstOrDefault());
+				case "security":
+					return Security(connection);
+				case "help":
+					return Help();
+				case "metadata":
+					return MetaData(connection);
+				case "excel-ranges":
+					return ExcelRanges(args[0]);
 			}
 			Console.Error.WriteLine("unknown verb: " + verb);
 			return 2;

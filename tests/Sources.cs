@@ -3,6 +3,11 @@ using System.Data.Odbc;
 using System.IO;
 using Quest.Toad.Loading;
 using Quest.Toad.Util;
+using Xunit;
+
+// Windows of different tests must not be made at once on different threads (Mono's drawing library is not
+// thread-safe), so the tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Quest.Toad.Odbc.Tests
 {
