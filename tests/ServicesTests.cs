@@ -44,7 +44,7 @@ namespace Quest.Toad.Odbc.Tests
 		/// <summary>
 		/// The host's cross-query connection: its own provider type, and the name that marks it.
 		/// </summary>
-		private sealed class AccessProvider : OdbcProvider
+		private sealed class HubProvider : OdbcProvider
 		{
 			public override string Type
 			{
@@ -56,7 +56,7 @@ namespace Quest.Toad.Odbc.Tests
 		{
 			OdbcConnectMediator mediator = Example.Program.Mediator(engine);
 			mediator.Name = "Heterogeneous Query Connection";
-			return (OdbcToadConnection)new AccessProvider().CreateConnection(mediator);
+			return (OdbcToadConnection)new HubProvider().CreateConnection(mediator);
 		}
 
 		private static OdbcToadConnection Named(string connectString, string name, string providerType)
@@ -77,7 +77,7 @@ namespace Quest.Toad.Odbc.Tests
 		}
 
 		[Fact]
-		public void CrossQueryRunsAnAccessObjectOnItsOwnConnection()
+		public void CrossQueryRunsAnObjectOfAFileSourceOnItsOwnConnection()
 		{
 			OdbcToadConnection hub = CrossQueryHub(Sources.NewSqlite());
 			OdbcToadConnection book = Named(Sources.NewSqlite(), "book", "Access");
