@@ -313,13 +313,14 @@ namespace Quest.Toad.NativeOdbc
 			SqlLimitsInformation = InfoBlock.Read<InfoBlock>(_hdbc, "MaxBinaryLiteralLen=112 MaxCatalogNameLen=34 MaxCharLiteralLen=108 MaxColumnNameLen=30 MaxColumnsInGroupBy=97 MaxColumnsInIndex=98 MaxColumnsInOrderBy=99 MaxColumnsInSelect=100 MaxColumnsInTable=101 MaxCursorNameLen=31 MaxIdentifierLen=10005 MaxIndexSize=102 MaxProcedureNameLen=33 MaxRowSize=104 MaxRowSizeIncludesLong=103s MaxSchemaNameLen=32 MaxStatementLen=105 MaxTableNameLen=35 MaxTablesInSelect=106 MaxUserNameLen=107");
 			ScalarFunctionInformation = InfoBlock.Read<InfoBlock>(_hdbc, "ConvertFunctions=48 NumericFunctions=49 StringFunctions=50 SystemFunctions=51 TimeDateFunctions=52 TimeDateAddIntervals=109 TimeDateDiffIntervals=110");
 
-			HasCatalogSupport = "Y".Equals(OdbcNative.GetInfo(_hdbc, 10003, true));
 			object schemaUsage = OdbcNative.GetInfo(_hdbc, 91, false);
 			object catalogUsage = OdbcNative.GetInfo(_hdbc, 92, false);
 			_hasSchemas = schemaUsage != null && (uint)schemaUsage != 0;
-			// Three-part names (catalog, owner, object): the driver takes both a catalog and a schema in a table
-			// definition (SQL_CU_TABLE_DEFINITION). Other drivers qualify by one part, the schema where they have them.
-			HasOwner = HasCatalogSupport && _hasSchemas && catalogUsage != null && ((uint)catalogUsage & 2) != 0;
+			// Catalogs that qualify names: the driver has catalog names and takes them in a table definition
+			// (SQL_CU_TABLE_DEFINITION). Three-part names (catalog, owner, object) where it also has schemas. Other
+			// drivers qualify by one part, the schema where they have them.
+			HasCatalogSupport = "Y".Equals(OdbcNative.GetInfo(_hdbc, 10003, true)) && catalogUsage != null && ((uint)catalogUsage & 2) != 0;
+			HasOwner = HasCatalogSupport && _hasSchemas;
 			_patternEscape = (string)OdbcNative.GetInfo(_hdbc, 14, true) ?? string.Empty;
 
 			string dbms = DBMSInformation.DBMSName ?? string.Empty;
