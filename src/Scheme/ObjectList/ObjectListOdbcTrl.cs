@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 
-using System.Data.Odbc;
+using Quest.Toad.NativeOdbc;
 using System.Windows.Forms;
 
 using Quest.Toad.Trl;
@@ -52,7 +52,7 @@ namespace Quest.Toad.Odbc.Scheme.ObjectList
             {
                 DataTable res;
                 var parse = new TrlParser(Location);
-                var connection = (OdbcConnection)Connection.Db(ConnectionType.OdbcSchemaData);
+                var connection = (NativeOdbcConnection)Connection.Db(ConnectionType.OdbcSchemaData);
                 // The sync object is acquired before either branch and released in both finally
                 // blocks, so every path that reaches a branch releases it exactly once.
                 object sync = ((Quest.Toad.Db.Connection)Connection).SyncObject(connection);
@@ -75,13 +75,13 @@ namespace Quest.Toad.Odbc.Scheme.ObjectList
                                 res = connection.GetSchema(schema, new[] { null, parse.Schema });
                             }
                         }
-                        catch (OdbcException)
+                        catch (NativeOdbcException)
                         {
                             try
                             {
                                 res = connection.GetSchema(schema, new[] { null, parse.Schema });
                             }
-                            catch (OdbcException)
+                            catch (NativeOdbcException)
                             {
                                 // As a last resort the collection is read unrestricted, which can
                                 // return objects from every schema.
@@ -109,7 +109,7 @@ namespace Quest.Toad.Odbc.Scheme.ObjectList
                                 res = connection.GetSchema(schema, new string[1]);
                             }
                         }
-                        catch (OdbcException)
+                        catch (NativeOdbcException)
                         {
                             res = connection.GetSchema(schema, new string[1]);
                         }
