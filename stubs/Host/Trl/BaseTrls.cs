@@ -42,7 +42,8 @@ namespace Quest.Toad.Trl
 
 		public virtual string Name
 		{
-			get { return name ?? Parser.DatabaseObject ?? Parser.Schema ?? Parser.Type; }
+			// The last part of the location that names a node: a part below the owner, else the object, schema or type.
+			get { return name ?? (Parser.Extra != null && Parser.Extra.Length > 1 ? Parser.Extra[Parser.Extra.Length - 1] : Parser.DatabaseObject ?? Parser.Schema ?? Parser.Type); }
 			set { name = value; }
 		}
 
@@ -52,9 +53,10 @@ namespace Quest.Toad.Trl
 			set { description = value; }
 		}
 
+		// A node's string form is its location (the plug-in builds child locations from it).
 		public override string ToString()
 		{
-			return Name;
+			return Location;
 		}
 	}
 

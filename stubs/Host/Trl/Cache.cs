@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using Quest.Toad.Notification;
 using Quest.Toad.Trl;
 
 namespace Quest.Toad.Cache
@@ -102,6 +103,54 @@ namespace Quest.Toad.Cache
 		internal static void InvalidateUnder(string location, bool update)
 		{
 			Invalidate(location, update, true);
+		}
+
+		// On the object's connection, the object's own cache hears of its drop or change; the lists of its type that
+		// hold it (same type, their schema unset or the object's) hear of every activity.
+		internal static void ObjectAlert(object sender, ITrl trl, ObjectActivity activity)
+		{
+			if (trl == null || activity == ObjectActivity.None || activity == ObjectActivity.Clear)
+			{
+				return;
+			}
+			ITrlParser changed = trl.Parser;
+			DBObjectEventArgs args = new DBObjectEventArgs();
+			List<SimpleObjectCache> caches;
+			lock (entries)
+			{
+				caches = new List<SimpleObjectCache>(entries);
+			}
+			foreach (SimpleObjectCache cache in caches)
+			{
+				ITrlParser held = cache.Trl == null || cache.Trl.Connection != trl.Connection ? null : cache.Trl.Parser;
+				if (held == null)
+				{
+					continue;
+				}
+				bool own = cache.Trl.Location.TrimEnd('/') == trl.Location.TrimEnd('/');
+				bool list = held.DatabaseObject == null && held.BaseTrl == changed.BaseTrl && held.Type == changed.Type
+					&& (held.Schema == null || held.Schema == changed.Schema);
+				if (own && activity == ObjectActivity.Drop)
+				{
+					cache.DropNotification(args);
+				}
+				else if (own && activity == ObjectActivity.Modify)
+				{
+					cache.DBObjectAlterNotification(sender, args);
+				}
+				else if (list && activity == ObjectActivity.Create)
+				{
+					cache.DBObjectCreateNotification(sender, args);
+				}
+				else if (list && activity == ObjectActivity.Drop)
+				{
+					cache.DBObjectDropNotification(sender, args);
+				}
+				else if (list)
+				{
+					cache.DBObjectAlterNotification(sender, args);
+				}
+			}
 		}
 
 		private static void Invalidate(string location, bool update, bool under)

@@ -171,6 +171,7 @@ namespace Quest.Toad.Trl
 		{
 			HelpFile = helpFile;
 			HelpTopic = helpTopic;
+			Name = "Data";
 		}
 
 		public int ReadRows { get; set; }

@@ -78,6 +78,7 @@ namespace Quest.Toad.Trl
 
 	public interface ITrlComment
 	{
+		string Comment { get; }
 	}
 
 	public interface ITrlDatatype

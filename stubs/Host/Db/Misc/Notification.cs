@@ -70,12 +70,15 @@ namespace Quest.Toad.Notification
 		{
 		}
 
+		// A database object was created, changed or dropped: the live cache lets the caches that hold it go.
 		public static void DBObjectAlert(object sender, ITrl trl, ObjectActivity activity, string sql)
 		{
+			Quest.Toad.Cache.LiveCache.ObjectAlert(sender, trl, activity);
 		}
 
 		public static void DBObjectAlert(object sender, ITrl trl, ObjectActivity activity, string sql, string oldName, string newName, object data)
 		{
+			Quest.Toad.Cache.LiveCache.ObjectAlert(sender, trl, activity);
 		}
 
 		private static object[] Subscribers()
