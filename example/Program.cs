@@ -64,6 +64,10 @@ namespace Example
 				case "support-info":
 					Console.WriteLine(connection.SupportBundleInfo);
 					return 0;
+				case "browse":
+					return Browse(connection, args);
+				case "show":
+					return Show(connection, args);
 			}
 			Console.Error.WriteLine("unknown verb: " + verb);
 			return 2;

@@ -1,0 +1,141 @@
+// The browser verbs: `browse [location [name]]` lists the children of a browser location, `show
+// <location> [name]` prints the rows of a list or tab. Locations resolve through the connection's
+// scheme as the host's browser resolves them; a name picks the child of that name (the tabs of a
+// definition take their object's location).
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Quest.FastData;
+using Quest.Toad.Odbc;
+using Quest.Toad.Trl;
+
+namespace Example
+{
+	public static partial class Program
+	{
+		private static int Browse(OdbcToadConnection connection, string[] args)
+		{
+			ITrl trl = args.Length == 0 ? connection.TypeTrl : Resolve(connection, args);
+			ITrlList list = trl as ITrlList;
+			if (list == null)
+			{
+				Console.Error.WriteLine("no children: " + trl.Location);
+				return 1;
+			}
+			foreach (ITrl child in list.GetTrls())
+			{
+				Console.WriteLine(child.Name + "\t" + child.Location);
+			}
+			return 0;
+		}
+
+		private static int Show(OdbcToadConnection connection, string[] args)
+		{
+			ITrl trl = Resolve(connection, args);
+			BaseSqlTrl sql = trl as BaseSqlTrl;
+			CachedTrl cached = trl as CachedTrl;
+			object data = sql != null ? sql.FastTable : cached != null ? cached.Data : null;
+			FastTable fast = data as FastTable;
+			if (fast == null && data is DataTable)
+			{
+				fast = new FastTable((DataTable)data);
+			}
+			ITrlRelation relation = trl as ITrlRelation;
+			if (fast == null && relation != null)
+			{
+				if (trl is ITrlComment)
+				{
+					Console.WriteLine("Comment: " + ((ITrlComment)trl).Comment);
+				}
+				fast = Relations(relation);
+			}
+			if (fast == null)
+			{
+				Console.Error.WriteLine("no rows: " + trl.Location);
+				return 1;
+			}
+			Console.WriteLine(string.Join("\t", fast.Columns.Select(c => c.ColumnName)));
+			foreach (FastRow row in fast.Rows)
+			{
+				Console.WriteLine(string.Join("\t", row.ItemArray.Select(v => Convert.ToString(v))));
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// The node at a location, or its child of the given name.
+		/// </summary>
+		private static ITrl Resolve(OdbcToadConnection connection, string[] args)
+		{
+			ITrl trl = Resolve(connection, args[0]);
+			if (args.Length < 2)
+			{
+				return trl;
+			}
+			ITrl child = ((ITrlList)trl).GetTrls().FirstOrDefault(c => c.Name == args[1]);
+			if (child == null)
+			{
+				throw new ArgumentException("no child " + args[1] + " under " + trl.Location);
+			}
+			return child;
+		}
+
+		/// <summary>
+		/// The node at a location. A node below an object (a tab: more parts than the object's owner) is
+		/// one of the object's children, as the browser finds it: the object is tried as each object type
+		/// of the browser definition. Any other location resolves through the connection's scheme.
+		/// </summary>
+		private static ITrl Resolve(OdbcToadConnection connection, string location)
+		{
+			TrlParser parser = new TrlParser(location);
+			if (parser.Extra != null && parser.Extra.Length > 1)
+			{
+				foreach (ITrl type in ((ITrlList)connection.TypeTrl).GetTrls())
+				{
+					TrlParser owner = new TrlParser(location) { Type = type.Parser.Type, Extra = new[] { parser.Extra[0] } };
+					ITrlList list = TrlScheme.CreateTrl(owner.Trl, connection) as ITrlList;
+					ITrl child = list == null ? null : list.GetTrls().FirstOrDefault(c => c.Location == location);
+					if (child != null)
+					{
+						return child;
+					}
+				}
+			}
+			return TrlScheme.CreateTrl(location, connection);
+		}
+
+		/// <summary>
+		/// A relation tab's relations as rows: each foreign key with the object and columns on both ends.
+		/// </summary>
+		private static FastTable Relations(ITrlRelation relation)
+		{
+			FastTable table = new FastTable();
+			foreach (string column in new[] { "Direction", "Name", "Referenced", "Columns", "Referencing", "Referencing columns" })
+			{
+				table.Columns.Add(new FastColumn(column, typeof(string)));
+			}
+			AddRelations(table, "ReferedTo", relation.GetReferedTo());
+			AddRelations(table, "ReferedBy", relation.GetReferedBy());
+			return table;
+		}
+
+		private static void AddRelations(FastTable table, string direction, IEnumerable<TrlRelation> relations)
+		{
+			foreach (TrlRelation r in relations)
+			{
+				table.AddRow(new object[] { direction, r.Name, Location(r.ReferedObject), Names(r.ReferedTrls), Location(r.ReferingObject), Names(r.ReferingTrls) });
+			}
+		}
+
+		private static string Location(ITrl trl)
+		{
+			return trl == null ? null : trl.Location;
+		}
+
+		private static string Names(ITrl[] trls)
+		{
+			return trls == null ? null : string.Join(",", trls.Select(t => t.Name));
+		}
+	}
+}
