@@ -86,6 +86,10 @@ namespace Example
 					return MetaData(connection);
 				case "excel-ranges":
 					return ExcelRanges(args[0]);
+				case "browse":
+					return Browse(connection, args);
+				case "show":
+					return Show(connection, args);
 			}
 			Console.Error.WriteLine("unknown verb: " + verb);
 			return 2;
