@@ -72,12 +72,16 @@ namespace Quest.Toad.Db
 			Minor = minor;
 		}
 
-		// Reads the first dotted number in the text: "8.0", "7.3.4", "08.00.0000", "PostgreSQL 13.4".
+		// Reads the first dotted number in the text: "8.0", "7.3.4", "08.00.0000", "PostgreSQL 13.4"; text
+		// without one (an absent bound) gives a negative major version.
 		public DatabaseVersion(string version)
 		{
 			Match m = Number.Match(version ?? string.Empty);
 			if (!m.Success)
+			{
+				Major = -1;
 				return;
+			}
 			Major = Part(m.Groups[1]);
 			Minor = Part(m.Groups[2]);
 			Build = Part(m.Groups[3]);

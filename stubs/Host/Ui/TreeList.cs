@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.Utils;
+using DevExpress.XtraTreeList;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
@@ -82,6 +83,30 @@ namespace Quest.Toad.TreeList
 		public TreeListOptionsView OptionsView { get; } = new TreeListOptionsView();
 		public List<RepositoryItem> RepositoryItems { get; } = new List<RepositoryItem>();
 		public ToolTipController ToolTipController { get; set; }
+
+		private TreeListNode focusedNode;
+
+		// The focused node is the tree view's selected node.
+		public TreeListNode FocusedNode
+		{
+			get { return SelectedNode as TreeListNode; }
+			set { SelectedNode = value; }
+		}
+
+		public event FocusedNodeChangedEventHandler FocusedNodeChanged;
+
+		protected override void OnAfterSelect(TreeViewEventArgs e)
+		{
+			base.OnAfterSelect(e);
+			TreeListNode oldNode = focusedNode;
+			focusedNode = FocusedNode;
+			FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(oldNode, focusedNode));
+		}
+
+		public void DeleteNode(TreeListNode node)
+		{
+			node.Remove();
+		}
 
 		public TreeListNode AppendNode(object nodeData, object parentNode)
 		{

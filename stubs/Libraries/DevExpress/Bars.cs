@@ -154,9 +154,31 @@ namespace DevExpress.XtraBars
 
 	public class BarEditItem : BarItem
 	{
+		private object editValue;
+
 		public bool AutoFillWidth { get; set; }
 		public RepositoryItem Edit { get; set; }
 		public int Width { get; set; }
+
+		public object EditValue
+		{
+			get { return editValue; }
+			set
+			{
+				if (Equals(editValue, value))
+				{
+					return;
+				}
+				editValue = value;
+				ShowValue?.Invoke();
+				EditValueChanged?.Invoke(this, EventArgs.Empty);
+			}
+		}
+
+		public event EventHandler EditValueChanged;
+
+		// Shows the value in the item's tool, which the bar manager sets.
+		internal Action ShowValue;
 	}
 
 	public class BarItemLink
@@ -287,12 +309,25 @@ namespace DevExpress.XtraBars
 			{
 				ToolStripComboBox box = new ToolStripComboBox();
 				box.DropDownStyle = ComboBoxStyle.DropDownList;
-				box.DropDown += delegate
+				bool filling = false;
+				// The box shows the editor's items and the item's value; a choice in it becomes the value.
+				editItem.ShowValue = delegate
 				{
+					filling = true;
 					box.Items.Clear();
 					foreach (object value in combo.Items)
 					{
 						box.Items.Add(value);
+					}
+					box.SelectedItem = editItem.EditValue;
+					filling = false;
+				};
+				box.DropDown += delegate { editItem.ShowValue(); };
+				box.SelectedIndexChanged += delegate
+				{
+					if (!filling)
+					{
+						editItem.EditValue = box.SelectedItem;
 					}
 				};
 				tool = box;
@@ -305,6 +340,7 @@ namespace DevExpress.XtraBars
 			{
 				tool = new ToolStripButton();
 			}
+			tool.Name = item.Name;
 			tool.Text = item.Caption;
 			tool.Enabled = item.Enabled;
 			tool.Click += delegate { item.PerformClick(); };

@@ -1,5 +1,6 @@
 // Stand-in for the outside UI library's editor controls: thin subclasses of the WinForms controls that do the work.
 using System;
+using System.ComponentModel;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
@@ -125,8 +126,16 @@ namespace DevExpress.XtraEditors
 		public ImageLocation ImageLocation { get; set; }
 	}
 
-	public class PanelControl : Panel
+	public class PanelControl : Panel, ISupportInitialize
 	{
+		public void BeginInit()
+		{
+		}
+
+		public void EndInit()
+		{
+		}
+
 		public new BorderStyles BorderStyle
 		{
 			get { return base.BorderStyle == System.Windows.Forms.BorderStyle.None ? BorderStyles.NoBorder : BorderStyles.Default; }
@@ -134,7 +143,14 @@ namespace DevExpress.XtraEditors
 		}
 	}
 
-	public class GroupControl : GroupBox
+	public class GroupControl : GroupBox, ISupportInitialize
 	{
+		public void BeginInit()
+		{
+		}
+
+		public void EndInit()
+		{
+		}
 	}
 }

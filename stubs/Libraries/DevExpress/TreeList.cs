@@ -4,6 +4,25 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Repository;
 
+namespace DevExpress.XtraTreeList
+{
+	using DevExpress.XtraTreeList.Nodes;
+
+	public class FocusedNodeChangedEventArgs : System.EventArgs
+	{
+		public FocusedNodeChangedEventArgs(TreeListNode oldNode, TreeListNode node)
+		{
+			OldNode = oldNode;
+			Node = node;
+		}
+
+		public TreeListNode OldNode { get; private set; }
+		public TreeListNode Node { get; private set; }
+	}
+
+	public delegate void FocusedNodeChangedEventHandler(object sender, FocusedNodeChangedEventArgs e);
+}
+
 namespace DevExpress.XtraTreeList.Columns
 {
 	public class TreeListOptionsColumn
@@ -45,6 +64,11 @@ namespace DevExpress.XtraTreeList.Nodes
 				this.values.AddRange(values);
 				Text = values.Length > 0 && values[0] != null ? values[0].ToString() : "";
 			}
+		}
+
+		public TreeListNode ParentNode
+		{
+			get { return Parent as TreeListNode; }
 		}
 
 		public object this[object column]
