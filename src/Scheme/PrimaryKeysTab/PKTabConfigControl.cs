@@ -14,10 +14,10 @@ namespace Quest.Toad.Odbc.Scheme.PrimaryKeysTab
             nameColumnEdit = new DevExpress.XtraEditors.ComboBoxEdit();
             nameColumnLabel = new DevExpress.XtraEditors.LabelControl();
             nameColumnLabel.Name = "nameColumnLabel";
-            nameColumnLabel.Text = "Name column";
-            nameColumnLabel.SetBounds(8, 24, 120, 20);
+            nameColumnLabel.Text = "Name column:";
+            nameColumnLabel.SetBounds(320, 77, 120, 20);
             nameColumnEdit.Name = "nameColumnEdit";
-            nameColumnEdit.SetBounds(132, 20, 200, 20);
+            nameColumnEdit.SetBounds(444, 74, 200, 20);
             bottomGroup.Controls.Add(nameColumnLabel);
             bottomGroup.Controls.Add(nameColumnEdit);
             // The primary key tab's query takes no parameters.
