@@ -64,6 +64,10 @@ namespace Example
 				case "support-info":
 					Console.WriteLine(connection.SupportBundleInfo);
 					return 0;
+				case "definitions":
+					return Definitions(connection, args);
+				case "check-definitions":
+					return CheckDefinitions(connection);
 			}
 			Console.Error.WriteLine("unknown verb: " + verb);
 			return 2;
