@@ -1,0 +1,285 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using Quest.Toad.Db;
+using Quest.Toad.Odbc.Scheme;
+using Quest.Toad.Odbc.Scheme.Editor;
+using Quest.Toad.Trl;
+using Quest.Toad.Util;
+using Xunit;
+using Program = Example.Program;
+
+namespace Quest.Toad.Odbc.Tests
+{
+	/// <summary>
+	/// The tests that apply a browser definition, which is shared by all connections of a DBMS, or that
+	/// point the host's folders and links elsewhere, run alone.
+	/// </summary>
+	[CollectionDefinition("Definitions", DisableParallelization = true)]
+	public class DefinitionsCollection
+	{
+	}
+
+	/// <summary>
+	/// Browser definitions (.tsd): loading, saving and applying them, the editor, and the download from
+	/// the definitions server. Each test has its own user folder.
+	/// </summary>
+	[Collection("Definitions")]
+	public class DefinitionTests : IDisposable
+	{
+		private readonly string dataDirectory = Global.ApplicationDataDirectory;
+		private readonly string home = Path.Combine(Path.GetTempPath(), "odbc-plugin-tests", Guid.NewGuid().ToString("N"));
+
+		public DefinitionTests()
+		{
+			Global.ApplicationDataDirectory = Path.Combine(home, "data");
+		}
+
+		public void Dispose()
+		{
+			Global.ApplicationDataDirectory = dataDirectory;
+		}
+
+		private static string Tsd(string attributes, string content = "")
+		{
+			return "<Scheme " + attributes + ">" + content + "</Scheme>";
+		}
+
+		[Fact]
+		public void SavedDefinitionLoadsBackWithItsTypesAndTabs()
+		{
+			string first = Path.Combine(home, "first.tsd");
+			Directory.CreateDirectory(home);
+			File.WriteAllText(first, Tsd("Type=\"SQLite\" SchemaType=\"DATABASE\" ParameterMarker=\"?\" StatementTerminator=\";\"",
+				"<Type Facility=\"Database:Odbc/Scheme:Odbc/ObjectList:TableList\" Name=\"Tables\" Description=\"Tables\" NameColumn=\"TABLE_NAME\">" +
+				"<Version Type=\"Schema\">Tables</Version>" +
+				"<Tab Facility=\"Database:Odbc/Scheme:Odbc/Tabs:Column\" Name=\"Columns\" Description=\"Columns\" />" +
+				"<Tab Facility=\"Database:Odbc/Scheme:Odbc/Tabs:Script\" Name=\"Script\" Description=\"Script\" />" +
+				"</Type>" +
+				"<Type Facility=\"Database:Odbc/Scheme:Odbc/ObjectList:SchemaList\" Name=\"Databases\" Description=\"Databases\" InSchema=\"No\">" +
+				"<Version Type=\"Schema\">Databases</Version>" +
+				"</Type>"));
+
+			string second = Path.Combine(home, "second.tsd");
+			new SchemeDefinition(first).SaveDefinition(second);
+			var loaded = new SchemeDefinition(second);
+
+			Assert.Equal("SQLite", loaded.Type);
+			Assert.Equal(new[] { "TABLE", "DATABASE" }, loaded.Types.ConvertAll(t => t.Id));
+			Assert.Same(loaded.GetType("DATABASE"), loaded.SchemaType);
+			TypeTrlDefinition tables = loaded.GetType("TABLE");
+			Assert.Equal(new[] { "COLUMNS", "SCRIPT" }, tables.TabTrls.ConvertAll(t => t.Id));
+			Assert.IsType<Quest.Toad.Odbc.Scheme.ScriptTab.ScriptTabDefinition>(tables.TabTrls[1]);
+		}
+
+		[Fact]
+		public void DefinitionFileOfAnotherTypeIsRefusedOnConnect()
+		{
+			string folder = Path.Combine(home, "data", "Templates", "Scheme");
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, "SQLite.tsd"), Tsd("Type=\"PostgreSQL\""));
+
+			// A new process, as the definitions already applied in this one are not read again.
+			var start = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\" \"" + Sources.NewSqlite() + "\" connect")
+			{
+				UseShellExecute = false,
+				RedirectStandardError = true,
+				RedirectStandardOutput = true
+			};
+			start.EnvironmentVariables["ODBC_PLUGIN_HOME"] = home;
+			using (Process example = Process.Start(start))
+			{
+				string error = example.StandardError.ReadToEnd();
+				example.WaitForExit();
+				Assert.Equal(1, example.ExitCode);
+				Assert.Contains("The connection type does not match the filename of the file (SQLite != PostgreSQL)", error);
+			}
+		}
+
+		[Fact]
+		public void EditedDefinitionIsSavedLoadedBackAndShownByTheBrowser()
+		{
+			string sqlite = Sources.NewSqlite();
+			OdbcToadConnection connection = Sources.Connect(sqlite);
+			SchemeDefinition original = connection.SchemeDefinition;
+			const string list = "SELECT name, upper(name) AS upper_name FROM sqlite_master WHERE type = 'table'";
+			string overridden;
+			try
+			{
+				using (var editor = new SchemeEditorForm(connection))
+				{
+					editor.Show();
+					// The table list by SQL, named by its second column, with a tab added.
+					Program.Select(editor, "TABLE");
+					Program.Set(editor, "sqlTypeEdit=true");
+					Program.Set(editor, "textEdit=" + list);
+					Program.Set(editor, "nameColumnEdit=upper_name");
+					Program.Press(editor, "addTabItem");
+					Program.Press(editor, "addVersionButton");
+					Program.Set(editor, "textEdit=SELECT 1");
+					// A SQL statement of the host overridden for this DBMS.
+					Program.Select(editor, "");
+					Program.Press(editor, "addItemButton");
+					Program.Press(editor, "addVersionButton");
+					Program.Set(editor, "textEdit=SELECT 'overridden'");
+					overridden = ((ComboBox)Program.Find(editor, "itemEdit")).SelectedItem.ToString();
+					Program.Press(editor, "okButton");
+					Assert.Equal(DialogResult.OK, editor.DialogResult);
+				}
+
+				var loaded = new SchemeDefinition(Path.Combine(SchemeDefinition.DefinitionDirectory, "SQLite.tsd"));
+				var tables = (Quest.Toad.Odbc.Scheme.ObjectList.ObjectListDefinition)loaded.GetType("TABLE");
+				Assert.Equal("upper_name", tables.NameColumn);
+				Assert.Equal(DataTypeEnum.Sql, tables.Definition.Versions.Single().DataType);
+				Assert.Equal("SELECT 1", ((Quest.Toad.Odbc.Scheme.BasicTab.BasicTabDefinition)tables.TabTrls.Last()).Definition.Versions.Single().SqlOrSchema);
+				string id = loaded.SqlDictionary.Keys.Single();
+				Assert.Equal("SELECT 'overridden'", loaded.SqlDictionary[id].Versions.Single().SqlOrSchema);
+				// Applied: the SQL registry holds the override for SQLite.
+				Assert.Contains(Sql.Get(id).Versions, v => v.Database == "Odbc" && v.Category == "SQLite" && v.Sql == "SELECT 'overridden'");
+
+				loaded.AssignDefinition();
+				OdbcToadConnection browsing = Sources.Connect(sqlite);
+				try
+				{
+					ITrl root = browsing.Scheme.ImplementTrl(browsing.TypeTrlPath, browsing);
+					ITrl tableList = ((ITrlList)root).GetTrls().Cast<ITrl>().Single(t => t.Name == "Tables");
+					Assert.Equal(new[] { "CUSTOMERS", "ORDERS" }, ((ITrlList)tableList).GetTrls().Cast<ITrl>().Select(t => t.Name).OrderBy(n => n));
+				}
+				finally
+				{
+					browsing.Close();
+				}
+			}
+			finally
+			{
+				original.AssignDefinition();
+				connection.Close();
+			}
+		}
+
+		[Fact]
+		public void EveryConfigurationControlOpensInTheEditor()
+		{
+			// One type of each object list, each with one tab of each kind.
+			string tabs = string.Concat(BaseTrlImplementation.TabTypeFacilities().Select(f =>
+				"<Tab Facility=\"" + f.Path + "\" Name=\"" + f.Description + "\" Description=\"" + f.Description + "\" />"));
+			string types = string.Concat(BaseTrlImplementation.ObjectListFacilities().Select(f =>
+				"<Type Facility=\"" + f.Path + "\" Name=\"" + f.Description + "\" Description=\"" + f.Description + "\">" +
+				"<Version Type=\"Sql\">SELECT 'example'</Version>" + tabs + "</Type>"));
+			string file = Path.Combine(home, "all.tsd");
+			Directory.CreateDirectory(home);
+			string schemaType = BaseTrlImplementation.ObjectListFacilities().Single(f => f.Path.EndsWith(":SchemaList")).Description.ToUpper();
+			File.WriteAllText(file, Tsd("Type=\"SQLite\" SchemaType=\"" + schemaType + "\"", types));
+
+			OdbcToadConnection connection = Sources.Connect(Sources.NewSqlite());
+			SchemeDefinition original = connection.SchemeDefinition;
+			try
+			{
+				new SchemeDefinition(file).AssignDefinition();
+				OdbcToadConnection editing = Sources.Connect(Sources.NewSqlite());
+				try
+				{
+					using (var editor = new SchemeEditorForm(editing))
+					{
+						editor.Show();
+						var tree = (TreeView)Program.Find(editor, "treeList");
+						Control panel = Program.Find(editor, "configPanel");
+						var nodes = tree.Nodes.Cast<TreeNode>().Skip(1).SelectMany(n => new[] { n }.Concat(n.Nodes.Cast<TreeNode>())).ToList();
+						Assert.Equal(BaseTrlImplementation.ObjectListFacilities().Length * (1 + BaseTrlImplementation.TabTypeFacilities().Length), nodes.Count);
+						foreach (TreeNode node in nodes)
+						{
+							tree.SelectedNode = node;
+							var control = (SchemeConfigControl)panel.Controls.Cast<Control>().SingleOrDefault();
+							if (((BaseTrlDefinition)node.Tag).BaseTrlImplementation.ConfigurationControl() == null)
+								Assert.Null(control);
+							else
+								Assert.Same(node.Tag, control.Definition);
+						}
+					}
+				}
+				finally
+				{
+					editing.Close();
+				}
+			}
+			finally
+			{
+				original.AssignDefinition();
+				connection.Close();
+			}
+		}
+
+		/// <summary>
+		/// Serves the definitions, the setting of the host's links pointed at a free port of this
+		/// machine, and runs the online check for the connection.
+		/// </summary>
+		private void CheckOnline(OdbcToadConnection connection, string contentType, params string[] definitions)
+		{
+			string served = Path.Combine(home, "served");
+			Directory.CreateDirectory(served);
+			for (int i = 0; i < definitions.Length; i++)
+				File.WriteAllText(Path.Combine(served, "definition " + i + ".tsd"), definitions[i]);
+
+			var free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			string linkBase = Environment.GetEnvironmentVariable("TOAD_LINK_BASE");
+			Environment.SetEnvironmentVariable("TOAD_LINK_BASE", "http://127.0.0.1:" + port + "/");
+			try
+			{
+				using (new DefinitionServer.Server(served, contentType))
+					SchemeDefinition.CheckDefinitionOnline(connection);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("TOAD_LINK_BASE", linkBase);
+			}
+		}
+
+		[Fact]
+		public void DownloadedDefinitionIsSavedForTheConnectionsTypeAndVersionOnly()
+		{
+			OdbcToadConnection connection = Sources.Connect(Sources.NewSqlite());
+			try
+			{
+				// Listed by type and version, the others would come first.
+				CheckOnline(connection, DefinitionServer.Server.DefinitionContentType,
+					Tsd("Type=\"PostgreSQL\" SchemeVersion=\"1.0\" Author=\"other type\""),
+					Tsd("Type=\"SQLite\" SchemeVersion=\"0.1\" MinimumVersion=\"99.0\" Author=\"too new\""),
+					Tsd("Type=\"SQLite\" SchemeVersion=\"0.2\" MaximumVersion=\"2.0\" Author=\"too old\""),
+					Tsd("Type=\"SQLite\" SchemeVersion=\"1.0\" MinimumVersion=\"3.0\" MaximumVersion=\"99.0\" Author=\"fits\""));
+
+				var saved = new SchemeDefinition(Path.Combine(SchemeDefinition.DefinitionDirectory, "SQLite.tsd"));
+				Assert.Equal("fits", saved.Author);
+			}
+			finally
+			{
+				connection.Close();
+			}
+		}
+
+		[Fact]
+		public void ServerAnsweringAnotherContentTypeLeavesTheLocalFile()
+		{
+			OdbcToadConnection connection = Sources.Connect(Sources.NewSqlite());
+			try
+			{
+				string local = Path.Combine(SchemeDefinition.DefinitionDirectory, "SQLite.tsd");
+				File.WriteAllText(local, Tsd("Type=\"SQLite\" Author=\"local\""));
+
+				CheckOnline(connection, "text/html", Tsd("Type=\"SQLite\" Author=\"served\""));
+
+				Assert.Equal(Tsd("Type=\"SQLite\" Author=\"local\""), File.ReadAllText(local));
+			}
+			finally
+			{
+				connection.Close();
+			}
+		}
+	}
+}
