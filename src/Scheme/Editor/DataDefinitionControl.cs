@@ -237,6 +237,7 @@ namespace Quest.Toad.Odbc.Scheme.Editor
 				itemEdit.SelectedItem = SelectedItem;
 				showing = false;
 				ShowItem();
+				PerformLayout();
 			}
 		}
 

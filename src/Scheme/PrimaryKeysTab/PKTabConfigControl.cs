@@ -15,9 +15,9 @@ namespace Quest.Toad.Odbc.Scheme.PrimaryKeysTab
             nameColumnLabel = new DevExpress.XtraEditors.LabelControl();
             nameColumnLabel.Name = "nameColumnLabel";
             nameColumnLabel.Text = "Name column:";
-            nameColumnLabel.SetBounds(320, 77, 120, 20);
+            nameColumnLabel.SetBounds(320, 77, 116, 20);
             nameColumnEdit.Name = "nameColumnEdit";
-            nameColumnEdit.SetBounds(444, 74, 200, 20);
+            nameColumnEdit.SetBounds(440, 74, 180, 20);
             bottomGroup.Controls.Add(nameColumnLabel);
             bottomGroup.Controls.Add(nameColumnEdit);
             // The primary key tab's query takes no parameters.
