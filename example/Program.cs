@@ -90,6 +90,10 @@ namespace Example
 					return Browse(connection, args);
 				case "show":
 					return Show(connection, args);
+				case "definitions":
+					return Definitions(connection, args);
+				case "check-definitions":
+					return CheckDefinitions(connection);
 			}
 			Console.Error.WriteLine("unknown verb: " + verb);
 			return 2;
