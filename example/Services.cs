@@ -38,7 +38,7 @@ namespace Example
 		private static int Insight(OdbcToadConnection connection, string location)
 		{
 			LanguageDialect dialect = connection.Scheme.CodeInsight(connection);
-			ITrl trl = TrlScheme.CreateTrl(connection.TypeTrl.Location + location, connection);
+			ITrl trl = TrlScheme.CreateTrl(location, connection);
 			Console.WriteLine("Dialect: " + dialect.GetType().Name);
 			string ownerName = dialect.GetOwner(trl);
 			Console.WriteLine("Owner: " + (string.IsNullOrEmpty(ownerName) ? "(none)" : ownerName));
