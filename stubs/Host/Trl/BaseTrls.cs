@@ -92,6 +92,7 @@ namespace Quest.Toad.Trl
 						{
 							LiveCache.Register(cache);
 						}
+						OnDataGenerated();
 					}
 					return data;
 				}
@@ -108,6 +109,11 @@ namespace Quest.Toad.Trl
 		protected virtual object EncapsulateData(object data)
 		{
 			return new SimpleObjectCache(this, data);
+		}
+
+		// Called once new data is kept, so that Data gives it.
+		protected virtual void OnDataGenerated()
+		{
 		}
 	}
 
@@ -153,12 +159,13 @@ namespace Quest.Toad.Trl
 
 		protected override object GenerateData
 		{
-			get
-			{
-				object result = BackgroundData;
-				Updated?.Invoke(this, System.EventArgs.Empty);
-				return result;
-			}
+			get { return BackgroundData; }
+		}
+
+		// Listeners hear of the data once Data gives it.
+		protected override void OnDataGenerated()
+		{
+			Updated?.Invoke(this, System.EventArgs.Empty);
 		}
 	}
 

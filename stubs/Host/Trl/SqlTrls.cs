@@ -95,7 +95,7 @@ namespace Quest.Toad.Trl
 		}
 	}
 
-	public class ShowTrl : BaseSqlTrl
+	public class ShowTrl : BaseSqlTrl, ITrlShowExtended
 	{
 		public ShowTrl(string trl, IConnection conn)
 			: base(trl, conn)
@@ -121,6 +121,12 @@ namespace Quest.Toad.Trl
 		public string RecreateSource
 		{
 			get { return null; }
+		}
+
+		// The browser shows the node in the control its show callback gives.
+		public System.Windows.Forms.Control Show(System.Windows.Forms.Control previous)
+		{
+			return ShowCallback == null ? null : ShowCallback(this, previous);
 		}
 
 		protected override void OnQueryDone()

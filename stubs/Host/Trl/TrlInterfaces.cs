@@ -118,8 +118,10 @@ namespace Quest.Toad.Trl
 		TrlRelation[] GetReferedTo();
 	}
 
+	// A node the browser shows in a control of its own (the previous one may be reused).
 	public interface ITrlShowExtended
 	{
+		System.Windows.Forms.Control Show(System.Windows.Forms.Control previous);
 	}
 
 	public interface ITrlSource

@@ -73,6 +73,7 @@ namespace Quest.Toad.Editor
 			Editor = new EditorTextBox();
 			Editor.Dock = DockStyle.Fill;
 			Controls.Add(Editor);
+			BarManager.SetPopupContextMenu(Editor, PopupMenu);
 		}
 
 		public EditorTextBox Editor { get; private set; }
@@ -106,8 +107,11 @@ namespace Quest.Toad.Editor
 	{
 		private readonly EditorControl editorControl;
 
+		// A plain window: the SQL text in an editor control, with its connection.
 		public EditorForm()
 		{
+			Text = "Editor";
+			ClientSize = new System.Drawing.Size(640, 360);
 			editorControl = new EditorControl();
 			editorControl.Dock = DockStyle.Fill;
 			editorControl.EditorForm = this;

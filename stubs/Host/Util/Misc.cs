@@ -1,5 +1,6 @@
 // Stand-in for the host program's small utility types (Quest.Toad.Util): only what the ODBC plug-in calls.
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Threading;
 using System.Windows.Forms;
@@ -72,8 +73,14 @@ namespace Quest.Toad.Util
 	{
 		public IConnection Connection { get; set; }
 
+		// The documents open in the main window, each shown as a window of its own until it is closed.
+		public List<Control> Documents { get; } = new List<Control>();
+
 		public void AddDocument(Control document)
 		{
+			Documents.Add(document);
+			document.Disposed += delegate { Documents.Remove(document); };
+			document.Show();
 		}
 	}
 

@@ -234,12 +234,12 @@ namespace DevExpress.XtraBars
 
 	public class PopupMenu : Component
 	{
-		private readonly List<BarItemLink> links = new List<BarItemLink>();
+		public List<BarItemLink> ItemLinks { get; } = new List<BarItemLink>();
 
 		public BarItemLink AddItem(BarItem item)
 		{
 			BarItemLink link = new BarItemLink(item);
-			links.Add(link);
+			ItemLinks.Add(link);
 			return link;
 		}
 	}
@@ -274,6 +274,30 @@ namespace DevExpress.XtraBars
 
 		public void BeginInit()
 		{
+		}
+
+		// The control's context menu shows the popup menu's items: before it opens, QueryShowPopupMenu is raised (its
+		// handlers may add items or cancel); a menu without items does not open.
+		public void SetPopupContextMenu(Control control, PopupMenu menu)
+		{
+			ContextMenuStrip strip = new ContextMenuStrip();
+			strip.Opening += delegate(object sender, CancelEventArgs e)
+			{
+				QueryShowPopupMenuEventArgs args = new QueryShowPopupMenuEventArgs();
+				QueryShowPopupMenu?.Invoke(this, args);
+				strip.Items.Clear();
+				foreach (BarItemLink link in menu.ItemLinks)
+				{
+					if (link.BeginGroup && strip.Items.Count > 0)
+					{
+						strip.Items.Add(new ToolStripSeparator());
+					}
+					BarItem item = link.Item;
+					strip.Items.Add(item.Caption, null, delegate { item.PerformClick(); });
+				}
+				e.Cancel = args.Cancel || strip.Items.Count == 0;
+			};
+			control.ContextMenuStrip = strip;
 		}
 
 		public void EndInit()
