@@ -13,7 +13,7 @@ using Quest.Toad.Odbc.Dov;
 
 namespace Quest.Toad.Odbc.Scheme.ScriptTab
 {
-	public sealed class DDLScriptTrl : BackgroundCachedTrl, ITrlShowExtended
+	public sealed class DDLScriptTrl : BackgroundCachedTrl, ITrlShowExtended, ITrlSource
 	{
 		private NativeOdbcConnection internalConnection;
 
