@@ -94,6 +94,12 @@ namespace Example
 					return Definitions(connection, args);
 				case "check-definitions":
 					return CheckDefinitions(connection);
+				case "send-to-editor":
+					return SendToEditor(connection, args);
+				case "new-view":
+					return NewView(connection, args[0]);
+				case "alter-view":
+					return AlterView(connection, args[0]);
 			}
 			Console.Error.WriteLine("unknown verb: " + verb);
 			return 2;
