@@ -82,12 +82,30 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The node at a location. A node below an object (a tab: more parts than the object's owner) is
-		/// one of the object's children, as the browser finds it: the object is tried as each object type
-		/// of the browser definition. Any other location resolves through the connection's scheme.
+		/// The node at a location. As in the host's browser tree, it is first looked for by expanding, from the
+		/// object types of the browser definition down, the nodes whose location begins it. A node below an
+		/// object (a tab: more parts than the object's owner) is one of the object's children: the object is
+		/// tried as each object type of the browser definition. Any other location resolves through the
+		/// connection's scheme.
 		/// </summary>
 		private static ITrl Resolve(OdbcToadConnection connection, string location)
 		{
+			for (ITrl node = connection.TypeTrl; node is ITrlList; )
+			{
+				ITrl parent = node;
+				node = null;
+				foreach (ITrl child in ((ITrlList)parent).GetTrls())
+				{
+					if (child.Location == location)
+					{
+						return child;
+					}
+					if (node == null && child.Location != parent.Location && location.StartsWith(child.Location.TrimEnd('/') + "/"))
+					{
+						node = child;
+					}
+				}
+			}
 			TrlParser parser = new TrlParser(location);
 			if (parser.Extra != null && parser.Extra.Length > 1)
 			{
