@@ -40,9 +40,15 @@ namespace Quest.Toad.Trl
 			}
 		}
 
+		// The last part of the location (an index under its table: the index).
 		public virtual string Name
 		{
-			get { return name ?? Parser.DatabaseObject ?? Parser.Schema ?? Parser.Type; }
+			get
+			{
+				string[] extra = Parser.Extra;
+				string last = extra == null ? null : System.Array.FindLast(extra, e => !string.IsNullOrEmpty(e));
+				return name ?? last ?? Parser.DatabaseObject ?? Parser.Schema ?? Parser.Type;
+			}
 			set { name = value; }
 		}
 

@@ -86,6 +86,14 @@ namespace Quest.Toad.Cache
 			}
 		}
 
+		internal static SimpleObjectCache[] Entries()
+		{
+			lock (entries)
+			{
+				return entries.ToArray();
+			}
+		}
+
 		internal static void Remove(SimpleObjectCache cache)
 		{
 			lock (entries)

@@ -87,10 +87,13 @@ namespace Quest.Toad.Trl
 
 	public interface ITrlDrop
 	{
+		string GetDropSql(object options);
+		ITrl[] GetDropExtraTrls(object options);
 	}
 
 	public interface ITrlDropOption
 	{
+		object DropOptions { get; }
 	}
 
 	public interface ITrlExtraColumnsAvailable

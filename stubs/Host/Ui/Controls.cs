@@ -1,5 +1,6 @@
 // Stand-in for the host program's shared UI controls (Quest.Toad.Controls): only what the ODBC plug-in uses.
 using System.ComponentModel;
+using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.Utils;
 
@@ -30,9 +31,23 @@ namespace Quest.Toad.Controls
 			}
 		}
 
+		// The host's shared icons, by index; the stand-in draws each as a plain dot.
 		public static System.Windows.Forms.ImageList ImageList
 		{
-			get { return Quest.Toad.Util.Global.ImageList; }
+			get
+			{
+				System.Windows.Forms.ImageList images = Quest.Toad.Util.Global.ImageList;
+				while (images.Images.Count < 200)
+				{
+					Bitmap dot = new Bitmap(16, 16);
+					using (Graphics g = Graphics.FromImage(dot))
+					{
+						g.FillEllipse(Brushes.SteelBlue, 4, 4, 8, 8);
+					}
+					images.Images.Add(dot);
+				}
+				return images;
+			}
 		}
 
 		public void SetGlobalImages(object component, object images)

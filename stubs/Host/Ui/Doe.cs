@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
-using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
@@ -32,7 +31,8 @@ namespace Quest.Toad.Doe
 	}
 
 	// Runs a script's statements one by one on the given database connection; a failing
-	// statement ends the run with a result carrying its exception.
+	// statement ends the run with a result carrying its exception, as the host's exception
+	// handlers translate it.
 	public class ScriptEngine
 	{
 		public ScriptEngine(IConnection connection, IDbConnection dbConnection)
@@ -44,6 +44,10 @@ namespace Quest.Toad.Doe
 		public IConnection Connection { get; private set; }
 		public IDbConnection DbConnection { get; private set; }
 
+		// Tells of each statement run and of its exception when it failed, as the host's output
+		// window shows them.
+		public static event Action<string, Exception> StatementExecuted;
+
 		public IEnumerable<CommandResult> ExecuteScript(string script)
 		{
 			if (DbConnection == null)
@@ -53,6 +57,7 @@ namespace Quest.Toad.Doe
 			foreach (string statement in SplitStatements(script))
 			{
 				CommandResult result = Run(statement);
+				StatementExecuted?.Invoke(statement, result.Exception);
 				yield return result;
 				if (result.Exception != null)
 				{
@@ -74,7 +79,7 @@ namespace Quest.Toad.Doe
 			}
 			catch (Exception ex)
 			{
-				return new CommandResult(ex);
+				return new CommandResult(NotificationManager.Exception(this, ex));
 			}
 		}
 
@@ -210,13 +215,20 @@ namespace Quest.Toad.Doe
 
 	public delegate void SelectErrorContextHandler(object sender, SelectErrorContextArgs args);
 
-	// The create/alter editor: OK runs Execute (which by default runs GetScript's script on
-	// CreateScriptEngine's engine) and closes the form when it succeeds.
+	// The create/alter editor: the pages in tabs under the top panel, with a SQL page showing
+	// GetScript's script; OK runs Execute (which by default runs the script on
+	// CreateScriptEngine's engine) and closes the form when it succeeds. Errors of a script are
+	// listed on the left; selecting one shows its page and raises SelectErrorContext.
 	public class BaseDoeForm : Form, ISupportInitialize
 	{
 		protected HelpTopicProvider helpTopicProvider = new HelpTopicProvider();
 		protected ToolTipController toolTip = new ToolTipController();
 		protected GlobalImageListManager globalImageListManager = new GlobalImageListManager();
+
+		private readonly TabControl pageTabs = new TabControl();
+		private readonly ListBox errorList = new ListBox();
+		private readonly TextBox sqlText = new TextBox();
+		private readonly TabPage sqlPage = new TabPage("SQL");
 
 		public BaseDoeForm()
 		{
@@ -241,6 +253,28 @@ namespace Quest.Toad.Doe
 			Controls.Add(buttons);
 			AcceptButton = ok;
 			CancelButton = cancel;
+
+			pageTabs.Name = "pageTabs";
+			pageTabs.Dock = DockStyle.Fill;
+			pageTabs.SelectedIndexChanged += delegate
+			{
+				if (pageTabs.SelectedTab == sqlPage)
+				{
+					sqlText.Text = GetScript().ToString().Replace("\n", Environment.NewLine);
+				}
+			};
+			errorList.Name = "errorList";
+			errorList.Dock = DockStyle.Left;
+			errorList.Width = 220;
+			errorList.Visible = false;
+			errorList.SelectedIndexChanged += delegate { ShowError(errorList.SelectedItem as ErrorItem); };
+			sqlText.Multiline = true;
+			sqlText.ReadOnly = true;
+			sqlText.ScrollBars = ScrollBars.Both;
+			sqlText.WordWrap = false;
+			sqlText.Dock = DockStyle.Fill;
+			sqlText.Font = new Font(FontFamily.GenericMonospace, 9);
+			sqlPage.Controls.Add(sqlText);
 		}
 
 		public event SelectErrorContextHandler SelectErrorContext;
@@ -302,15 +336,52 @@ namespace Quest.Toad.Doe
 
 		public bool CheckErrors(ScriptInfo script)
 		{
+			errorList.Items.Clear();
+			foreach (ScriptError error in script.Errors)
+			{
+				errorList.Items.Add(new ErrorItem(error));
+			}
+			errorList.Visible = script.Errors.Count > 0;
 			if (script.Errors.Count == 0)
 			{
 				return true;
 			}
+			errorList.SelectedIndex = 0;
+			return false;
+		}
+
+		private void ShowError(ErrorItem item)
+		{
+			if (item == null)
+			{
+				return;
+			}
+			foreach (TabPage tab in pageTabs.TabPages)
+			{
+				if (item.Error.Page != null && tab.Contains(item.Error.Page))
+				{
+					pageTabs.SelectedTab = tab;
+				}
+			}
 			if (SelectErrorContext != null)
 			{
-				SelectErrorContext(this, new SelectErrorContextArgs(script.Errors[0]));
+				SelectErrorContext(this, new SelectErrorContextArgs(item.Error));
 			}
-			return false;
+		}
+
+		private sealed class ErrorItem
+		{
+			public ErrorItem(ScriptError error)
+			{
+				Error = error;
+			}
+
+			public ScriptError Error { get; private set; }
+
+			public override string ToString()
+			{
+				return Error.Title + ": " + Error.Description;
+			}
 		}
 
 		public void ScriptSuccessfull(ScriptEngine engine)
@@ -345,7 +416,31 @@ namespace Quest.Toad.Doe
 			{
 				Initialize();
 			}
+			LayoutPages();
 			base.OnLoad(e);
+		}
+
+		private void LayoutPages()
+		{
+			if (TopPanel != null)
+			{
+				TopPanel.Dock = DockStyle.Top;
+				Controls.Add(TopPanel);
+			}
+			foreach (DoePageControl page in Pages)
+			{
+				TabPage tab = new TabPage(page.Text.Length > 0 ? page.Text : page.Description ?? page.Name);
+				page.Dock = DockStyle.Fill;
+				tab.Controls.Add(page);
+				pageTabs.TabPages.Add(tab);
+			}
+			if (ShowSqlPage)
+			{
+				pageTabs.TabPages.Add(sqlPage);
+			}
+			Controls.Add(errorList);
+			Controls.Add(pageTabs);
+			pageTabs.BringToFront();
 		}
 
 		private void ReleaseEngine(ScriptEngine engine)
@@ -356,13 +451,23 @@ namespace Quest.Toad.Doe
 			}
 		}
 
+		// An error that Execute lets through is shown, and the form stays open.
 		private void OkClick(object sender, EventArgs e)
 		{
-			if (Execute())
+			try
 			{
-				DialogResult = DialogResult.OK;
-				Close();
+				if (!Execute())
+				{
+					return;
+				}
 			}
+			catch (Exception ex)
+			{
+				ConfirmationForm.Show(SystemIcons.Error, ex.Message);
+				return;
+			}
+			DialogResult = DialogResult.OK;
+			Close();
 		}
 	}
 
@@ -372,9 +477,14 @@ namespace Quest.Toad.Doe
 		public DropListItem(ITrl trl)
 		{
 			Trl = trl;
+			ITrlDropOption options = trl as ITrlDropOption;
+			Options = options == null ? null : options.DropOptions;
 		}
 
 		public ITrl Trl { get; private set; }
+
+		// The drop options the user edits for this object.
+		public object Options { get; private set; }
 
 		public override string ToString()
 		{
@@ -451,7 +561,8 @@ namespace Quest.Toad.Doe
 	}
 
 	// The drop editor: one DropListItem per object in Trls, each dropped with the SQL its
-	// node gives for its drop options.
+	// node gives for its drop options; the options of the selected object are edited in the
+	// property grid.
 	public class DropEditForm : BaseDoeForm
 	{
 		protected DoePageControl doePageControl;
@@ -474,6 +585,9 @@ namespace Quest.Toad.Doe
 			tabImpact = new TabPage();
 			propertyGrid = new LivePropertyGrid();
 
+			doePageControl.Name = "doePageControl";
+			imageListBoxControl.Name = "imageListBoxControl";
+			propertyGrid.Name = "propertyGrid";
 			doePageControl.Dock = DockStyle.Fill;
 			imageListBoxControl.Dock = DockStyle.Left;
 			collapsibleSplitter.Dock = DockStyle.Left;
@@ -491,6 +605,12 @@ namespace Quest.Toad.Doe
 			Controls.Add(doePageControl);
 			doePageControl.BringToFront();
 			Pages.Add(doePageControl);
+			tabImpact.Text = "Impact";
+			imageListBoxControl.SelectedIndexChanged += delegate
+			{
+				DropListItem item = imageListBoxControl.SelectedItem as DropListItem;
+				propertyGrid.SelectedObject = item == null ? null : item.Options;
+			};
 		}
 
 		public static bool CheckScriptEmpty(string script)
@@ -512,6 +632,10 @@ namespace Quest.Toad.Doe
 			{
 				imageListBoxControl.AddItem(new DropListItem(Trl));
 			}
+			if (imageListBoxControl.ItemCount > 0)
+			{
+				imageListBoxControl.SelectedIndex = 0;
+			}
 		}
 
 		public override ScriptInfo GetScript()
@@ -520,31 +644,15 @@ namespace Quest.Toad.Doe
 			foreach (DropListItem item in imageListBoxControl.Items)
 			{
 				NotificationInfo notification = new NotificationInfo(ObjectActivity.Drop, item.Trl);
-				string sql = DropSql(item.Trl);
-				if (sql != null)
+				ITrlDrop drop = item.Trl as ITrlDrop;
+				if (drop != null)
 				{
-					notification.Append(sql);
+					notification.Append(drop.GetDropSql(item.Options));
+					notification.ExtraTrls = drop.GetDropExtraTrls(item.Options);
 				}
 				info.NotificationInfo.Add(notification);
 			}
 			return info;
-		}
-
-		// The node's GetDropSql(object), given the node's DropOptions when it has them.
-		private static string DropSql(ITrl trl)
-		{
-			if (trl == null)
-			{
-				return null;
-			}
-			MethodInfo getDropSql = trl.GetType().GetMethod("GetDropSql", new Type[] { typeof(object) });
-			if (getDropSql == null)
-			{
-				return null;
-			}
-			PropertyInfo dropOptions = trl.GetType().GetProperty("DropOptions");
-			object options = dropOptions == null ? null : dropOptions.GetValue(trl, null);
-			return getDropSql.Invoke(trl, new object[] { options }) as string;
 		}
 	}
 }
@@ -567,6 +675,7 @@ namespace Quest.Toad.Doe.Components
 	{
 	}
 
+	// The object's name and schema; the schema box lists the connection's schemas.
 	public class NameSchemaControl : UserControl
 	{
 		private readonly Label nameLabel = new Label();
@@ -574,17 +683,30 @@ namespace Quest.Toad.Doe.Components
 		private readonly Label schemaLabel = new Label();
 		private readonly ComboBox schemaBox = new ComboBox();
 		private ITrl trl;
+		private string objectName = "";
 
 		public NameSchemaControl()
 		{
-			nameLabel.Dock = DockStyle.Top;
-			nameBox.Dock = DockStyle.Top;
-			schemaLabel.Dock = DockStyle.Top;
-			schemaBox.Dock = DockStyle.Top;
-			Controls.Add(nameBox);
-			Controls.Add(nameLabel);
-			Controls.Add(schemaBox);
-			Controls.Add(schemaLabel);
+			TableLayoutPanel layout = new TableLayoutPanel();
+			layout.Dock = DockStyle.Fill;
+			layout.ColumnCount = 2;
+			layout.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 70));
+			layout.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
+			nameLabel.TextAlign = ContentAlignment.MiddleLeft;
+			schemaLabel.TextAlign = ContentAlignment.MiddleLeft;
+			nameBox.Dock = DockStyle.Fill;
+			schemaBox.Dock = DockStyle.Fill;
+			layout.Controls.Add(schemaLabel, 0, 0);
+			layout.Controls.Add(schemaBox, 1, 0);
+			layout.Controls.Add(nameLabel, 0, 1);
+			layout.Controls.Add(nameBox, 1, 1);
+			Controls.Add(layout);
+			nameBox.TextChanged += delegate
+			{
+				string previous = objectName;
+				objectName = nameBox.Text;
+				DatabaseObjectChanged?.Invoke(this, new ChangingEventArgs(previous, objectName));
+			};
 		}
 
 		public event ChangingEventHandler DatabaseObjectChanged;
@@ -617,6 +739,7 @@ namespace Quest.Toad.Doe.Components
 			set { nameBox.Text = value; }
 		}
 
+		// A schema the list lacks is added to it; with no schema the first one listed is chosen.
 		public string ObjectSchema
 		{
 			get { return schemaBox.Text; }
@@ -625,6 +748,11 @@ namespace Quest.Toad.Doe.Components
 				if (!string.IsNullOrEmpty(value) && !schemaBox.Items.Contains(value))
 				{
 					schemaBox.Items.Add(value);
+				}
+				if (string.IsNullOrEmpty(value) && schemaBox.Items.Count > 0)
+				{
+					schemaBox.SelectedIndex = 0;
+					return;
 				}
 				schemaBox.SelectedItem = value;
 				schemaBox.Text = value;
@@ -651,6 +779,15 @@ namespace Quest.Toad.Doe.Components
 				trl = value;
 				if (trl != null && trl.Parser != null)
 				{
+					schemaBox.Items.Clear();
+					ITrlList schemas = trl.Connection == null ? null : trl.Connection.SchemaTrl as ITrlList;
+					if (schemas != null)
+					{
+						foreach (ITrl schema in schemas.GetTrls())
+						{
+							schemaBox.Items.Add(schema.Name);
+						}
+					}
 					ObjectSchema = trl.Parser.Schema;
 					ObjectName = trl.Parser.DatabaseObject;
 				}

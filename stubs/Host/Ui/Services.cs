@@ -1,6 +1,7 @@
 // Stand-in for the host program's action wiring and query builder engine (Quest.Toad.ActionManagement, .QueryBuilder): only what the ODBC plug-in uses.
 using System;
 using System.Collections;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using Quest.Toad.Db;
@@ -36,26 +37,47 @@ namespace Quest.Toad.ActionManagement
 		public IConnection Connection { get; private set; }
 	}
 
-	public class UIInvocationPoint
+	// Where an action was invoked: the connection and the nodes selected there.
+	public class UIInvocationPoint : IActionConnection
 	{
+		private readonly ITrl[] trls;
+
+		public UIInvocationPoint(IConnection connection, ITrl[] trls)
+		{
+			Connection = connection;
+			this.trls = trls;
+		}
+
+		public IConnection Connection { get; private set; }
+
 		public virtual IActionConnection GetConnection()
 		{
-			return null;
+			return this;
 		}
 
 		public virtual ITrl[] GetDataTrls()
 		{
-			return new ITrl[0];
+			return trls;
 		}
 	}
 
+	// An action's entry behind a menu or toolbar item; the host keeps one for each item.
 	public class UIActionEntry
 	{
+		private static readonly ConditionalWeakTable<BarItem, UIActionEntry> entries = new ConditionalWeakTable<BarItem, UIActionEntry>();
+
+		public UIActionEntry(BarItem item, UIInvocationPoint invocationPoint)
+		{
+			UIInvocationPoint = invocationPoint;
+			entries.Add(item, this);
+		}
+
 		public UIInvocationPoint UIInvocationPoint { get; set; }
 
 		public static UIActionEntry GetUIActionEntry(BarItem item)
 		{
-			return null;
+			UIActionEntry entry;
+			return entries.TryGetValue(item, out entry) ? entry : null;
 		}
 	}
 

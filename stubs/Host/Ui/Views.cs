@@ -102,16 +102,25 @@ namespace Quest.Toad.Editor
 		}
 	}
 
+	// A SQL editor document: the text, and below it the rows its statement returned.
 	public class EditorForm : Form
 	{
 		private readonly EditorControl editorControl;
+		private readonly DataGridView results = new DataGridView();
 
 		public EditorForm()
 		{
 			editorControl = new EditorControl();
 			editorControl.Dock = DockStyle.Fill;
 			editorControl.EditorForm = this;
+			results.Name = "results";
+			results.Dock = DockStyle.Bottom;
+			results.Height = 160;
+			results.ReadOnly = true;
 			Controls.Add(editorControl);
+			Controls.Add(results);
+			Text = "Editor";
+			ClientSize = new System.Drawing.Size(600, 400);
 		}
 
 		public IConnection Connection
@@ -126,13 +135,49 @@ namespace Quest.Toad.Editor
 			set { editorControl.SelectedDatabase = value; }
 		}
 
+		public string Sql
+		{
+			get { return editorControl.Editor.Text; }
+		}
+
+		// The rows of the last statement run, and its error when it failed.
+		public DataTable Result { get; private set; }
+		public Exception Error { get; private set; }
+
 		public void ReceiveSql(string sql)
 		{
 			editorControl.Editor.Text = sql;
 		}
 
+		// Runs the editor's statement on the connection, in the editor's schema when one is chosen.
 		public void ExecuteSqlStatement()
 		{
+			IDbConnection db = Connection.Db(ConnectionType.Default);
+			try
+			{
+				if (!string.IsNullOrEmpty(SelectedDatabase))
+					Connection.ChangeSchema(db, SelectedDatabase);
+				using (IDbCommand command = db.CreateCommand())
+				{
+					command.CommandText = editorControl.SendSql();
+					using (IDataReader reader = command.ExecuteReader())
+					{
+						Result = new DataTable();
+						Result.Load(reader);
+					}
+				}
+				Error = null;
+			}
+			catch (Exception e)
+			{
+				Result = null;
+				Error = Quest.Toad.Notification.NotificationManager.Exception(this, e);
+			}
+			finally
+			{
+				Connection.Release(db);
+			}
+			results.DataSource = Result;
 		}
 	}
 
@@ -144,13 +189,45 @@ namespace Quest.Toad.Editor
 		}
 	}
 
+	// A statement's bind variables, a row each: the name, the type and the value typed.
 	public class BindParameterControl : UserControl
 	{
-		public object Variables { get; set; }
+		private readonly DataGridView grid = new DataGridView();
+		private IDataParameter[] parameters = new IDataParameter[0];
+
+		public BindParameterControl()
+		{
+			grid.Name = "variables";
+			grid.Dock = DockStyle.Fill;
+			grid.AllowUserToAddRows = false;
+			grid.RowHeadersVisible = false;
+			grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+			grid.Columns.Add("Name", "Name");
+			grid.Columns.Add("Type", "Type");
+			grid.Columns.Add("Value", "Value");
+			grid.Columns[0].ReadOnly = true;
+			grid.Columns[1].ReadOnly = true;
+			Controls.Add(grid);
+		}
+
+		public object Variables
+		{
+			get { return parameters; }
+			set
+			{
+				parameters = (IDataParameter[])value;
+				grid.Rows.Clear();
+				foreach (IDataParameter parameter in parameters)
+					grid.Rows.Add(parameter.ParameterName, parameter.DbType, parameter.Value);
+			}
+		}
 
 		public IDataParameter[] GetParameters()
 		{
-			return new IDataParameter[0];
+			grid.EndEdit();
+			for (int i = 0; i < parameters.Length; i++)
+				parameters[i].Value = grid.Rows[i].Cells["Value"].Value ?? "";
+			return parameters;
 		}
 	}
 
@@ -160,7 +237,21 @@ namespace Quest.Toad.Editor
 		{
 			ParameterControl = new BindParameterControl();
 			ParameterControl.Dock = DockStyle.Fill;
+			FlowLayoutPanel buttons = new FlowLayoutPanel();
+			buttons.Dock = DockStyle.Bottom;
+			buttons.FlowDirection = FlowDirection.RightToLeft;
+			buttons.Height = 36;
+			Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
+			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
+			buttons.Controls.Add(cancel);
+			buttons.Controls.Add(ok);
 			Controls.Add(ParameterControl);
+			Controls.Add(buttons);
+			AcceptButton = ok;
+			CancelButton = cancel;
+			Text = "Bind Variables";
+			StartPosition = FormStartPosition.CenterScreen;
+			ClientSize = new System.Drawing.Size(420, 220);
 		}
 
 		public BindParameterControl ParameterControl { get; private set; }

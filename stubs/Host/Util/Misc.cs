@@ -1,5 +1,6 @@
 // Stand-in for the host program's small utility types (Quest.Toad.Util): only what the ODBC plug-in calls.
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Threading;
 using System.Windows.Forms;
@@ -72,23 +73,35 @@ namespace Quest.Toad.Util
 	{
 		public IConnection Connection { get; set; }
 
+		// The documents opened in the main window, latest last.
+		public List<Control> Documents { get; } = new List<Control>();
+
 		public void AddDocument(Control document)
 		{
+			Documents.Add(document);
 		}
 	}
 
+	// The values last given to bind variables, by name: a statement's variables start with them.
 	public class BindVariableStore
 	{
-		private object variables;
+		private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
 		public object Filtered(IDataParameter[] parameters)
 		{
+			foreach (IDataParameter parameter in parameters)
+			{
+				object value;
+				if (values.TryGetValue(parameter.ParameterName, out value))
+					parameter.Value = value;
+			}
 			return parameters;
 		}
 
-		public void Update(object values)
+		public void Update(object variables)
 		{
-			variables = values;
+			foreach (IDataParameter parameter in (IDataParameter[])variables)
+				values[parameter.ParameterName] = parameter.Value;
 		}
 	}
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.Utils;
@@ -24,16 +25,12 @@ namespace DevExpress.XtraGrid
 
 		public GridView MainView { get; private set; }
 
+		// Binds the data source anew, so that rows added to or removed from a plain list show.
 		public void RefreshDataSource()
 		{
-			if (DataSource != null && BindingContext != null)
-			{
-				CurrencyManager manager = BindingContext[DataSource, DataMember] as CurrencyManager;
-				if (manager != null)
-				{
-					manager.Refresh();
-				}
-			}
+			object source = DataSource;
+			DataSource = null;
+			DataSource = source;
 			MainView.ApplyColumns();
 		}
 	}
@@ -83,6 +80,30 @@ namespace DevExpress.XtraGrid.Columns
 			OptionsColumn.ReadOnly = source.OptionsColumn.ReadOnly;
 		}
 
+		// The grid column for this column's editor: an unbound combo box for a combo editor (the
+		// view shows and posts its choice), a check box for a check editor, an unbound text column
+		// for a field the grid did not bind; else the grid's own column.
+		internal DataGridViewColumn CreateEditorColumn(DataGridViewColumn column)
+		{
+			RepositoryItemComboBox combo = ColumnEdit as RepositoryItemComboBox;
+			DataGridViewColumn result = column;
+			if (combo != null)
+			{
+				DataGridViewComboBoxColumn comboColumn = column as DataGridViewComboBoxColumn ?? new DataGridViewComboBoxColumn { Name = FieldName };
+				comboColumn.Items.Clear();
+				foreach (object item in combo.Items)
+				{
+					comboColumn.Items.Add(item.ToString());
+				}
+				return comboColumn;
+			}
+			if (ColumnEdit is RepositoryItemCheckEdit && !(column is DataGridViewCheckBoxColumn))
+			{
+				result = new DataGridViewCheckBoxColumn { Name = FieldName, DataPropertyName = column == null ? null : column.DataPropertyName };
+			}
+			return result ?? new DataGridViewTextBoxColumn { Name = FieldName };
+		}
+
 		internal void ApplyTo(DataGridViewColumn column)
 		{
 			if (Caption != null)
@@ -93,10 +114,6 @@ namespace DevExpress.XtraGrid.Columns
 			column.Width = Width;
 			column.ReadOnly = OptionsColumn.ReadOnly || !OptionsColumn.AllowEdit;
 			column.Resizable = OptionsColumn.AllowSize && !OptionsColumn.FixedWidth ? DataGridViewTriState.True : DataGridViewTriState.False;
-			if (VisibleIndex >= 0 && VisibleIndex < column.DataGridView.Columns.Count)
-			{
-				column.DisplayIndex = VisibleIndex;
-			}
 		}
 	}
 
@@ -322,7 +339,13 @@ namespace DevExpress.XtraGrid.Views.Grid
 			{
 				if (e.RowIndex >= 0 && e.ColumnIndex >= 0)
 				{
-					CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(e.RowIndex, ColumnOf(e.ColumnIndex), grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value));
+					GridColumn column = ColumnOf(e.ColumnIndex);
+					object value = grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
+					if (column != null && grid.Columns[e.ColumnIndex] is DataGridViewComboBoxColumn)
+					{
+						value = PostChoice(e.RowIndex, column, value);
+					}
+					CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(e.RowIndex, column, value));
 				}
 			};
 			grid.MouseDown += delegate(object sender, MouseEventArgs e)
@@ -330,7 +353,66 @@ namespace DevExpress.XtraGrid.Views.Grid
 				MouseDown?.Invoke(this, e);
 			};
 			grid.CellPainting += OnCellPainting;
+			grid.CellFormatting += OnCellFormatting;
 			grid.DataBindingComplete += delegate { ApplyColumns(); };
+			// A check editor tells of its new value as soon as it is clicked, before the grid posts it.
+			grid.CurrentCellDirtyStateChanged += delegate
+			{
+				GridColumn column = grid.CurrentCell == null ? null : ColumnOf(grid.CurrentCell.ColumnIndex);
+				if (grid.IsCurrentCellDirty && column != null && column.ColumnEdit is RepositoryItemCheckEdit)
+				{
+					column.ColumnEdit.OnEditValueChanged(grid.EditingControl ?? (object)grid);
+				}
+			};
+			// A combo editor closes when its value is chosen.
+			grid.CellEndEdit += delegate(object sender, DataGridViewCellEventArgs e)
+			{
+				GridColumn column = e.ColumnIndex >= 0 ? ColumnOf(e.ColumnIndex) : null;
+				RepositoryItemComboBox combo = column == null ? null : column.ColumnEdit as RepositoryItemComboBox;
+				if (combo != null)
+				{
+					combo.OnClosed(grid);
+				}
+			};
+			grid.DataError += delegate(object sender, DataGridViewDataErrorEventArgs e)
+			{
+				e.ThrowException = false;
+			};
+		}
+
+		// Unbound columns (a field the grid did not bind, a combo editor's field) show the row's
+		// field.
+		private void OnCellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+		{
+			GridColumn column = e.RowIndex >= 0 && e.ColumnIndex >= 0 ? ColumnOf(e.ColumnIndex) : null;
+			if (column != null && string.IsNullOrEmpty(grid.Columns[e.ColumnIndex].DataPropertyName))
+			{
+				object value = FieldValue(e.RowIndex, column);
+				e.Value = value == null ? "" : value.ToString();
+				e.FormattingApplied = true;
+			}
+		}
+
+		// A combo cell's choice is the editor's item shown as its text; it goes to the row's field.
+		private object PostChoice(int rowHandle, GridColumn column, object text)
+		{
+			object row = GetRow(rowHandle);
+			foreach (object item in ((RepositoryItemComboBox)column.ColumnEdit).Items)
+			{
+				if (text != null && item.ToString() == text.ToString() && row != null)
+				{
+					row.GetType().GetProperty(column.FieldName).SetValue(row, item, null);
+					return item;
+				}
+			}
+			return text;
+		}
+
+		private object FieldValue(int rowHandle, GridColumn column)
+		{
+			object row = GetRow(rowHandle);
+			System.Reflection.PropertyInfo property = row == null ? null : row.GetType().GetProperty(column.FieldName);
+			return property == null ? null : property.GetValue(row, null);
 		}
 
 		private void OnCellPainting(object sender, DataGridViewCellPaintingEventArgs e)
@@ -341,10 +423,16 @@ namespace DevExpress.XtraGrid.Views.Grid
 				return;
 			}
 			string text = e.FormattedValue == null ? "" : e.FormattedValue.ToString();
-			RowCellCustomDrawEventArgs args = new RowCellCustomDrawEventArgs(e.Graphics, e.CellBounds, column, e.Value, text);
+			object value = string.IsNullOrEmpty(grid.Columns[e.ColumnIndex].DataPropertyName) ? FieldValue(e.RowIndex, column) : e.Value;
+			RowCellCustomDrawEventArgs args = new RowCellCustomDrawEventArgs(e.Graphics, e.CellBounds, column, value, text);
 			e.PaintBackground(e.ClipBounds, (e.State & DataGridViewElementStates.Selected) != 0);
 			CustomDrawCell(this, args);
-			if (!string.IsNullOrEmpty(args.DisplayText))
+			// A cell whose text the handler left alone is drawn as usual over what it drew.
+			if (args.DisplayText == text)
+			{
+				e.Paint(e.ClipBounds, e.PaintParts & ~(DataGridViewPaintParts.Background | DataGridViewPaintParts.SelectionBackground));
+			}
+			else if (!string.IsNullOrEmpty(args.DisplayText))
 			{
 				TextRenderer.DrawText(e.Graphics, args.DisplayText, e.CellStyle.Font, e.CellBounds, e.CellStyle.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
 			}
@@ -364,12 +452,44 @@ namespace DevExpress.XtraGrid.Views.Grid
 			return Columns.ColumnByFieldName(field);
 		}
 
+		// Once the view has columns of its own, the grid shows those alone, each with its editor.
 		internal void ApplyColumns()
 		{
 			if (grid == null)
 			{
 				return;
 			}
+			foreach (GridColumn settings in Columns)
+			{
+				// A new binding may have added the field's own column next to its editor column.
+				DataGridViewColumn column = null;
+				foreach (DataGridViewColumn same in new List<DataGridViewColumn>(grid.Columns.Cast<DataGridViewColumn>()))
+				{
+					if (same.Name != settings.FieldName)
+					{
+						continue;
+					}
+					if (column == null)
+					{
+						column = same;
+					}
+					else
+					{
+						grid.Columns.Remove(same);
+					}
+				}
+				DataGridViewColumn editorColumn = settings.CreateEditorColumn(column);
+				if (editorColumn != column)
+				{
+					int index = column == null ? grid.Columns.Count : column.Index;
+					if (column != null)
+					{
+						grid.Columns.Remove(column);
+					}
+					grid.Columns.Insert(index, editorColumn);
+				}
+			}
+			List<DataGridViewColumn> order = new List<DataGridViewColumn>();
 			foreach (DataGridViewColumn column in grid.Columns)
 			{
 				GridColumn settings = ColumnOf(column.Index);
@@ -377,7 +497,32 @@ namespace DevExpress.XtraGrid.Views.Grid
 				{
 					settings.ApplyTo(column);
 				}
+				else if (Columns.Count > 0)
+				{
+					column.Visible = false;
+				}
+				order.Add(column);
 			}
+			order.Sort((a, b) => DisplayRank(a).CompareTo(DisplayRank(b)));
+			for (int i = 0; i < order.Count; i++)
+			{
+				if (order[i].Index != i)
+				{
+					grid.Columns.Remove(order[i]);
+					grid.Columns.Insert(i, order[i]);
+				}
+			}
+			foreach (DataGridViewColumn column in order)
+			{
+				column.DisplayIndex = column.Index;
+			}
+		}
+
+		// Shown columns by their visible index, then the others as they are.
+		private int DisplayRank(DataGridViewColumn column)
+		{
+			GridColumn settings = ColumnOf(column.Index);
+			return settings != null && column.Visible ? settings.VisibleIndex : grid.Columns.Count + column.Index;
 		}
 
 		public GridHitInfo CalcHitInfo(Point point)
@@ -409,6 +554,10 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 		public void SynchronizeData(GridView source)
 		{
+			if (source == null)
+			{
+				return;
+			}
 			Columns.Clear();
 			foreach (GridColumn column in source.Columns)
 			{

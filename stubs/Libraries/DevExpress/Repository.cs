@@ -17,6 +17,11 @@ namespace DevExpress.XtraEditors.Repository
 		public event EventHandler EditValueChanged;
 		public event ConvertEditValueEventHandler ParseEditValue;
 
+		internal void OnEditValueChanged(object editor)
+		{
+			EditValueChanged?.Invoke(editor, EventArgs.Empty);
+		}
+
 		public void BeginInit()
 		{
 		}
@@ -77,6 +82,11 @@ namespace DevExpress.XtraEditors.Repository
 		}
 
 		public event ClosedEventHandler Closed;
+
+		internal void OnClosed(object editor)
+		{
+			Closed?.Invoke(editor, new ClosedEventArgs());
+		}
 	}
 
 	public class RepositoryItemImageComboBox : RepositoryItemComboBox

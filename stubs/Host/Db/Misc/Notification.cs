@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 
+using Quest.Toad.Cache;
 using Quest.Toad.Db;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Gui.Confirmations;
@@ -72,10 +73,38 @@ namespace Quest.Toad.Notification
 
 		public static void DBObjectAlert(object sender, ITrl trl, ObjectActivity activity, string sql)
 		{
+			DBObjectAlert(sender, trl, activity, sql, null, null, null);
 		}
 
+		// Tells the browser's cached nodes of the object, and of the list it is in, that the
+		// object was created, dropped or changed.
 		public static void DBObjectAlert(object sender, ITrl trl, ObjectActivity activity, string sql, string oldName, string newName, object data)
 		{
+			if (trl == null)
+				return;
+			var args = new DBObjectEventArgs();
+			foreach (SimpleObjectCache cache in LiveCache.Entries())
+			{
+				if (cache.Trl == null || !(SameNode(cache.Trl, trl) || ListOf(cache.Trl, trl)))
+					continue;
+				if (activity == ObjectActivity.Create)
+					cache.DBObjectCreateNotification(sender, args);
+				else if (activity == ObjectActivity.Drop)
+					cache.DBObjectDropNotification(sender, args);
+				else
+					cache.DBObjectAlterNotification(sender, args);
+			}
+		}
+
+		private static bool SameNode(ITrl a, ITrl b)
+		{
+			return a.Location.TrimEnd('/') == b.Location.TrimEnd('/');
+		}
+
+		private static bool ListOf(ITrl list, ITrl trl)
+		{
+			return list.Parser.DatabaseObject == null && list.Parser.Type == trl.Parser.Type
+				&& trl.Location.StartsWith(list.Location.TrimEnd('/') + "/", StringComparison.Ordinal);
 		}
 
 		private static object[] Subscribers()
