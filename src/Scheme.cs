@@ -456,7 +456,7 @@ namespace Quest.Toad.Odbc {
 
 				// The owner is added only for three-part drivers and only when it differs from the
 				// schema.
-				if (numSchemaArgs > 2 && trlParser.Extra != null && trlParser.Extra[0] != trlParser.Schema) {
+				if (numSchemaArgs > 2 && trlParser.Extra != null && !string.IsNullOrEmpty(trlParser.Extra[0]) && trlParser.Extra[0] != trlParser.Schema) {
 					objName.Append(".");
 					if (quotingSchema.NeedsQuoteInSql(conn, trlParser.Extra[0])) {
 						objName.Append(quotingSchema.Quote(conn, trlParser.Extra[0], true));

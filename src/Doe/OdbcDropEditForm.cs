@@ -29,6 +29,7 @@ namespace Quest.Toad.Odbc.Doe
 		public OdbcDropEditForm()
 			: base()
 		{
+			InitializeComponent();
 		}
 
 		protected override ScriptEngine CreateScriptEngine()

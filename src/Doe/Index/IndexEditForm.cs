@@ -68,7 +68,7 @@ namespace Quest.Toad.Odbc.Doe.Index {
 
 			NotificationInfo notificationInfo = new NotificationInfo(Quest.Toad.Notification.ObjectActivity.Create, Trl);
 
-			TableTrl table = (TableTrl) Trl;
+			TableTrl table = Trl as TableTrl ?? ((IndexTrl) Trl).Table;
 
 			notificationInfo.Append("CREATE ");
 			// The checkbox means non-unique, so UNIQUE is written only when it is cleared.

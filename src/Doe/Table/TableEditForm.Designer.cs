@@ -197,7 +197,7 @@ namespace Quest.Toad.Odbc.Doe.Table
                     }
                     else
                     {
-                        ninfo.Append(string.Format(" DEFAULT '{0}'",column.DefaultValue));
+                        ninfo.Append(string.Format(" DEFAULT {0}",column.DefaultValue));
                     }
                 }
 

@@ -81,7 +81,11 @@ namespace Quest.Toad.Odbc.Scheme.IndexTab
                 }
             }
 
-            sb.Append(".");
+            // An index of a driver without schemas is named alone.
+            if (sb.Length > "DROP INDEX ".Length)
+            {
+                sb.Append(".");
+            }
             if (scheme.NeedsQuoteInSql(Connection, this.Name))
             {
                 sb.Append(scheme.Quote(Connection, this.Name, true));
