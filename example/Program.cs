@@ -61,6 +61,14 @@ namespace Example
 						connection.Release(db);
 					}
 					return 0;
+				case "edit":
+					return Edit(connection, args);
+				case "drop":
+					return Drop(connection, args);
+				case "execute":
+					return Execute(connection, args);
+				case "actions":
+					return Actions(connection, args);
 				case "support-info":
 					Console.WriteLine(connection.SupportBundleInfo);
 					return 0;
