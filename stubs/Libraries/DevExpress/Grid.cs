@@ -374,10 +374,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 					combo.OnClosed(grid);
 				}
 			};
-			grid.DataError += delegate(object sender, DataGridViewDataErrorEventArgs e)
-			{
-				e.ThrowException = false;
-			};
 		}
 
 		// Unbound columns (a field the grid did not bind, a combo editor's field) show the row's
