@@ -88,9 +88,18 @@ namespace Example
 		{
 			ToolStripItem item = All(editor).OfType<ToolStrip>().SelectMany(strip => strip.Items.Find(name, false)).FirstOrDefault();
 			if (item != null)
+			{
 				item.PerformClick();
-			else
-				((IButtonControl)Find(editor, name)).PerformClick();
+				return;
+			}
+			Control button = Find(editor, name);
+			// A button on a page of a tab control is pressed with its page shown.
+			for (Control page = button.Parent; page != null; page = page.Parent)
+			{
+				if (page is TabPage)
+					((TabControl)page.Parent).SelectedTab = (TabPage)page;
+			}
+			((IButtonControl)button).PerformClick();
 		}
 
 		private static IEnumerable<Control> All(Control parent)

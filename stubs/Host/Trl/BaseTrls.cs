@@ -40,6 +40,7 @@ namespace Quest.Toad.Trl
 			}
 		}
 
+		// The last part of the location (an index under its table: the index).
 		public virtual string Name
 		{
 			// The last part of the location that names a node: a part below the owner, else the object, schema or type.

@@ -109,7 +109,7 @@ namespace Quest.Toad.Cache
 		// hold it (same type, their schema unset or the object's) hear of every activity.
 		internal static void ObjectAlert(object sender, ITrl trl, ObjectActivity activity)
 		{
-			if (trl == null || activity == ObjectActivity.None || activity == ObjectActivity.Clear)
+			if (trl == null || activity == ObjectActivity.Clear)
 			{
 				return;
 			}

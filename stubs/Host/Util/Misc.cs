@@ -84,18 +84,26 @@ namespace Quest.Toad.Util
 		}
 	}
 
+	// The values last given to bind variables, by name: a statement's variables start with them.
 	public class BindVariableStore
 	{
-		private object variables;
+		private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
 		public object Filtered(IDataParameter[] parameters)
 		{
+			foreach (IDataParameter parameter in parameters)
+			{
+				object value;
+				if (values.TryGetValue(parameter.ParameterName, out value))
+					parameter.Value = value;
+			}
 			return parameters;
 		}
 
-		public void Update(object values)
+		public void Update(object variables)
 		{
-			variables = values;
+			foreach (IDataParameter parameter in (IDataParameter[])variables)
+				values[parameter.ParameterName] = parameter.Value;
 		}
 	}
 }

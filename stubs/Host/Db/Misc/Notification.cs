@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 
+using Quest.Toad.Cache;
 using Quest.Toad.Db;
 using Quest.Toad.Exceptions;
 using Quest.Toad.Gui.Confirmations;
