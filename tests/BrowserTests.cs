@@ -13,6 +13,7 @@ using Quest.Toad.Odbc.Scheme.ScriptTab;
 using Quest.Toad.Odbc.Scheme.TableList;
 using Quest.Toad.Trl;
 using Xunit;
+using static Quest.Toad.Odbc.Tests.Sources;
 
 namespace Quest.Toad.Odbc.Tests
 {
@@ -25,7 +26,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void RootListsTheObjectTypesOfTheDefinition()
 		{
-			Browse(Sources.NewSqlite(), connection =>
+			Use(Sources.NewSqlite(), connection =>
 			{
 				ITrl root = TrlScheme.CreateTrl(connection.TypeTrlPath, connection);
 				Assert.Equal(new[] { "Tables", "Views", "Procedures", "Databases" }, Names(root));
@@ -36,7 +37,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void SqliteTableListHoldsItsTables()
 		{
-			Browse(Sources.NewSqlite(), connection =>
+			Use(Sources.NewSqlite(), connection =>
 			{
 				ITrl tables = Resolve(connection, "TABLE");
 				Assert.Equal(new[] { "customers", "orders" }, Names(tables));
@@ -47,7 +48,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void SqliteViewListHoldsItsView()
 		{
-			Browse(Sources.NewSqlite(), connection =>
+			Use(Sources.NewSqlite(), connection =>
 			{
 				Assert.Equal(new[] { "big_orders" }, Names(Resolve(connection, "VIEW")));
 			});
@@ -56,7 +57,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void ColumnsTabAndColumnListNameTheTableColumns()
 		{
-			Browse(Sources.NewSqlite(), connection =>
+			Use(Sources.NewSqlite(), connection =>
 			{
 				ITrl orders = Resolve(connection, "TABLE//orders/");
 				FastTable columns = Rows(Tab(orders, "Columns"));
@@ -69,7 +70,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void IndexesTabListsTheTableIndexes()
 		{
-			Browse(Sources.NewSqlite(), connection =>
+			Use(Sources.NewSqlite(), connection =>
 			{
 				FastTable indexes = Rows(Tab(Resolve(connection, "TABLE//orders/"), "Indexes"));
 				Assert.Contains("orders_customer", Column(indexes, "INDEX_NAME"));
@@ -79,7 +80,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void PrimaryKeysTabNamesTheKeyColumn()
 		{
-			Browse(Sources.NewSqlite(), connection =>
+			Use(Sources.NewSqlite(), connection =>
 			{
 				FastTable keys = Rows(Tab(Resolve(connection, "TABLE//customers/"), "Primary Keys"));
 				Assert.Equal(new object[] { "id" }, Column(keys, "COLUMN_NAME"));
@@ -89,7 +90,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void ForeignKeysTabNamesTheReferencedTable()
 		{
-			Browse(Sources.NewSqlite(), connection =>
+			Use(Sources.NewSqlite(), connection =>
 			{
 				FastTable keys = Rows(Tab(Resolve(connection, "TABLE//orders/"), "Foreign Keys"));
 				Assert.Equal(new object[] { "customers" }, Column(keys, "PKTABLE_NAME"));
@@ -100,7 +101,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void DataTypeListHoldsTheDriversTypes()
 		{
-			Browse(Sources.NewSqlite(), connection =>
+			Use(Sources.NewSqlite(), connection =>
 			{
 				List<string> types = Names(Resolve(connection, "DATATYPES"));
 				Assert.Contains("integer", types);
@@ -111,7 +112,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void SchemalessSourceNamesObjectsByOnePart()
 		{
-			Browse(Sources.NewSqlite(), connection =>
+			Use(Sources.NewSqlite(), connection =>
 			{
 				Assert.Equal(1, OdbcScheme.NumSchemaArgs(connection, null));
 				Assert.Equal("orders", TrlScheme.ObjectName(Resolve(connection, "TABLE//orders/")));
@@ -126,7 +127,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void ListsOfAbsentObjectKindsRunToTheirEmptyOrErrorResult()
 		{
-			Browse(Sources.NewSqlite(), connection =>
+			Use(Sources.NewSqlite(), connection =>
 			{
 				Assert.Empty(Names(Resolve(connection, "SYNONYM")));
 				// Access queries are the source's views and procedures.
@@ -138,7 +139,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void LiveCacheDropsTheTableListWhenATableIsCreatedOrDropped()
 		{
-			Browse(Sources.NewSqlite(), connection =>
+			Use(Sources.NewSqlite(), connection =>
 			{
 				ITrl tables = Resolve(connection, "TABLE");
 				Assert.DoesNotContain("notes", Names(tables));
@@ -158,7 +159,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void DefinitionListsComeFromSchemaCollectionsAndSql()
 		{
-			Browse(Sources.NewSqlite(), connection =>
+			Use(Sources.NewSqlite(), connection =>
 			{
 				SchemeDefinition definition = new SchemeDefinition(WriteDefinition());
 				Assert.Equal(new[] { "Things", "Views", "Databases" }, Names(definition.CreateTypeTrl(connection)));
@@ -170,7 +171,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void DefinitionTabsShowBasicScriptAndRelationData()
 		{
-			Browse(Sources.NewSqlite(), connection =>
+			Use(Sources.NewSqlite(), connection =>
 			{
 				ITrl orders = Tab(Things(connection, new SchemeDefinition(WriteDefinition())), "orders");
 				Assert.Equal(new[] { "Columns", "Source", "Relations" }, Names(orders));
@@ -201,7 +202,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void PostgresSchemasHoldTheObjectTypes()
 		{
-			Browse(Sources.Postgres, connection =>
+			Use(Sources.Postgres, connection =>
 			{
 				Assert.Contains("shop", Names(Resolve(connection, "DATABASE")));
 				Assert.Equal(new[] { "TABLE/shop", "VIEW/shop", "PROCEDURE/shop" },
@@ -212,7 +213,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void PostgresOwnersOfTheCatalogIncludeTheSchema()
 		{
-			Browse(Sources.Postgres, connection =>
+			Use(Sources.Postgres, connection =>
 			{
 				string catalog = (string)new System.Data.Odbc.OdbcConnectionStringBuilder(Sources.Postgres)["Database"];
 				Assert.Contains("shop", Names(Resolve(connection, "USER/" + catalog)));
@@ -222,7 +223,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void PostgresTablesAreNamedByTheirSchema()
 		{
-			Browse(Sources.Postgres, connection =>
+			Use(Sources.Postgres, connection =>
 			{
 				Assert.Equal(new[] { "customers", "orders" }, Names(Resolve(connection, "TABLE/shop")));
 				ITrl orders = Resolve(connection, "TABLE/shop/orders/");
@@ -235,7 +236,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void SystemTablesAreListedOnlyWithIncludeSystemTables()
 		{
-			Browse(Sources.Postgres, connection =>
+			Use(Sources.Postgres, connection =>
 			{
 				Assert.DoesNotContain("pg_class", Names(Resolve(connection, "TABLE/pg_catalog")));
 				((OdbcConnectMediator)connection.ConnectOptions).IncludeSystemTables = true;
@@ -246,7 +247,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void PostgresViewListAndViewScript()
 		{
-			Browse(Sources.Postgres, connection =>
+			Use(Sources.Postgres, connection =>
 			{
 				Assert.Equal(new[] { "big_orders" }, Names(Resolve(connection, "VIEW/shop")));
 				FastTable script = Rows(Tab(Resolve(connection, "VIEW/shop/big_orders/"), "Script"));
@@ -257,7 +258,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void PostgresFunctionHasItsParametersAndSource()
 		{
-			Browse(Sources.Postgres, connection =>
+			Use(Sources.Postgres, connection =>
 			{
 				ITrl function = Children(Resolve(connection, "PROCEDURE/shop")).Single();
 				Assert.Equal("order_total", function.Name);
@@ -271,7 +272,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void PostgresPrivilegesTabListsTheGrants()
 		{
-			Browse(Sources.Postgres, connection =>
+			Use(Sources.Postgres, connection =>
 			{
 				FastTable grants = Rows(Tab(Resolve(connection, "TABLE/shop/orders/"), "Privileges"));
 				Assert.Contains(grants.Rows, r => "odbcuser".Equals(r["GRANTEE"]) && "SELECT".Equals(r["PRIVILEGE"]));
@@ -281,7 +282,7 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void PostgresTableRelationsJoinBothEndsByColumn()
 		{
-			Browse(Sources.Postgres, connection =>
+			Use(Sources.Postgres, connection =>
 			{
 				TableTrl orders = (TableTrl)Resolve(connection, "TABLE/shop/orders/");
 				TrlRelation relation = orders.GetReferedBy().Single();
@@ -297,28 +298,12 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void LocationsTakeTheOwnerGivenAndNoneFromTheDriverWithoutOwners()
 		{
-			Browse(Sources.Postgres, connection =>
+			Use(Sources.Postgres, connection =>
 			{
 				ITrl byParts = connection.Scheme.ImplementTrl("TABLE", "shop", "\"orders\"", "shop", "other", connection);
 				Assert.Equal(connection.TypeTrlPath + "TABLE/shop/orders/shop", byParts.Location);
 				Assert.Equal(connection.TypeTrlPath + "TABLE/shop/orders/", Resolve(connection, "TABLE/shop/orders").Location);
 			});
-		}
-
-		/// <summary>
-		/// Runs the test on an open connection to the source, closed afterwards.
-		/// </summary>
-		private static void Browse(string source, Action<OdbcToadConnection> test)
-		{
-			OdbcToadConnection connection = Sources.Connect(source);
-			try
-			{
-				test(connection);
-			}
-			finally
-			{
-				connection.Close();
-			}
 		}
 
 		/// <summary>
@@ -360,11 +345,6 @@ namespace Quest.Toad.Odbc.Tests
 			return things.BaseTrlImplementation.CreateTrl(connection, connection.TypeTrlPath + "THING/<None>", things);
 		}
 
-		private static ITrl Resolve(OdbcToadConnection connection, string location)
-		{
-			return TrlScheme.CreateTrl(connection.TypeTrlPath + location, connection);
-		}
-
 		private static TrlCollection Children(ITrl trl)
 		{
 			return ((ITrlList)trl).GetTrls();
@@ -373,11 +353,6 @@ namespace Quest.Toad.Odbc.Tests
 		private static List<string> Names(ITrl trl)
 		{
 			return Children(trl).Select(t => t.Name).ToList();
-		}
-
-		private static ITrl Tab(ITrl trl, string name)
-		{
-			return Children(trl).Single(t => t.Name == name);
 		}
 
 		private static FastTable Rows(ITrl tab)

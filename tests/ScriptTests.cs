@@ -13,6 +13,7 @@ using Quest.Toad.Odbc.Scheme.ViewList;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Xunit;
+using static Quest.Toad.Odbc.Tests.Sources;
 
 namespace Quest.Toad.Odbc.Tests
 {
@@ -147,17 +148,18 @@ namespace Quest.Toad.Odbc.Tests
 		/// </summary>
 		private static void Run(string source, Action<OdbcToadConnection> test)
 		{
-			OdbcToadConnection connection = Sources.Connect(source);
-			try
+			Use(source, connection =>
 			{
-				test(connection);
-			}
-			finally
-			{
-				foreach (EditorForm editor in Editors(connection))
-					editor.Dispose();
-				connection.Close();
-			}
+				try
+				{
+					test(connection);
+				}
+				finally
+				{
+					foreach (EditorForm editor in Editors(connection))
+						editor.Dispose();
+				}
+			});
 		}
 
 		/// <summary>
@@ -176,16 +178,6 @@ namespace Quest.Toad.Odbc.Tests
 		private static string Lines(params string[] lines)
 		{
 			return string.Join(Environment.NewLine, lines);
-		}
-
-		private static ITrl Resolve(OdbcToadConnection connection, string location)
-		{
-			return TrlScheme.CreateTrl(connection.TypeTrlPath + location, connection);
-		}
-
-		private static ITrl Tab(ITrl trl, string name)
-		{
-			return ((ITrlList)trl).GetTrls().Single(t => t.Name == name);
 		}
 	}
 }

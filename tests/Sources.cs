@@ -1,7 +1,9 @@
 using System;
 using System.Data.Odbc;
 using System.IO;
+using System.Linq;
 using Quest.Toad.Loading;
+using Quest.Toad.Trl;
 using Quest.Toad.Util;
 using Xunit;
 
@@ -67,6 +69,38 @@ namespace Quest.Toad.Odbc.Tests
 			Global.MainForm.Connection = connection;
 			Global.CurrentConnection = connection;
 			return connection;
+		}
+
+		/// <summary>
+		/// Runs a test on an open connection to the source, closed afterwards.
+		/// </summary>
+		public static void Use(string connectString, Action<OdbcToadConnection> test)
+		{
+			OdbcToadConnection connection = Connect(connectString);
+			try
+			{
+				test(connection);
+			}
+			finally
+			{
+				connection.Close();
+			}
+		}
+
+		/// <summary>
+		/// The node at a location below the connection's prefix, resolved through its scheme.
+		/// </summary>
+		public static ITrl Resolve(OdbcToadConnection connection, string location)
+		{
+			return TrlScheme.CreateTrl(connection.TypeTrlPath + location, connection);
+		}
+
+		/// <summary>
+		/// The child of a node that has the given name.
+		/// </summary>
+		public static ITrl Tab(ITrl trl, string name)
+		{
+			return ((ITrlList)trl).GetTrls().Single(t => t.Name == name);
 		}
 
 		public static OdbcToadConnection Create(string connectString)
