@@ -127,7 +127,7 @@ namespace Quest.Toad.NativeOdbc
 		// database to change to.
 		public override void ChangeDatabase(string databaseName)
 		{
-			if (string.IsNullOrEmpty(databaseName) || !HasCatalogSupport || (_hasSchemas && !HasOwner) || databaseName == Database)
+			if (string.IsNullOrEmpty(databaseName) || !HasCatalogSupport || !CatalogFirst || databaseName == Database)
 				return;
 			SetAttribute(109, databaseName);
 		}
@@ -255,7 +255,7 @@ namespace Quest.Toad.NativeOdbc
 		// The current catalog, where the first name part of the locations is a catalog.
 		public override string Database
 		{
-			get { return _inner == null || (_hasSchemas && !HasOwner) ? string.Empty : _inner.Database; }
+			get { return _inner == null || !CatalogFirst ? string.Empty : _inner.Database; }
 		}
 
 		public override string DataSource
@@ -292,6 +292,12 @@ namespace Quest.Toad.NativeOdbc
 		public bool HasCatalogSupport { get; private set; }
 		public bool HasOwner { get; private set; }
 		private bool _hasSchemas;
+
+		// The first name part of the locations is a catalog: for drivers with owners, and for drivers without schemas.
+		private bool CatalogFirst
+		{
+			get { return HasOwner || !_hasSchemas; }
+		}
 
 		public bool IsAS400 { get; private set; }
 		public bool IsInformix { get; private set; }
@@ -457,7 +463,7 @@ namespace Quest.Toad.NativeOdbc
 		// that enumerates neither gives the distinct values over its tables (an empty name where they have none).
 		public FastTable GetSchemaList()
 		{
-			string column = HasOwner || !_hasSchemas ? "TABLE_CAT" : "TABLE_SCHEM";
+			string column = CatalogFirst ? "TABLE_CAT" : "TABLE_SCHEM";
 			string catalog = column == "TABLE_CAT" ? "%" : "", schema = column == "TABLE_CAT" ? "" : "%";
 			DataTable names = Catalog("Schemas", TablesColumns, s => OdbcNative.SQLTablesW(s, catalog, OdbcNative.SQL_NTS, schema, OdbcNative.SQL_NTS, "", OdbcNative.SQL_NTS, null, 0));
 			if (names.Rows.Count == 0)
