@@ -11,7 +11,7 @@ namespace Quest.Toad.Odbc.Scheme.BasicTab
   /// <summary>
   /// Base class for data used in the background for displaying a Basic Tab tree node.
   /// </summary>
-  internal abstract class BasicTabBackgroundData: BackgroundCachedTrl, ITrlShowExtended, ITrlSchemeDefinition
+  internal abstract class BasicTabBackgroundData: BackgroundCachedTrl, ITrlShowExtended, ITrlSchemeDefinition, ITrlList
   {
     /// <summary>
     /// Callback to create a tree node for this one.
