@@ -1,7 +1,9 @@
 // Stand-in for the host program's data grid and its settings (Quest.Toad.Grid): only what the ODBC plug-in uses.
 using System;
+using System.Data;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using Quest.Toad.Db;
 
@@ -74,6 +76,23 @@ namespace Quest.Toad.Grid
 				dataSource = value;
 				GridControl.DataSource = value;
 			}
+		}
+
+		// As the grid does with new data: each view gets a column for each field of the data source, shown
+		// in the source's order, and then ColumnsPopulated is raised.
+		public void PopulateColumns()
+		{
+			DataTable table = (DataTable)dataSource;
+			foreach (GridView view in new[] { GridView, CardView })
+			{
+				view.Columns.Clear();
+				foreach (DataColumn column in table.Columns)
+				{
+					view.Columns.Add(new GridColumn { FieldName = column.ColumnName, Caption = column.Caption, VisibleIndex = column.Ordinal });
+				}
+			}
+			ColumnsPopulated?.Invoke(this, EventArgs.Empty);
+			GridView.ApplyColumns();
 		}
 
 		public IConnection Connection { get; set; }

@@ -5,6 +5,7 @@ using System.Data;
 using System.Text;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
+using Quest.FastData;
 using Quest.Toad.Db;
 using Quest.Toad.Grid;
 using Quest.Toad.Trl;
@@ -13,6 +14,9 @@ namespace Quest.Toad.Dov
 {
 	public class BaseGridViewControl : UserControl
 	{
+		private ITrl trl;
+		private FastTable rows = new FastTable();
+
 		public BaseGridViewControl()
 		{
 			Grid = new ToadGridControl();
@@ -22,18 +26,79 @@ namespace Quest.Toad.Dov
 
 		public ToadGridControl Grid { get; private set; }
 
-		public ITrl Trl { get; set; }
+		// The callback that makes the object of a row of the node.
+		public CreateTrlCallback CreateTrlCallback { get; private set; }
+
+		// The node shown: its rows go into the grid, which fills its columns and raises ColumnsPopulated.
+		public ITrl Trl
+		{
+			get { return trl; }
+			set
+			{
+				trl = value;
+				rows = Rows(value);
+				Grid.DataSource = rows.GetDataTable(new DefaultFastConversion());
+				Grid.PopulateColumns();
+			}
+		}
+
+		// The object of the selected row, as the node's callback makes it; none without a callback.
+		public ITrl SelectedTrl
+		{
+			get
+			{
+				int row = Grid.GridView.FocusedRowHandle;
+				return CreateTrlCallback == null || row < 0 || row >= rows.Count ? null : CreateTrlCallback(trl, rows.Rows[row]);
+			}
+		}
 
 		public static BaseGridViewControl CheckControl(ITrl trl, Control previous, CreateTrlCallback createTrlCallback)
 		{
-			BaseGridViewControl control = previous as BaseGridViewControl;
-			return control ?? new BaseGridViewControl();
+			BaseGridViewControl control = previous as BaseGridViewControl ?? new BaseGridViewControl();
+			control.CreateTrlCallback = createTrlCallback;
+			return control;
+		}
+
+		// The rows of a node: a SQL-backed node's result, else its cached data.
+		internal static FastTable Rows(ITrl trl)
+		{
+			BaseSqlTrl sql = trl as BaseSqlTrl;
+			CachedTrl cached = trl as CachedTrl;
+			object data = sql != null ? sql.FastTable : cached != null ? cached.Data : null;
+			return data as FastTable ?? (data is DataTable ? new FastTable((DataTable)data) : new FastTable());
 		}
 	}
 
 	public class BasePropertyViewControl : UserControl
 	{
-		public ITrl Trl { get; set; }
+		private ITrl trl;
+
+		public BasePropertyViewControl()
+		{
+			Fields = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false, ReadOnly = true, RowHeadersVisible = false };
+			Fields.Columns.Add("Field", "Field");
+			Fields.Columns.Add("Value", "Value");
+			Controls.Add(Fields);
+		}
+
+		// The fields of the node's row, one a line: the field's name and its value.
+		public DataGridView Fields { get; private set; }
+
+		// The node shown: the fields of its first row.
+		public ITrl Trl
+		{
+			get { return trl; }
+			set
+			{
+				trl = value;
+				Fields.Rows.Clear();
+				FastTable rows = BaseGridViewControl.Rows(value);
+				foreach (FastColumn column in rows.Count == 0 ? new FastColumnCollection() : rows.Columns)
+				{
+					Fields.Rows.Add(column.ColumnName, rows.Rows[0][column]);
+				}
+			}
+		}
 
 		public static BasePropertyViewControl CheckControl(ITrl trl, Control previous)
 		{

@@ -63,8 +63,27 @@ namespace DevExpress.XtraGrid.Columns
 		public OptionsColumn OptionsColumn { get; } = new OptionsColumn();
 		public OptionsColumnFilter OptionsFilter { get; } = new OptionsColumnFilter();
 		public bool Visible { get; set; } = true;
-		public int VisibleIndex { get; set; } = -1;
 		public int Width { get; set; } = 75;
+
+		// The view whose columns hold this one.
+		internal GridColumnCollection Collection { get; set; }
+
+		internal int visibleIndex = -1;
+
+		// As in the library, a column put at a place among the shown columns of its view takes it, and
+		// those from there on move one place on.
+		public int VisibleIndex
+		{
+			get { return visibleIndex; }
+			set
+			{
+				visibleIndex = value;
+				if (Collection != null && value >= 0)
+				{
+					Collection.Place(this, value);
+				}
+			}
+		}
 
 		internal void CopyFrom(GridColumn source)
 		{
@@ -139,16 +158,32 @@ namespace DevExpress.XtraGrid.Columns
 		public void Add(GridColumn column)
 		{
 			columns.Add(column);
+			column.Collection = this;
 		}
 
 		public void AddRange(GridColumn[] range)
 		{
-			columns.AddRange(range);
+			foreach (GridColumn column in range)
+			{
+				Add(column);
+			}
 		}
 
 		public void Clear()
 		{
+			columns.ForEach(c => c.Collection = null);
 			columns.Clear();
+		}
+
+		// The shown columns numbered anew, the column at the place given.
+		internal void Place(GridColumn column, int index)
+		{
+			List<GridColumn> shown = columns.Where(c => c != column && c.Visible && c.VisibleIndex >= 0).OrderBy(c => c.VisibleIndex).ToList();
+			shown.Insert(Math.Min(index, shown.Count), column);
+			for (int i = 0; i < shown.Count; i++)
+			{
+				shown[i].visibleIndex = i;
+			}
 		}
 
 		public GridColumn ColumnByFieldName(string fieldName)
