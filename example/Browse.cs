@@ -1,12 +1,15 @@
 // The browser verbs: `browse [location [name]]` lists the children of a browser location, `show
-// <location> [name]` prints the rows of a list or tab. Locations resolve through the connection's
-// scheme as the host's browser resolves them; a name picks the child of that name (the tabs of a
-// definition take their object's location).
+// <location> [name]` prints the rows of a list or tab (a tab as the control that it shows itself in
+// shows them). Locations resolve through the connection's scheme as the host's browser resolves them;
+// a name picks the child of that name (the tabs of a definition take their object's location).
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraGrid.Columns;
 using Quest.FastData;
+using Quest.Toad.Dov;
 using Quest.Toad.Odbc;
 using Quest.Toad.Trl;
 
@@ -33,6 +36,26 @@ namespace Example
 		private static int Show(OdbcToadConnection connection, string[] args)
 		{
 			ITrl trl = Resolve(connection, args);
+			Control control = trl is ITrlShowExtended ? ((ITrlShowExtended)trl).Show(null) : null;
+			if (control is BaseGridViewControl)
+			{
+				BaseGridViewControl grid = (BaseGridViewControl)control;
+				List<GridColumn> columns = VisibleColumns(grid);
+				Console.WriteLine(string.Join("\t", columns.Select(c => c.FieldName)));
+				foreach (DataRow row in ((DataTable)grid.Grid.DataSource).Rows)
+				{
+					Console.WriteLine(string.Join("\t", columns.Select(c => Convert.ToString(row[c.FieldName]))));
+				}
+				return 0;
+			}
+			if (control is BasePropertyViewControl)
+			{
+				foreach (DataGridViewRow field in ((BasePropertyViewControl)control).Fields.Rows)
+				{
+					Console.WriteLine(field.Cells[0].Value + "\t" + field.Cells[1].Value);
+				}
+				return 0;
+			}
 			BaseSqlTrl sql = trl as BaseSqlTrl;
 			CachedTrl cached = trl as CachedTrl;
 			object data = sql != null ? sql.FastTable : cached != null ? cached.Data : null;
@@ -64,6 +87,14 @@ namespace Example
 		}
 
 		/// <summary>
+		/// The columns that a grid shows, in the order shown.
+		/// </summary>
+		public static List<GridColumn> VisibleColumns(BaseGridViewControl grid)
+		{
+			return grid.Grid.GridView.Columns.Cast<GridColumn>().Where(c => c.Visible && c.VisibleIndex >= 0).OrderBy(c => c.VisibleIndex).ToList();
+		}
+
+		/// <summary>
 		/// The node at a location, or its child of the given name.
 		/// </summary>
 		private static ITrl Resolve(OdbcToadConnection connection, string[] args)
@@ -84,9 +115,9 @@ namespace Example
 		/// <summary>
 		/// The node at a location. As in the host's browser tree, it is first looked for by expanding, from the
 		/// object types of the browser definition down, the nodes whose location begins it. A node below an
-		/// object (a tab: more parts than the object's owner) is one of the object's children: the object is
-		/// tried as each object type of the browser definition. Any other location resolves through the
-		/// connection's scheme.
+		/// object (a tab: more parts than the object's owner) is one of the object's children, or else the
+		/// object of a row of one of its tabs: the object is tried as each object type of the browser
+		/// definition. Any other location resolves through the connection's scheme.
 		/// </summary>
 		private static ITrl Resolve(OdbcToadConnection connection, string location)
 		{
@@ -109,18 +140,39 @@ namespace Example
 			TrlParser parser = new TrlParser(location);
 			if (parser.Extra != null && parser.Extra.Length > 1)
 			{
+				List<ITrl> children = new List<ITrl>();
 				foreach (ITrl type in ((ITrlList)connection.TypeTrl).GetTrls())
 				{
 					TrlParser owner = new TrlParser(location) { Type = type.Parser.Type, Extra = new[] { parser.Extra[0] } };
 					ITrlList list = TrlScheme.CreateTrl(owner.Trl, connection) as ITrlList;
-					ITrl child = list == null ? null : list.GetTrls().FirstOrDefault(c => c.Location == location);
-					if (child != null)
-					{
-						return child;
-					}
+					children.AddRange(list == null ? new ITrl[0] : list.GetTrls().Cast<ITrl>());
+				}
+				ITrl child = children.FirstOrDefault(c => c.Location == location) ?? children.Select(c => Pick(c, location)).FirstOrDefault(c => c != null);
+				if (child != null)
+				{
+					return child;
 				}
 			}
 			return TrlScheme.CreateTrl(location, connection);
+		}
+
+		/// <summary>
+		/// The object of a tab's row at the location, picked as in the host's browser: the tab shown in
+		/// its grid, the row selected there.
+		/// </summary>
+		private static ITrl Pick(ITrl tab, string location)
+		{
+			BaseGridViewControl grid = tab is ITrlList && tab is ITrlShowExtended ? ((ITrlShowExtended)tab).Show(null) as BaseGridViewControl : null;
+			for (int row = 0; grid != null && row < ((DataTable)grid.Grid.DataSource).Rows.Count; row++)
+			{
+				grid.Grid.GridView.FocusedRowHandle = row;
+				ITrl picked = grid.SelectedTrl;
+				if (picked != null && picked.Location == location)
+				{
+					return picked;
+				}
+			}
+			return null;
 		}
 
 		/// <summary>

@@ -5,9 +5,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraTreeList.Columns;
+using DevExpress.XtraTreeList.Nodes;
 using Quest.Toad.Odbc;
 using Quest.Toad.Odbc.Scheme;
 using Quest.Toad.Odbc.Scheme.Editor;
+using Quest.Toad.TreeList;
 
 namespace Example
 {
@@ -66,14 +70,22 @@ namespace Example
 		}
 
 		/// <summary>
-		/// Sets the editor's control name=value.
+		/// Sets the editor's control name=value; name/row/column=value types into the cell of a tree list
+		/// (the row by its first cell, the column by its field name).
 		/// </summary>
 		public static void Set(Form editor, string setting)
 		{
 			int split = setting.IndexOf('=');
-			Control control = Find(editor, setting.Substring(0, split));
+			string[] name = setting.Substring(0, split).Split('/');
+			Control control = Find(editor, name[0]);
 			string value = setting.Substring(split + 1);
-			if (control is CheckBox)
+			if (name.Length == 3)
+			{
+				TreeListColumn column = ((ToadTreeList)control).Columns.First(c => c.FieldName == name[2]);
+				TreeListNode row = ((ToadTreeList)control).Nodes.Cast<TreeListNode>().First(n => n.Text == name[1]);
+				row[column] = column.ColumnEdit is RepositoryItemCheckEdit ? (object)bool.Parse(value) : value;
+			}
+			else if (control is CheckBox)
 				((CheckBox)control).Checked = bool.Parse(value);
 			else if (control is RadioButton)
 				((RadioButton)control).Checked = bool.Parse(value);
