@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Windows.Forms;
 using Quest.Toad.Db;
+using Quest.Toad.Dov;
 using Quest.Toad.Odbc.Scheme;
 using Quest.Toad.Odbc.Scheme.Editor;
 using Quest.Toad.Trl;
@@ -159,6 +160,44 @@ namespace Quest.Toad.Odbc.Tests
 				original.AssignDefinition();
 				connection.Close();
 			}
+		}
+
+		[Fact]
+		public void ColumnsTabShowsTheColumnsThatItsEditedDefinitionOrders()
+		{
+			string sqlite = Sources.NewSqlite();
+			OdbcToadConnection connection = Sources.Connect(sqlite);
+			SchemeDefinition original = connection.SchemeDefinition;
+			try
+			{
+				Assert.Equal(new[] { "COLUMN_NAME", "TYPE_NAME", "BUFFER_LENGTH", "COLUMN_SIZE", "DECIMAL_DIGITS", "NULLABLE", "REMARKS" }, ShownColumns(connection));
+				using (var editor = new SchemeEditorForm(connection))
+				{
+					editor.Show();
+					Program.Select(editor, "TABLE/COLUMNS");
+					Program.Press(editor, "previewButton");
+					foreach (string cell in new[] { "TYPE_NAME/order=1", "COLUMN_NAME/order=2", "ORDINAL_POSITION/order=3", "BUFFER_LENGTH/order=",
+						"COLUMN_SIZE/order=", "DECIMAL_DIGITS/order=", "NULLABLE/order=", "REMARKS/hide=true" })
+						Program.Set(editor, "columnList/" + cell);
+					Program.Press(editor, "okButton");
+				}
+				new SchemeDefinition(Path.Combine(SchemeDefinition.DefinitionDirectory, "SQLite.tsd")).AssignDefinition();
+				Sources.Use(sqlite, browsing => Assert.Equal(new[] { "TYPE_NAME", "COLUMN_NAME", "ORDINAL_POSITION" }, ShownColumns(browsing)));
+			}
+			finally
+			{
+				original.AssignDefinition();
+				connection.Close();
+			}
+		}
+
+		/// <summary>
+		/// The columns of the orders table's Columns tab, shown as the browser shows the tab.
+		/// </summary>
+		private static string[] ShownColumns(OdbcToadConnection connection)
+		{
+			var tab = (ITrlShowExtended)Sources.Tab(Sources.Resolve(connection, "TABLE//orders/"), "Columns");
+			return Program.VisibleColumns((BaseGridViewControl)tab.Show(null)).Select(c => c.FieldName).ToArray();
 		}
 
 		[Fact]

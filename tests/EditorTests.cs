@@ -117,6 +117,21 @@ namespace Quest.Toad.Odbc.Tests
 		}
 
 		[Fact]
+		public void IndexPickedFromItsTabIsEditedAsItsRowTellsAndDropped()
+		{
+			string source = Sources.NewSqlite();
+			Sources.Use(source, connection =>
+			{
+				ITrl tab = Sources.Tab(Sources.Resolve(connection, "TABLE//orders/"), "Indexes");
+				string index = ((ITrlList)tab).GetTrls().Single(t => t.Name == "orders_customer").Location;
+				Assert.Equal(0, Program.Edit(connection, new[] { "index", index, "name=orders_copy", "column=customer_id", "ok" }));
+				Assert.Equal(0, Program.Drop(connection, new[] { index, "ok" }));
+			});
+			Assert.Equal("CREATE INDEX orders_copy\nON orders (\"customer_id\")", Query(source, "SELECT sql FROM sqlite_master WHERE name = 'orders_copy'"));
+			Assert.Equal("0", Query(source, "SELECT count(*) FROM sqlite_master WHERE name = 'orders_customer'"));
+		}
+
+		[Fact]
 		public void SynonymEditorScriptNamesTheChosenObject()
 		{
 			OdbcToadConnection connection = Sources.Connect(Sources.Postgres);
