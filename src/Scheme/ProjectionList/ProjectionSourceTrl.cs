@@ -57,6 +57,11 @@ namespace Quest.Toad.Odbc.Scheme.ProjectionList
          get { return Dov.BaseScriptControl.GetTextFromTrl(this); }
       }
 
+		/// <summary>
+		/// A recreate script is not offered for projections; any read throws.
+		/// </summary>
+		public string RecreateSource { get { throw new NotSupportedException(); } }
+
 		#endregion
 		
 	}

@@ -118,11 +118,6 @@ namespace Quest.Toad.Trl
 
 		public object Tag { get; set; }
 
-		public string RecreateSource
-		{
-			get { return null; }
-		}
-
 		// The browser shows the node in the control its show callback gives.
 		public System.Windows.Forms.Control Show(System.Windows.Forms.Control previous)
 		{
