@@ -7,6 +7,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using DevExpress.XtraEditors.Repository;
 using Quest.FastData;
 using Quest.QP5;
 using Quest.Toad.Db;
@@ -118,8 +119,8 @@ namespace Example
 		/// <summary>
 		/// save &lt;table location&gt; update col=value ... where col=value ... | insert col=value ... |
 		/// delete where col=value ...: the grid's save of one changed, added or deleted row. The table's data
-		/// is read as the data tab reads it; "where" picks the one row whose shown values match; an empty
-		/// value is NULL.
+		/// is read as the data tab reads it; "where" picks the one row whose shown values match; a value goes
+		/// through the column's cell editor; an empty value is NULL.
 		/// </summary>
 		public static int Save(OdbcToadConnection connection, string[] args)
 		{
@@ -149,8 +150,13 @@ namespace Example
 						throw new ArgumentException(found.Length + " rows match the where values; one must");
 					row = found[0];
 				}
+				var repository = new PersistentRepository();
 				foreach (string set in sets)
-					row[Column(set)] = Value(set) == null ? (object)DBNull.Value : Value(set);
+				{
+					// Typed into the column's cell, whose editor the connection gives.
+					RepositoryItem editor = connection.GetRepositoryItem(data.Columns[Column(set)], repository);
+					row[Column(set)] = Value(set) == null ? DBNull.Value : editor == null ? Value(set) : editor.ParseEditText(Value(set));
+				}
 				if (action == "delete")
 					row.Delete();
 				DataTable changes = table.GetChanges();

@@ -7,6 +7,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Data.Common;
+using Quest.Toad.NativeOdbc.OdbcTypes;
 using Odbc = System.Data.Odbc;
 
 namespace Quest.Toad.NativeOdbc
@@ -101,7 +102,7 @@ namespace Quest.Toad.NativeOdbc
 		{
 			DbDataReader reader = null;
 			Run(() => reader = _inner.ExecuteReader(behavior));
-			return RowLimit > 0 ? new LimitedReader(reader, RowLimit) : reader;
+			return new NativeReader(reader, RowLimit);
 		}
 
 		// Binds the parameters, runs, copies output values back; a lost link is reported to the connection.
@@ -138,14 +139,16 @@ namespace Quest.Toad.NativeOdbc
 		}
 	}
 
-	// A reader that stops after RowLimit rows.
-	internal sealed class LimitedReader : DbDataReader
+	// The reader of the host's layer: an SQL_TYPE_DATE column is of type OdbcDate (its provider-specific type too), and
+	// the reader stops after RowLimit rows (0 or -1: all).
+	internal sealed class NativeReader : DbDataReader
 	{
 		private readonly DbDataReader _reader;
 		private readonly int _limit;
 		private int _read;
+		private bool[] _dates;
 
-		internal LimitedReader(DbDataReader reader, int limit)
+		internal NativeReader(DbDataReader reader, int limit)
 		{
 			_reader = reader;
 			_limit = limit;
@@ -153,7 +156,7 @@ namespace Quest.Toad.NativeOdbc
 
 		public override bool Read()
 		{
-			if (_read >= _limit)
+			if (_limit > 0 && _read >= _limit)
 				return false;
 			_read++;
 			return _reader.Read();
@@ -162,7 +165,57 @@ namespace Quest.Toad.NativeOdbc
 		public override bool NextResult()
 		{
 			_read = 0;
+			_dates = null;
 			return _reader.NextResult();
+		}
+
+		// Which columns of the result are SQL_TYPE_DATE.
+		private bool[] Dates
+		{
+			get
+			{
+				if (_dates == null)
+				{
+					_dates = new bool[_reader.FieldCount];
+					DataTable schema = _dates.Length == 0 ? null : _reader.GetSchemaTable();
+					for (int i = 0; i < _dates.Length; i++)
+						_dates[i] = Convert.ToInt32(schema.Rows[i][SchemaTableColumn.ProviderType]) == (int)Odbc.OdbcType.Date;
+				}
+				return _dates;
+			}
+		}
+
+		public override DataTable GetSchemaTable()
+		{
+			DataTable schema = _reader.GetSchemaTable();
+			if (schema == null)
+				return null;
+			schema = schema.Copy();
+			DataColumn specific = schema.Columns.Add(SchemaTableOptionalColumn.ProviderSpecificDataType, typeof(Type));
+			schema.Columns[SchemaTableColumn.DataType].ReadOnly = false;
+			for (int i = 0; i < schema.Rows.Count; i++)
+			{
+				if (Dates[i])
+					schema.Rows[i][SchemaTableColumn.DataType] = typeof(OdbcDate);
+				schema.Rows[i][specific] = schema.Rows[i][SchemaTableColumn.DataType];
+			}
+			return schema;
+		}
+
+		public override Type GetFieldType(int ordinal) => Dates[ordinal] ? typeof(OdbcDate) : _reader.GetFieldType(ordinal);
+
+		public override object GetValue(int ordinal)
+		{
+			object value = _reader.GetValue(ordinal);
+			return Dates[ordinal] && value is DateTime ? new OdbcDate((DateTime)value) : value;
+		}
+
+		public override int GetValues(object[] values)
+		{
+			int count = Math.Min(values.Length, FieldCount);
+			for (int i = 0; i < count; i++)
+				values[i] = GetValue(i);
+			return count;
 		}
 
 		public override void Close() => _reader.Close();
@@ -171,8 +224,8 @@ namespace Quest.Toad.NativeOdbc
 		public override bool HasRows => _reader.HasRows;
 		public override bool IsClosed => _reader.IsClosed;
 		public override int RecordsAffected => _reader.RecordsAffected;
-		public override object this[int ordinal] => _reader[ordinal];
-		public override object this[string name] => _reader[name];
+		public override object this[int ordinal] => GetValue(ordinal);
+		public override object this[string name] => GetValue(GetOrdinal(name));
 		public override bool GetBoolean(int ordinal) => _reader.GetBoolean(ordinal);
 		public override byte GetByte(int ordinal) => _reader.GetByte(ordinal);
 		public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length) => _reader.GetBytes(ordinal, dataOffset, buffer, bufferOffset, length);
@@ -183,7 +236,6 @@ namespace Quest.Toad.NativeOdbc
 		public override decimal GetDecimal(int ordinal) => _reader.GetDecimal(ordinal);
 		public override double GetDouble(int ordinal) => _reader.GetDouble(ordinal);
 		public override IEnumerator GetEnumerator() => new DbEnumerator(this);
-		public override Type GetFieldType(int ordinal) => _reader.GetFieldType(ordinal);
 		public override float GetFloat(int ordinal) => _reader.GetFloat(ordinal);
 		public override Guid GetGuid(int ordinal) => _reader.GetGuid(ordinal);
 		public override short GetInt16(int ordinal) => _reader.GetInt16(ordinal);
@@ -191,10 +243,7 @@ namespace Quest.Toad.NativeOdbc
 		public override long GetInt64(int ordinal) => _reader.GetInt64(ordinal);
 		public override string GetName(int ordinal) => _reader.GetName(ordinal);
 		public override int GetOrdinal(string name) => _reader.GetOrdinal(name);
-		public override DataTable GetSchemaTable() => _reader.GetSchemaTable();
 		public override string GetString(int ordinal) => _reader.GetString(ordinal);
-		public override object GetValue(int ordinal) => _reader.GetValue(ordinal);
-		public override int GetValues(object[] values) => _reader.GetValues(values);
 		public override bool IsDBNull(int ordinal) => _reader.IsDBNull(ordinal);
 
 		protected override void Dispose(bool disposing)

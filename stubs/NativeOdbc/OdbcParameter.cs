@@ -1,12 +1,13 @@
 // Stand-in for the host program's native ODBC parameters (Quest.Toad.NativeOdbc: OdbcParameter,
 // OdbcParameterCollection): only what the ODBC plug-in calls. A command hands each parameter to the driver as a
-// System.Data.Odbc parameter of the same type (OdbcType by name, or DbType when that was set last).
+// System.Data.Odbc parameter of the same type (OdbcType by name, or DbType when that was set last; an OdbcDate value as a date).
 
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using Quest.Toad.NativeOdbc.OdbcTypes;
 using OdbcType = Quest.Toad.Db.OdbcAPI.OdbcType;
 using ProviderType = System.Data.Odbc.OdbcType;
 
@@ -110,7 +111,13 @@ namespace Quest.Toad.NativeOdbc
 				Value = Value ?? DBNull.Value
 			};
 			ProviderType wider;
-			if (_dbTypeLast && Unsigned.TryGetValue(_dbType, out wider))
+			var date = Value as OdbcDate;
+			if (date != null)
+			{
+				p.OdbcType = ProviderType.Date;
+				p.Value = date.Value;
+			}
+			else if (_dbTypeLast && Unsigned.TryGetValue(_dbType, out wider))
 				p.OdbcType = wider;
 			else if (_dbTypeLast)
 				p.DbType = _dbType;

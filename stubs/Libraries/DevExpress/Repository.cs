@@ -1,9 +1,11 @@
 // Stand-in for the outside UI library's editor settings ("repository items"): plain settings holders that the
-// editor stand-ins apply to the WinForms controls they derive from.
+// editor stand-ins apply to the WinForms controls they derive from, and that turn a typed text into the editor's value
+// (a date or time editor's is a DateTime) handed to their ParseEditValue handlers.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
@@ -20,6 +22,21 @@ namespace DevExpress.XtraEditors.Repository
 		internal void OnEditValueChanged(object editor)
 		{
 			EditValueChanged?.Invoke(editor, EventArgs.Empty);
+		}
+
+		// The value an editor of these settings posts for the text typed into it: its own value for the text, as
+		// the ParseEditValue handlers leave it.
+		public object ParseEditText(string text)
+		{
+			var e = new ConvertEditValueEventArgs(EditValue(text));
+			ParseEditValue?.Invoke(this, e);
+			return e.Value;
+		}
+
+		// A text editor's value is its text.
+		internal virtual object EditValue(string text)
+		{
+			return text;
 		}
 
 		public void BeginInit()
@@ -139,12 +156,22 @@ namespace DevExpress.XtraEditors.Repository
 		public FormatInfo EditFormat { get; } = new FormatInfo();
 		public DefaultBoolean VistaDisplayMode { get; set; } = DefaultBoolean.Default;
 		public DefaultBoolean VistaEditTime { get; set; } = DefaultBoolean.Default;
+
+		internal override object EditValue(string text)
+		{
+			return DateTime.Parse(text, CultureInfo.InvariantCulture);
+		}
 	}
 
 	public class RepositoryItemTimeEdit : RepositoryItemTextEdit
 	{
 		public FormatInfo DisplayFormat { get; } = new FormatInfo();
 		public FormatInfo EditFormat { get; } = new FormatInfo();
+
+		internal override object EditValue(string text)
+		{
+			return DateTime.Parse(text, CultureInfo.InvariantCulture);
+		}
 	}
 
 	public class RepositoryItemSpinEdit : RepositoryItemTextEdit
