@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
@@ -83,7 +84,8 @@ namespace Example
 
 		/// <summary>
 		/// execute &lt;procedure location&gt; [value...] [ok]: the values are typed into the bind variables
-		/// dialog, in order. The editor the action opens is shown, or with ok printed.
+		/// dialog, in order; its rows are printed as it closes. The editor the action opens is printed, and
+		/// without ok shown until it is closed.
 		/// </summary>
 		public static int Execute(OdbcToadConnection connection, string[] args)
 		{
@@ -93,21 +95,21 @@ namespace Example
 			bool pressOk = values.LastOrDefault() == "ok";
 			if (pressOk)
 				values.RemoveAt(values.Count - 1);
-			var timer = new Timer { Interval = 100 };
-			timer.Tick += delegate
+			Timer timer = WhenOpen<BindVariablesForm>(dialog =>
 			{
-				BindVariablesForm dialog = Application.OpenForms.OfType<BindVariablesForm>().FirstOrDefault();
-				if (dialog == null)
-					return;
-				timer.Stop();
 				var grid = Find<DataGridView>(dialog, "variables");
+				dialog.FormClosing += delegate
+				{
+					Console.WriteLine("Types: " + string.Join(", ", ((DataGridViewComboBoxColumn)grid.Columns["Type"]).Items.Cast<object>()));
+					Console.WriteLine(string.Join("\t", grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText)));
+					foreach (DataGridViewRow row in grid.Rows)
+						Console.WriteLine(string.Join("\t", row.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value, CultureInfo.InvariantCulture))));
+				};
 				for (int i = 0; i < values.Count; i++)
-					grid.Rows[i].Cells["Value"].Value = values[i];
+					TypeIntoCell(grid, i, "Value", values[i]);
 				if (pressOk)
 					dialog.AcceptButton.PerformClick();
-			};
-			if (values.Count > 0 || pressOk)
-				timer.Start();
+			});
 			try
 			{
 				ActionManager.ExecuteProcedure(item, new ItemClickEventArgs(item));
@@ -121,7 +123,12 @@ namespace Example
 			{
 				timer.Dispose();
 			}
-			var editor = (EditorForm)Global.MainForm.Documents.Last();
+			var editor = Global.MainForm.Documents.OfType<EditorForm>().LastOrDefault();
+			if (editor == null)
+			{
+				Console.WriteLine("No editor opened: the action runs on one procedure.");
+				return 1;
+			}
 			Console.WriteLine("SQL:" + Environment.NewLine + editor.Sql);
 			if (editor.Error != null)
 				Console.WriteLine("Error: " + editor.Error.Message);
@@ -132,8 +139,26 @@ namespace Example
 					Console.WriteLine(string.Join("\t", row.ItemArray));
 			}
 			if (!pressOk)
-				editor.ShowDialog();
+				Application.Run(editor);
 			return editor.Error == null ? 0 : 1;
+		}
+
+		/// <summary>
+		/// Does the action on the window of the type once one is open (the timer is disposed when done with).
+		/// </summary>
+		public static Timer WhenOpen<T>(Action<T> action) where T : Form
+		{
+			var timer = new Timer { Interval = 100 };
+			timer.Tick += delegate
+			{
+				T form = Application.OpenForms.OfType<T>().FirstOrDefault();
+				if (form == null)
+					return;
+				timer.Stop();
+				action(form);
+			};
+			timer.Start();
+			return timer;
 		}
 
 		/// <summary>
@@ -167,6 +192,11 @@ namespace Example
 				form.Connection = connection;
 				form.Trl = trl;
 				form.Trls = trls;
+				if (!form.Handles(trl))
+				{
+					Console.WriteLine("The " + form.Text + " does not take " + trl.Location + ".");
+					return 1;
+				}
 				bool pressOk = inputs.LastOrDefault() == "ok";
 				if (pressOk)
 					inputs.RemoveAt(inputs.Count - 1);

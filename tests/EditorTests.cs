@@ -7,7 +7,9 @@ using DevExpress.XtraBars;
 using Quest.Toad.ActionManagement;
 using Quest.Toad.Doe;
 using Quest.Toad.Doe.Components;
+using Quest.Toad.Dov;
 using Quest.Toad.Editor;
+using Quest.Toad.Exceptions;
 using Quest.Toad.Odbc.Doe.Table;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
@@ -171,6 +173,32 @@ namespace Quest.Toad.Odbc.Tests
 				connection.Close();
 				Query(Sources.Postgres, "DROP FUNCTION public.editors_twice(integer)");
 			}
+		}
+
+		[Fact]
+		public void BindVariablesOfferTheDataTypesAndACancelledEditLeavesThem()
+		{
+			Sources.Use(Sources.Postgres, connection =>
+			{
+				var binds = connection.ObtainParameters("shop", "order_total");
+				string type = connection.GetDataTypeName(binds[0]);
+				object[] offered = null, shown = null;
+				Timer timer = Program.WhenOpen<BindVariablesForm>(dialog =>
+				{
+					var grid = (DataGridView)Program.Find(dialog, "variables");
+					offered = ((DataGridViewComboBoxColumn)grid.Columns["Type"]).Items.Cast<object>().ToArray();
+					shown = grid.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value).ToArray();
+					grid.Rows[0].Cells["Type"].Value = "numeric";
+					grid.Rows[0].Cells["Value"].Value = "7";
+					dialog.CancelButton.PerformClick();
+				});
+				Assert.Throws<InformationException>(() => ActionManager.StatementParameters(connection, binds));
+				timer.Dispose();
+				Assert.Equal(connection.GetDataTypeNames(), offered);
+				Assert.Equal(new object[] { "customer", type, connection.GetOtherInformation(binds[0]), null }, shown);
+				Assert.Equal(type, connection.GetDataTypeName(binds[0]));
+				Assert.Null(binds[0].Value);
+			});
 		}
 
 		[Fact]

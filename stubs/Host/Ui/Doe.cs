@@ -298,6 +298,12 @@ namespace Quest.Toad.Doe
 			return trl != null;
 		}
 
+		// Whether the editor takes the location (its HandleType); on one it does not take it is not initialized.
+		public bool Handles(ITrl trl)
+		{
+			return HandleType(trl);
+		}
+
 		protected virtual void Initialize()
 		{
 		}

@@ -2,9 +2,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
+using DevExpress.XtraEditors.Repository;
 using Quest.Toad.Db;
 using Quest.Toad.Grid;
 using Quest.Toad.Trl;
@@ -193,24 +195,36 @@ namespace Quest.Toad.Editor
 		}
 	}
 
-	// A statement's bind variables, a row each: the name, the type and the value typed.
+	// A statement's bind variables, a row each, as the host's dialog shows them with its connection: the name, the type
+	// (offered: the connection's data type names), its other information (size, precision, scale) and the value, which
+	// the editor the connection gives for the bind turns into its value. The rows edit copies of the binds (the
+	// connection's CloneParameter): OK makes the copies the binds, Cancel leaves the binds as they were.
 	public class BindParameterControl : UserControl
 	{
 		private readonly DataGridView grid = new DataGridView();
+		private readonly PersistentRepository repository = new PersistentRepository();
+		private readonly Connection connection;
 		private IDataParameter[] parameters = new IDataParameter[0];
+		private IDataParameter[] copies = new IDataParameter[0];
+		private bool filling;
 
-		public BindParameterControl()
+		public BindParameterControl(IConnection connection)
 		{
+			this.connection = (Connection)connection;
 			grid.Name = "variables";
 			grid.Dock = DockStyle.Fill;
 			grid.AllowUserToAddRows = false;
 			grid.RowHeadersVisible = false;
 			grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
 			grid.Columns.Add("Name", "Name");
-			grid.Columns.Add("Type", "Type");
+			var types = new DataGridViewComboBoxColumn { Name = "Type", HeaderText = "Type" };
+			types.Items.AddRange(this.connection.GetDataTypeNames());
+			grid.Columns.Add(types);
+			grid.Columns.Add("Other", "Other Information");
 			grid.Columns.Add("Value", "Value");
 			grid.Columns[0].ReadOnly = true;
-			grid.Columns[1].ReadOnly = true;
+			grid.CellParsing += ParseValue;
+			grid.CellValueChanged += ChangeType;
 			Controls.Add(grid);
 		}
 
@@ -220,18 +234,55 @@ namespace Quest.Toad.Editor
 			set
 			{
 				parameters = (IDataParameter[])value;
+				copies = parameters.Select(connection.CloneParameter).ToArray();
+				filling = true;
 				grid.Rows.Clear();
-				foreach (IDataParameter parameter in parameters)
-					grid.Rows.Add(parameter.ParameterName, parameter.DbType, parameter.Value);
+				foreach (IDataParameter copy in copies)
+				{
+					DataGridViewRow row = grid.Rows[grid.Rows.Add(copy.ParameterName, null, connection.GetOtherInformation(copy), copy.Value)];
+					var type = (DataGridViewComboBoxCell)row.Cells["Type"];
+					string name = connection.GetDataTypeName(copy);
+					if (!type.Items.Contains(name))
+						type.Items.Add(name);
+					type.Value = name;
+				}
+				filling = false;
 			}
 		}
 
 		public IDataParameter[] GetParameters()
 		{
-			grid.EndEdit();
-			for (int i = 0; i < parameters.Length; i++)
-				parameters[i].Value = grid.Rows[i].Cells["Value"].Value ?? "";
 			return parameters;
+		}
+
+		// OK: the copies, with the values of their rows, become the binds.
+		internal void Commit()
+		{
+			grid.EndEdit();
+			for (int i = 0; i < copies.Length; i++)
+				copies[i].Value = grid.Rows[i].Cells["Value"].Value ?? "";
+			parameters = copies;
+		}
+
+		// A value typed is the value of the editor the connection gives for the bind as it is typed now.
+		private void ParseValue(object sender, DataGridViewCellParsingEventArgs e)
+		{
+			string text = e.Value as string;
+			RepositoryItem editor = grid.Columns[e.ColumnIndex].Name == "Value" && !string.IsNullOrEmpty(text) ? connection.GetRepositoryItem(copies[e.RowIndex], repository) : null;
+			if (editor != null)
+			{
+				e.Value = editor.ParseEditText(text);
+				e.ParsingApplied = true;
+			}
+		}
+
+		// A type or other information chosen is given to the bind's copy.
+		private void ChangeType(object sender, DataGridViewCellEventArgs e)
+		{
+			if (filling || e.RowIndex < 0 || grid.Columns[e.ColumnIndex].Name == "Value")
+				return;
+			DataGridViewRow row = grid.Rows[e.RowIndex];
+			connection.AssignParameterType(copies[e.RowIndex], row.Cells["Type"].Value as string, row.Cells["Other"].Value as string);
 		}
 	}
 
@@ -239,7 +290,7 @@ namespace Quest.Toad.Editor
 	{
 		public BindVariablesForm(IConnection connection)
 		{
-			ParameterControl = new BindParameterControl();
+			ParameterControl = new BindParameterControl(connection);
 			ParameterControl.Dock = DockStyle.Fill;
 			FlowLayoutPanel buttons = new FlowLayoutPanel();
 			buttons.Dock = DockStyle.Bottom;
@@ -247,6 +298,7 @@ namespace Quest.Toad.Editor
 			buttons.Height = 36;
 			Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
 			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
+			ok.Click += delegate { ParameterControl.Commit(); };
 			buttons.Controls.Add(cancel);
 			buttons.Controls.Add(ok);
 			Controls.Add(ParameterControl);
@@ -255,7 +307,7 @@ namespace Quest.Toad.Editor
 			CancelButton = cancel;
 			Text = "Bind Variables";
 			StartPosition = FormStartPosition.CenterScreen;
-			ClientSize = new System.Drawing.Size(420, 220);
+			ClientSize = new System.Drawing.Size(520, 220);
 		}
 
 		public BindParameterControl ParameterControl { get; private set; }
