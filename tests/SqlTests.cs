@@ -232,6 +232,34 @@ namespace Quest.Toad.Odbc.Tests
 			}
 		}
 
+		[Theory]
+		[InlineData("sqlite", "TABLE//orders")]
+		[InlineData("postgres", "TABLE/shop/orders")]
+		public void DateTypedIntoItsCellIsSavedThroughTheColumnEditor(string name, string location)
+		{
+			string[] source = Source(name);
+			string table = (name == "sqlite" ? "" : "shop.") + "orders";
+			OdbcToadConnection connection = Sources.Connect(source[0]);
+			try
+			{
+				Assert.Equal(0, Example.Program.Save(connection, new[] { connection.TypeTrlPath + location, "update", "placed=2024-05-06", "where", "id=3" }));
+				IDbConnection db = connection.Db(ConnectionType.Query);
+				try
+				{
+					Assert.Equal("2024-05-06", Run(connection, db, "SELECT placed FROM " + table + " WHERE id = 3").Rows[0][0].ToString());
+				}
+				finally
+				{
+					connection.Release(db);
+				}
+			}
+			finally
+			{
+				connection.Close();
+				Plain(source[0], "UPDATE " + table + " SET placed = NULL WHERE id = 3");
+			}
+		}
+
 		// The grid's part: the command's parameters take the row's values, then it runs.
 		private static void Save(OdbcToadConnection connection, IDbCommand command, DataRow row)
 		{
