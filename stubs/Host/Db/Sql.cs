@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -27,6 +29,7 @@ namespace Quest.Toad.Db
 		}
 
 		private static readonly Dictionary<string, Sql> registry = new Dictionary<string, Sql>();
+		private static readonly ConditionalWeakTable<Connection, string> categories = new ConditionalWeakTable<Connection, string>();
 		private readonly List<SqlVersion> versions = new List<SqlVersion>();
 
 		public event DynamicSQLHandler DynamicSQLGeneration;
@@ -80,32 +83,37 @@ namespace Quest.Toad.Db
 				versions.Add(new SqlVersion(sql, provider, version, category));
 		}
 
-		// The handlers of DynamicSQLGeneration come first; then the stored version for the connection's
-		// type with the highest version not above the server's.
+		// A statement stored under the connection's DBMS (the category) comes first; otherwise the handlers of
+		// DynamicSQLGeneration run on arguments that hold the statement stored for the connection's type alone,
+		// and may keep or replace it. Of the stored versions, the highest not above the server's is taken, else
+		// the first.
 		public string String(IConnection connection)
 		{
-			var handler = DynamicSQLGeneration;
-			if (handler != null)
-			{
-				var args = new DynamicSqlArgs(connection as Connection);
-				handler(this, args);
-				if (args.Sql != null)
-					return args.Sql;
-			}
 			var conn = connection as Connection;
 			string type = conn != null ? conn.Type : null;
-			var candidates = new List<SqlVersion>();
-			lock (versions)
+			List<SqlVersion> categorized = Stored(type, v => v.Category != null);
+			if (categorized.Count > 0)
 			{
-				foreach (SqlVersion v in versions)
-					if (string.Equals(v.Database, type, StringComparison.OrdinalIgnoreCase))
-						candidates.Add(v);
+				string category = Category(conn);
+				string sql = Newest(categorized.FindAll(v => v.Category == category), connection.Version);
+				if (sql != null)
+					return sql;
 			}
-			if (candidates.Count == 0)
-				return null;
-			if (candidates.Count == 1)
-				return candidates[0].Sql;
-			DatabaseVersion server = connection.Version;
+			var args = new DynamicSqlArgs(conn) { Sql = Newest(Stored(type, v => v.Category == null), connection.Version) };
+			var handler = DynamicSQLGeneration;
+			if (handler != null)
+				handler(this, args);
+			return args.Sql;
+		}
+
+		private List<SqlVersion> Stored(string type, Predicate<SqlVersion> match)
+		{
+			lock (versions)
+				return versions.FindAll(v => string.Equals(v.Database, type, StringComparison.OrdinalIgnoreCase) && match(v));
+		}
+
+		private static string Newest(List<SqlVersion> candidates, DatabaseVersion server)
+		{
 			SqlVersion best = null;
 			DatabaseVersion bestVersion = null;
 			foreach (SqlVersion v in candidates)
@@ -119,7 +127,27 @@ namespace Quest.Toad.Db
 					bestVersion = ver;
 				}
 			}
-			return (best ?? candidates[0]).Sql;
+			if (best == null && candidates.Count > 0)
+				best = candidates[0];
+			return best != null ? best.Sql : null;
+		}
+
+		// The DBMS of a connection, as its data source names its product; asked once a connection.
+		private static string Category(Connection connection)
+		{
+			return categories.GetValue(connection, c =>
+			{
+				IDbConnection db = c.Db();
+				try
+				{
+					DataTable information = ((DbConnection)db).GetSchema(DbMetaDataCollectionNames.DataSourceInformation);
+					return information.Rows[0][DbMetaDataColumnNames.DataSourceProductName] as string;
+				}
+				finally
+				{
+					c.Release(db);
+				}
+			});
 		}
 
 		public override string ToString()
