@@ -152,6 +152,18 @@ namespace Quest.Toad.NativeOdbc
 			}
 		}
 
+		// Whether a statement that returns no rows (a change) ran in the open transaction.
+		public bool ChangesPending
+		{
+			get { return _transaction != null && _transaction.Changed; }
+		}
+
+		internal void Changed()
+		{
+			if (_transaction != null)
+				_transaction.Changed = true;
+		}
+
 		internal void EndTransaction(NativeOdbcTransaction transaction)
 		{
 			if (_transaction == transaction)

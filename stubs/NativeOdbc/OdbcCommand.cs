@@ -87,6 +87,7 @@ namespace Quest.Toad.NativeOdbc
 		{
 			int count = 0;
 			Run(() => count = _inner.ExecuteNonQuery());
+			_connection.Changed();
 			return count;
 		}
 
@@ -101,6 +102,8 @@ namespace Quest.Toad.NativeOdbc
 		{
 			DbDataReader reader = null;
 			Run(() => reader = _inner.ExecuteReader(behavior));
+			if (reader.FieldCount == 0)
+				_connection.Changed();
 			return RowLimit > 0 ? new LimitedReader(reader, RowLimit) : reader;
 		}
 
@@ -217,6 +220,8 @@ namespace Quest.Toad.NativeOdbc
 		}
 
 		internal Odbc.OdbcTransaction Inner { get; private set; }
+
+		internal bool Changed { get; set; }
 
 		public override IsolationLevel IsolationLevel
 		{

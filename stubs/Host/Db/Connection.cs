@@ -311,13 +311,18 @@ namespace Quest.Toad.Db
 			return false;
 		}
 
+		// Whether a pooled connection's open transaction holds changes: on a native ODBC connection, where a statement
+		// that changes data ran in it.
 		public bool CheckForTransactions()
 		{
 			lock (pool)
 			{
 				foreach (PoolEntry e in pool)
-					if (e.Transaction is IDbTransaction)
+				{
+					var native = e.Db as Quest.Toad.NativeOdbc.NativeOdbcConnection;
+					if (e.Transaction is IDbTransaction && (native == null || native.ChangesPending))
 						return true;
+				}
 			}
 			return false;
 		}
