@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
@@ -67,13 +69,13 @@ namespace Quest.Toad.Odbc.Scheme.Editor
 		private readonly SimpleButton addItemButton = new SimpleButton();
 		private readonly SimpleButton removeItemButton = new SimpleButton();
 		private readonly PanelControl versionPanel = new PanelControl();
-		private readonly ComboBoxEdit versionEdit = new ComboBoxEdit();
+		private readonly ComboBoxEdit versionListEdit = new ComboBoxEdit();
 		private readonly SimpleButton addVersionButton = new SimpleButton();
 		private readonly SimpleButton removeVersionButton = new SimpleButton();
 		private readonly SimpleButton previewButton = new SimpleButton();
 		private readonly RadioButton sqlTypeEdit = new RadioButton();
 		private readonly RadioButton schemaTypeEdit = new RadioButton();
-		private readonly TextEdit minimumVersionEdit = new TextEdit();
+		private readonly TextEdit fromVersionEdit = new TextEdit();
 		private readonly CheckEdit setSchemaFirstEdit = new CheckEdit();
 		private readonly PanelControl parametersPanel = new PanelControl();
 		private readonly TextEdit parametersEdit = new TextEdit();
@@ -96,16 +98,16 @@ namespace Quest.Toad.Odbc.Scheme.Editor
 
 			Bar(versionPanel, 58);
 			Add(versionPanel, new LabelControl(), "versionLabel", "Version:", 4, 8, 80);
-			Add(versionPanel, versionEdit, "versionEdit", null, 88, 4, 150);
+			Add(versionPanel, versionListEdit, "versionListEdit", null, 88, 4, 150);
 			Add(versionPanel, addVersionButton, "addVersionButton", "Add", 246, 3, 70);
 			Add(versionPanel, removeVersionButton, "removeVersionButton", "Remove", 322, 3, 70);
 			Add(versionPanel, previewButton, "previewButton", "Preview", 472, 3, 70);
 			Add(versionPanel, sqlTypeEdit, "sqlTypeEdit", "SQL", 4, 32, 60);
 			Add(versionPanel, schemaTypeEdit, "schemaTypeEdit", "ODBC schema", 68, 32, 110);
 			Add(versionPanel, new LabelControl(), "minimumVersionLabel", "From version:", 184, 35, 90);
-			Add(versionPanel, minimumVersionEdit, "minimumVersionEdit", null, 276, 32, 80);
+			Add(versionPanel, fromVersionEdit, "fromVersionEdit", null, 276, 32, 80);
 			Add(versionPanel, setSchemaFirstEdit, "setSchemaFirstEdit", "Set schema first", 366, 32, 160);
-			versionEdit.Properties.TextEditStyle = TextEditStyles.HideTextEditor;
+			versionListEdit.Properties.TextEditStyle = TextEditStyles.HideTextEditor;
 
 			Bar(parametersPanel, 28);
 			Add(parametersPanel, new LabelControl(), "parametersLabel", "Parameters:", 4, 6, 80);
@@ -141,7 +143,7 @@ namespace Quest.Toad.Odbc.Scheme.Editor
 			itemEdit.SelectedIndexChanged += itemEdit_SelectedIndexChanged;
 			addItemButton.Click += addItemButton_Click;
 			removeItemButton.Click += removeItemButton_Click;
-			versionEdit.SelectedIndexChanged += delegate { ShowVersion(versionEdit.SelectedItem as DataVersion); };
+			versionListEdit.SelectedIndexChanged += delegate { ShowVersion(versionListEdit.SelectedItem as DataVersion); };
 			addVersionButton.Click += addVersionButton_Click;
 			removeVersionButton.Click += removeVersionButton_Click;
 			previewButton.Click += delegate { Preview(); };
@@ -150,13 +152,20 @@ namespace Quest.Toad.Odbc.Scheme.Editor
 				if (!showing)
 					version.DataType = sqlTypeEdit.Checked ? DataTypeEnum.Sql : DataTypeEnum.Schema;
 			};
-			minimumVersionEdit.TextChanged += delegate
+			// A version that does not parse is refused as the definition's own versions are: it is not taken,
+			// and the edit keeps the focus.
+			fromVersionEdit.Validating += SchemeDataControl.versionEdit_Validating;
+			fromVersionEdit.TextChanged += delegate
 			{
-				if (!showing)
-					version.MinimumVersion = minimumVersionEdit.Text.Trim().Length == 0 ? null : new DatabaseVersion(minimumVersionEdit.Text.Trim());
+				if (showing)
+					return;
+				var check = new CancelEventArgs();
+				SchemeDataControl.versionEdit_Validating(fromVersionEdit, check);
+				if (!check.Cancel)
+					version.MinimumVersion = fromVersionEdit.Text.Trim().Length == 0 ? null : new DatabaseVersion(fromVersionEdit.Text.Trim());
 			};
 			// GetVersion takes the first version that fits, so the list is kept newest first.
-			minimumVersionEdit.Validated += delegate
+			fromVersionEdit.Validated += delegate
 			{
 				if (version != null)
 					ShowVersions(version);
@@ -331,16 +340,16 @@ namespace Quest.Toad.Odbc.Scheme.Editor
 		{
 			DataDefinition definition = DataDefinition;
 			showing = true;
-			versionEdit.Properties.Items.Clear();
+			versionListEdit.Properties.Items.Clear();
 			if (definition != null)
 			{
 				definition.Versions.Sort();
 				foreach (DataVersion v in definition.Versions)
-					versionEdit.Properties.Items.Add(v);
+					versionListEdit.Properties.Items.Add(v);
 				if (selected == null && definition.Versions.Count > 0)
 					selected = definition.Versions[0];
 			}
-			versionEdit.SelectedItem = selected;
+			versionListEdit.SelectedItem = selected;
 			showing = false;
 			addVersionButton.Enabled = definition != null;
 			ShowVersion(selected);
@@ -353,12 +362,12 @@ namespace Quest.Toad.Odbc.Scheme.Editor
 			showing = true;
 			version = shown;
 			bool editable = version != null;
-			foreach (Control control in new Control[] { removeVersionButton, previewButton, sqlTypeEdit, schemaTypeEdit, minimumVersionEdit, setSchemaFirstEdit, parametersEdit, textEdit })
+			foreach (Control control in new Control[] { removeVersionButton, previewButton, sqlTypeEdit, schemaTypeEdit, fromVersionEdit, setSchemaFirstEdit, parametersEdit, textEdit })
 				control.Enabled = editable;
 			schemaTypeEdit.Enabled = editable && AllowOdbc;
 			sqlTypeEdit.Checked = editable && version.DataType == DataTypeEnum.Sql;
 			schemaTypeEdit.Checked = editable && version.DataType == DataTypeEnum.Schema;
-			minimumVersionEdit.Text = editable && version.MinimumVersion != null ? version.MinimumVersion.ToString() : string.Empty;
+			fromVersionEdit.Text = editable && version.MinimumVersion != null ? version.MinimumVersion.ToString() : string.Empty;
 			setSchemaFirstEdit.Checked = editable && version.SetSchemaFirst;
 			parametersEdit.Text = editable ? string.Join(", ", version.Parameters.ToArray()) : string.Empty;
 			textEdit.Text = editable ? version.SqlOrSchema : string.Empty;
@@ -417,30 +426,49 @@ namespace Quest.Toad.Odbc.Scheme.Editor
 		}
 
 		/// <summary>
-		/// The restrictions are the schema and the object, as the schema tabs pass them.
+		/// The restrictions are the schema and the object, as the browser's schema tabs pass them: the schema
+		/// in the first place, and where that finds nothing, in the second.
 		/// </summary>
 		private DataTable ExecuteSchema(Dictionary<string, object> parameters)
 		{
-			List<string> restrictions = new List<string>();
+			object schema = null, name = null;
 			if (parameters != null)
 			{
-				object value;
-				restrictions.Add(parameters.TryGetValue("Schema", out value) ? value as string : null);
-				restrictions.Add(null);
-				restrictions.Add(parameters.TryGetValue("Object", out value) ? value as string : null);
+				parameters.TryGetValue("Schema", out schema);
+				parameters.TryGetValue("Object", out name);
 			}
-			while (restrictions.Count > 0 && restrictions[restrictions.Count - 1] == null)
-				restrictions.RemoveAt(restrictions.Count - 1);
 
 			NativeOdbcConnection db = (NativeOdbcConnection)Connection.Db(ConnectionType.Schema);
 			try
 			{
-				return db.GetSchema(version.SqlOrSchema, restrictions.Count > 0 ? restrictions.ToArray() : null);
+				DataTable table = null;
+				try
+				{
+					table = db.GetSchema(version.SqlOrSchema, Restrictions(schema as string, null, name as string));
+				}
+				catch (Exception exception)
+				{
+					Debug.WriteLine(exception.Message);
+				}
+				if (table == null || table.Rows.Count == 0)
+					table = db.GetSchema(version.SqlOrSchema, Restrictions(null, schema as string, name as string));
+				return table;
 			}
 			finally
 			{
 				Connection.Release(db);
 			}
+		}
+
+		/// <summary>
+		/// The values without the trailing nulls; null when none is left.
+		/// </summary>
+		private static string[] Restrictions(params string[] values)
+		{
+			int count = values.Length;
+			while (count > 0 && values[count - 1] == null)
+				count--;
+			return count > 0 ? values.Take(count).ToArray() : null;
 		}
 	}
 }

@@ -262,7 +262,7 @@ namespace Quest.Toad.Odbc.Scheme.Editor
 			this.helpTopicProvider.SetHelpTopic(this.maximumVersionEdit, resources.GetString("maximumVersionEdit.HelpTopic"));
 			resources.ApplyResources(this.maximumVersionEdit, "maximumVersionEdit");
 			this.maximumVersionEdit.Name = "maximumVersionEdit";
-			this.maximumVersionEdit.Validating += new System.ComponentModel.CancelEventHandler(this.versionEdit_Validating);
+			this.maximumVersionEdit.Validating += new System.ComponentModel.CancelEventHandler(versionEdit_Validating);
 			// 
 			// maximumVersionLabel
 			// 
@@ -277,7 +277,7 @@ namespace Quest.Toad.Odbc.Scheme.Editor
 			this.helpTopicProvider.SetHelpTopic(this.minimumVersionEdit, resources.GetString("minimumVersionEdit.HelpTopic"));
 			resources.ApplyResources(this.minimumVersionEdit, "minimumVersionEdit");
 			this.minimumVersionEdit.Name = "minimumVersionEdit";
-			this.minimumVersionEdit.Validating += new System.ComponentModel.CancelEventHandler(this.versionEdit_Validating);
+			this.minimumVersionEdit.Validating += new System.ComponentModel.CancelEventHandler(versionEdit_Validating);
 			// 
 			// typeEdit
 			// 
@@ -306,7 +306,7 @@ namespace Quest.Toad.Odbc.Scheme.Editor
 			this.helpTopicProvider.SetHelpTopic(this.versionEdit, resources.GetString("versionEdit.HelpTopic"));
 			resources.ApplyResources(this.versionEdit, "versionEdit");
 			this.versionEdit.Name = "versionEdit";
-			this.versionEdit.Validating += new System.ComponentModel.CancelEventHandler(this.versionEdit_Validating);
+			this.versionEdit.Validating += new System.ComponentModel.CancelEventHandler(versionEdit_Validating);
 			// 
 			// schemeVersionLabel
 			// 

@@ -86,7 +86,7 @@ namespace Quest.Toad.Odbc.Scheme.Editor
         /// Text that does not parse, or parses with major, minor and build all zero, cancels and
         /// keeps focus.
         /// </summary>
-        private void versionEdit_Validating(object sender, CancelEventArgs e)
+        internal static void versionEdit_Validating(object sender, CancelEventArgs e)
         {
             TextEdit c = (TextEdit)sender;
             string txt = c.Text;

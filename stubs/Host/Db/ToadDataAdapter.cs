@@ -76,13 +76,15 @@ namespace Quest.Toad.Db
 			Minor = minor;
 		}
 
-		// Reads the first dotted number in the text: "8.0", "7.3.4", "08.00.0000", "PostgreSQL 13.4"; text
-		// without one (an absent bound) gives a negative major version.
+		// Reads the first dotted number in the text: "8.0", "7.3.4", "08.00.0000", "PostgreSQL 13.4"; empty text
+		// (an absent bound) gives a negative major version, other text without a number does not parse.
 		public DatabaseVersion(string version)
 		{
 			Match m = Number.Match(version ?? string.Empty);
 			if (!m.Success)
 			{
+				if (!string.IsNullOrWhiteSpace(version))
+					throw new FormatException("Not a version: " + version);
 				Major = -1;
 				return;
 			}
