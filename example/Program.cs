@@ -6,6 +6,7 @@ using System.Data.Odbc;
 using System.Linq;
 using Quest.Toad.Loading;
 using Quest.Toad.NativeOdbc;
+using Quest.Toad.Notification;
 using Quest.Toad.Odbc;
 using Quest.Toad.Util;
 
@@ -21,6 +22,7 @@ namespace Example
 				return 2;
 			}
 			PluginLoader.Load("Quest.Toad.Odbc");
+			NotificationManager.AddSubscriber(new Notifications());
 			var connection = (OdbcToadConnection)new OdbcProvider().CreateConnection(Mediator(args[0]));
 			Global.MainForm.Connection = connection;
 			Global.CurrentConnection = connection;
@@ -101,7 +103,7 @@ namespace Example
 				case "definitions":
 					return Definitions(connection, args);
 				case "check-definitions":
-					return CheckDefinitions(connection);
+					return CheckDefinitions(connection, args);
 				case "send-to-editor":
 					return SendToEditor(connection, args);
 				case "new-view":

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using ClosedXML.Excel;
 using Quest.Toad.CodeInsight;
 using Quest.Toad.Db;
+using Quest.Toad.Exceptions;
 using Quest.Toad.Notification;
 using Quest.Toad.Odbc;
 using Quest.Toad.Odbc.Help;
@@ -149,6 +150,24 @@ namespace Example
 				foreach (IXLDefinedName name in book.DefinedNames)
 					Console.WriteLine(name.Name + " = " + name.RefersTo);
 			return 0;
+		}
+
+		/// <summary>
+		/// The host's notifications: each exception the plug-in reports, as the sinks before this one left it,
+		/// printed to standard error with its cause.
+		/// </summary>
+		private sealed class Notifications : IExceptionEventSink
+		{
+			public void HandleException(object sender, ExceptionEventArgs args)
+			{
+				Exception e = args.Exception;
+				Console.Error.WriteLine(e.Message + (e.InnerException != null ? ": " + e.InnerException.Message : string.Empty));
+			}
+
+			public Type HandledType
+			{
+				get { return null; }
+			}
 		}
 	}
 }
