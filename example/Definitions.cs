@@ -17,10 +17,12 @@ namespace Example
 		/// Without arguments a person edits and closes the editor. With arguments it is driven without
 		/// one: the first selects a type or a tab by its ids (TABLE, TABLE/COLUMNS; "" the definition's
 		/// own settings), each further name=value sets a control of the editor (a check box or option
-		/// takes true or false) and a name alone presses a button or bar item, and OK is pressed.
+		/// takes true or false) and a name alone presses a button or bar item, answering the question it
+		/// asks with the choice=entry that follows it (else with the entry offered first), and OK is pressed.
 		/// </summary>
 		private static int Definitions(OdbcToadConnection connection, string[] args)
 		{
+			Dictionary<string, DateTime> before = Definitions();
 			using (var editor = new SchemeEditorForm(connection))
 			{
 				if (args.Length == 0)
@@ -31,12 +33,15 @@ namespace Example
 				{
 					editor.Show();
 					Select(editor, args[0]);
-					foreach (string step in args.Skip(1))
+					for (int i = 1; i < args.Length; i++)
 					{
-						if (step.Contains("="))
-							Set(editor, step);
+						string choice = i + 1 < args.Length && args[i + 1].StartsWith(Choice) ? args[i + 1].Substring(Choice.Length) : null;
+						if (args[i].StartsWith(Choice))
+							continue;
+						if (args[i].Contains("="))
+							Set(editor, args[i]);
 						else
-							Press(editor, step);
+							Answer(choice, () => Press(editor, args[i]));
 					}
 					Press(editor, "okButton");
 				}
@@ -46,8 +51,66 @@ namespace Example
 					return 0;
 				}
 			}
-			Console.WriteLine("Saved " + Path.Combine(SchemeDefinition.DefinitionDirectory, connection.OdbcDBType + ".tsd"));
+			Console.WriteLine("Saved " + Saved(before));
 			return 0;
+		}
+
+		private const string Choice = "choice=";
+
+		/// <summary>
+		/// The definition files of the user folder with the times they were written.
+		/// </summary>
+		private static Dictionary<string, DateTime> Definitions()
+		{
+			return new DirectoryInfo(SchemeDefinition.DefinitionDirectory).GetFiles("*.tsd").ToDictionary(f => f.FullName, f => f.LastWriteTimeUtc);
+		}
+
+		/// <summary>
+		/// The definition file written since the files were listed; null if none was.
+		/// </summary>
+		private static string Saved(Dictionary<string, DateTime> before)
+		{
+			DateTime written;
+			return Definitions().Where(f => !before.TryGetValue(f.Key, out written) || written != f.Value).Select(f => f.Key).FirstOrDefault();
+		}
+
+		/// <summary>
+		/// Runs ask and answers the question it asks in the host's question box as a person would: picks
+		/// the entry of the box's list shown as choice (null: the one offered first) and presses OK.
+		/// </summary>
+		public static void Answer(string choice, Action ask)
+		{
+			string offered = null;
+			var timer = new Timer { Interval = 50 };
+			timer.Tick += delegate
+			{
+				Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+				if (box == null)
+					return;
+				timer.Stop();
+				var list = All(box).OfType<ComboBox>().First();
+				List<string> entries = list.Items.Cast<object>().Select(item => item.ToString()).ToList();
+				if (choice != null)
+					list.SelectedIndex = entries.IndexOf(choice);
+				if (list.SelectedIndex >= 0)
+				{
+					box.AcceptButton.PerformClick();
+					return;
+				}
+				offered = string.Join(", ", entries);
+				box.CancelButton.PerformClick();
+			};
+			timer.Start();
+			try
+			{
+				ask();
+			}
+			finally
+			{
+				timer.Dispose();
+			}
+			if (offered != null)
+				throw new ArgumentException("The question offers no " + choice + "; it offers: " + offered);
 		}
 
 		/// <summary>
@@ -66,13 +129,22 @@ namespace Example
 		}
 
 		/// <summary>
-		/// Sets the editor's control name=value.
+		/// Sets the editor's control or bar list name=value.
 		/// </summary>
 		public static void Set(Form editor, string setting)
 		{
 			int split = setting.IndexOf('=');
-			Control control = Find(editor, setting.Substring(0, split));
 			string value = setting.Substring(split + 1);
+			var list = Tool(editor, setting.Substring(0, split)) as ToolStripComboBox;
+			if (list != null)
+			{
+				List<string> entries = list.Items.Cast<object>().Select(item => item.ToString()).ToList();
+				if (!entries.Contains(value))
+					throw new ArgumentException("The list " + list.Name + " offers no " + value + "; it offers: " + string.Join(", ", entries));
+				list.SelectedIndex = entries.IndexOf(value);
+				return;
+			}
+			Control control = Find(editor, setting.Substring(0, split));
 			if (control is CheckBox)
 				((CheckBox)control).Checked = bool.Parse(value);
 			else if (control is RadioButton)
@@ -86,13 +158,16 @@ namespace Example
 		/// </summary>
 		public static void Press(Form editor, string name)
 		{
-			ToolStripItem item = All(editor).OfType<ToolStrip>().SelectMany(strip => strip.Items.Find(name, false)).FirstOrDefault();
+			ToolStripItem item = Tool(editor, name);
 			if (item != null)
 			{
 				item.PerformClick();
 				return;
 			}
 			Control button = Find(editor, name);
+			// A person cannot leave an edit whose value it refuses, so cannot press a button then.
+			if (!editor.ValidateChildren())
+				throw new ArgumentException("The editor refuses a value it was given, so " + name + " cannot be pressed");
 			// A button on a page of a tab control is pressed with its page shown.
 			for (Control page = button.Parent; page != null; page = page.Parent)
 			{
@@ -100,6 +175,11 @@ namespace Example
 					((TabControl)page.Parent).SelectedTab = (TabPage)page;
 			}
 			((IButtonControl)button).PerformClick();
+		}
+
+		private static ToolStripItem Tool(Form editor, string name)
+		{
+			return All(editor).OfType<ToolStrip>().SelectMany(strip => strip.Items.Find(name, false)).FirstOrDefault();
 		}
 
 		private static IEnumerable<Control> All(Control parent)
@@ -119,14 +199,18 @@ namespace Example
 		}
 
 		/// <summary>
-		/// Runs the online check; the definition it saves, if any, is loaded to show what it is.
+		/// Runs the online check, the definition picked by the name the list shows, or by a person without
+		/// one; the definition it saves, if any, is loaded to show what it is.
 		/// </summary>
-		private static int CheckDefinitions(OdbcToadConnection connection)
+		private static int CheckDefinitions(OdbcToadConnection connection, string[] args)
 		{
-			string file = Path.Combine(SchemeDefinition.DefinitionDirectory, connection.OdbcDBType + ".tsd");
-			string before = File.Exists(file) ? File.ReadAllText(file) : null;
-			SchemeDefinition.CheckDefinitionOnline(connection);
-			if (!File.Exists(file) || File.ReadAllText(file) == before)
+			Dictionary<string, DateTime> before = Definitions();
+			if (args.Length > 0)
+				Answer(args[0], () => SchemeDefinition.CheckDefinitionOnline(connection));
+			else
+				SchemeDefinition.CheckDefinitionOnline(connection);
+			string file = Saved(before);
+			if (file == null)
 			{
 				Console.WriteLine("No definition saved");
 				return 0;

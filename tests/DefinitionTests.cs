@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -118,12 +119,12 @@ namespace Quest.Toad.Odbc.Tests
 					Program.Set(editor, "sqlTypeEdit=true");
 					Program.Set(editor, "textEdit=" + list);
 					Program.Set(editor, "nameColumnEdit=upper_name");
-					Program.Press(editor, "addTabItem");
+					Program.Answer("Script tab", () => Program.Press(editor, "addTabItem"));
 					Program.Press(editor, "addVersionButton");
 					Program.Set(editor, "textEdit=SELECT 1");
 					// A SQL statement of the host overridden for this DBMS.
 					Program.Select(editor, "");
-					Program.Press(editor, "addItemButton");
+					Program.Answer(null, () => Program.Press(editor, "addItemButton"));
 					Program.Press(editor, "addVersionButton");
 					Program.Set(editor, "textEdit=SELECT 'overridden'");
 					overridden = ((ComboBox)Program.Find(editor, "itemEdit")).SelectedItem.ToString();
@@ -135,7 +136,7 @@ namespace Quest.Toad.Odbc.Tests
 				var tables = (Quest.Toad.Odbc.Scheme.ObjectList.ObjectListDefinition)loaded.GetType("TABLE");
 				Assert.Equal("upper_name", tables.NameColumn);
 				Assert.Equal(DataTypeEnum.Sql, tables.Definition.Versions.Single().DataType);
-				Assert.Equal("SELECT 1", ((Quest.Toad.Odbc.Scheme.BasicTab.BasicTabDefinition)tables.TabTrls.Last()).Definition.Versions.Single().SqlOrSchema);
+				Assert.Equal("SELECT 1", Assert.IsType<Quest.Toad.Odbc.Scheme.ScriptTab.ScriptTabDefinition>(tables.TabTrls.Last()).Definition.Versions.Single().SqlOrSchema);
 				string id = loaded.SqlDictionary.Keys.Single();
 				Assert.Equal("SELECT 'overridden'", loaded.SqlDictionary[id].Versions.Single().SqlOrSchema);
 				// Applied: the SQL registry holds the override for SQLite.
@@ -159,6 +160,47 @@ namespace Quest.Toad.Odbc.Tests
 				original.AssignDefinition();
 				connection.Close();
 			}
+		}
+
+		[Fact]
+		public void DefinitionsStatementIsUsedForConnectionsOfItsDbmsOnly()
+		{
+			string file = Path.Combine(home, "SQLite.tsd");
+			Directory.CreateDirectory(home);
+			File.WriteAllText(file, Tsd("Type=\"SQLite\"", "<Sql Name=\"TableRowCount\"><Version Type=\"Sql\">SELECT 4242</Version></Sql>"));
+			OdbcToadConnection sqlite = Sources.Connect(Sources.NewSqlite());
+			OdbcToadConnection postgres = Sources.Connect(Sources.Postgres);
+			SchemeDefinition original = sqlite.SchemeDefinition;
+			try
+			{
+				new SchemeDefinition(file).AssignDefinition();
+				Assert.Equal("SELECT 4242", CommonSql.TableRowCount.String(sqlite));
+				Assert.StartsWith("SELECT COUNT(*) FROM", CommonSql.TableRowCount.String(postgres));
+			}
+			finally
+			{
+				original.AssignDefinition();
+				sqlite.Close();
+				postgres.Close();
+			}
+		}
+
+		[Fact]
+		public void ColumnsPreviewOnPostgreSqlReadsTheSchemaAsTheBrowserDoes()
+		{
+			Sources.Use(Sources.Postgres, connection =>
+			{
+				using (var editor = new SchemeEditorForm(connection))
+				{
+					editor.Show();
+					Program.Select(editor, "TABLE/COLUMNS");
+					Program.Set(editor, "schemaItem=shop");
+					Program.Set(editor, "objectItem=Connection/TABLE/shop/customers/");
+					Program.Press(editor, "previewButton");
+					var preview = (DataTable)((DataGridView)Program.Find(editor, "previewGrid")).DataSource;
+					Assert.Equal(new[] { "id", "name" }, preview.Rows.Cast<DataRow>().Select(row => row["COLUMN_NAME"]));
+				}
+			});
 		}
 
 		[Fact]
@@ -233,7 +275,7 @@ namespace Quest.Toad.Odbc.Tests
 			try
 			{
 				using (new DefinitionServer.Server(served, contentType))
-					SchemeDefinition.CheckDefinitionOnline(connection);
+					Program.Answer(null, () => SchemeDefinition.CheckDefinitionOnline(connection));
 			}
 			finally
 			{
