@@ -88,6 +88,7 @@ namespace Quest.Toad.NativeOdbc
 		{
 			int count = 0;
 			Run(() => count = _inner.ExecuteNonQuery());
+			_connection.Changed();
 			return count;
 		}
 
@@ -102,6 +103,8 @@ namespace Quest.Toad.NativeOdbc
 		{
 			DbDataReader reader = null;
 			Run(() => reader = _inner.ExecuteReader(behavior));
+			if (reader.FieldCount == 0)
+				_connection.Changed();
 			return new NativeReader(reader, RowLimit);
 		}
 
@@ -266,6 +269,8 @@ namespace Quest.Toad.NativeOdbc
 		}
 
 		internal Odbc.OdbcTransaction Inner { get; private set; }
+
+		internal bool Changed { get; set; }
 
 		public override IsolationLevel IsolationLevel
 		{
