@@ -3,6 +3,7 @@
 // does one host action (the verb), and disconnects. See README.md for the verbs.
 using System;
 using System.Data.Odbc;
+using System.Globalization;
 using System.Linq;
 using Quest.Toad.Loading;
 using Quest.Toad.NativeOdbc;
@@ -114,8 +115,8 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The connect options the host's connection dialog would give: the driver and the password in
-		/// their own fields, the other attributes as they are.
+		/// The connect options the host's connection dialog would give: the driver, the password and the
+		/// plug-in's own settings in their own fields, the other attributes as they are.
 		/// </summary>
 		public static OdbcConnectMediator Mediator(string connectString)
 		{
@@ -130,6 +131,16 @@ namespace Example
 			{
 				mediator.Password = (string)attributes["PWD"];
 				attributes.Remove("PWD");
+			}
+			foreach (string option in new[] { "IsolationLevel", "StripComments", "ReturnExtraResultSetInfo", "DefaultBlockCursorSize",
+				"IncludeSystemTables", "DefaultColumnDataType", "DefaultColumnLength" })
+			{
+				if (attributes.ContainsKey(option))
+				{
+					var property = typeof(OdbcConnectMediator).GetProperty(option);
+					property.SetValue(mediator, Convert.ChangeType(attributes[option], property.PropertyType, CultureInfo.InvariantCulture));
+					attributes.Remove(option);
+				}
 			}
 			mediator.Attributes = attributes.ConnectionString;
 			mediator.Name = attributes.ContainsKey("DSN") ? attributes.Dsn : mediator.Driver;

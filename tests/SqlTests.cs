@@ -111,6 +111,25 @@ namespace Quest.Toad.Odbc.Tests
 		}
 
 		[Fact]
+		public void ConnectOptionsOfTheConnectionStringSetIsolationAndStripComments()
+		{
+			Sources.Use(Sources.Postgres + ";IsolationLevel=8;StripComments=true", connection =>
+			{
+				connection.AutoCommit = false;
+				IDbConnection db = connection.Db(ConnectionType.Query);
+				try
+				{
+					Assert.Equal("serializable", Run(connection, db, "SHOW transaction_isolation").Rows[0][0]);
+					Assert.DoesNotContain("note", connection.PrepareSqlText("SELECT 1 -- note", ChunkTypes.SelectStatement));
+				}
+				finally
+				{
+					connection.Release(db);
+				}
+			});
+		}
+
+		[Fact]
 		public void TemplatesNameTablesByTheSourcesNameParts()
 		{
 			foreach (string[] source in new[] {

@@ -54,6 +54,7 @@ namespace Quest.Toad.NativeOdbc
 		private Odbc.OdbcConnection _inner;
 		private IntPtr _hdbc;
 		private NativeOdbcTransaction _transaction;
+		private bool _isolationOptionSet;
 		private string _patternEscape;
 
 		public NativeOdbcConnection(string connectString, bool returnExtraResultSetInfo)
@@ -137,12 +138,14 @@ namespace Quest.Toad.NativeOdbc
 			return new OdbcCommand { Connection = this };
 		}
 
+		// A transaction keeps the isolation option set on the connection (SetIsolationOption); only without one does
+		// it set the level asked for.
 		protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
 		{
 			try
 			{
 				EnsureOpen();
-				_transaction = new NativeOdbcTransaction(this, _inner.BeginTransaction(isolationLevel));
+				_transaction = new NativeOdbcTransaction(this, _inner.BeginTransaction(_isolationOptionSet ? IsolationLevel.Unspecified : isolationLevel));
 				return _transaction;
 			}
 			catch (Exception e) when (DriverError(e) != null)
@@ -168,6 +171,7 @@ namespace Quest.Toad.NativeOdbc
 		public void SetIsolationOption(global::Quest.Toad.Db.OdbcAPI.TXN_ISOLATION_OPTION option)
 		{
 			SetAttribute(108, (IntPtr)(long)(uint)option);
+			_isolationOptionSet = true;
 		}
 
 		private void SetAttribute(int attribute, IntPtr value)
