@@ -41,7 +41,7 @@ namespace Example
 			IDbConnection db = connection.Db(ConnectionType.Query);
 			try
 			{
-				foreach (Chunk chunk in ((ParserShell)connection.Parser).Chunks(args[0]))
+				foreach (Chunk chunk in Statements(connection, args[0]))
 				{
 					var context = new SpecialExecuteContext(chunk, connection, db);
 					connection.SpecialExecute(context);
@@ -93,6 +93,20 @@ namespace Example
 			if (pending)
 				Console.WriteLine("Not committed: rolled back.");
 			return 0;
+		}
+
+		/// <summary>
+		/// The editor's statements: the script split into batches at each line that holds the connection's batch
+		/// terminator alone, and each batch by the connection's parser at its statement terminator.
+		/// </summary>
+		private static IEnumerable<Chunk> Statements(OdbcToadConnection connection, string script)
+		{
+			var parser = (ParserShell)connection.Parser;
+			parser.Shell.StatementTerminator = connection.StatementTerminator;
+			string[] batches = connection.BatchSupported
+				? Regex.Split(script, @"^[ \t]*" + Regex.Escape(connection.BatchTerminator) + @"[ \t]*\r?$", RegexOptions.Multiline | RegexOptions.IgnoreCase)
+				: new[] { script };
+			return batches.SelectMany(parser.Chunks);
 		}
 
 		/// <summary>

@@ -101,6 +101,35 @@ namespace Quest.Toad.Odbc.Tests
 		}
 
 		[Fact]
+		public void SqlEditorEndsStatementsAndBatchesAtTheDefinitionsTerminators()
+		{
+			string file = Path.Combine(home, "terminators.tsd");
+			Directory.CreateDirectory(home);
+			File.WriteAllText(file, Tsd("Type=\"SQLite\" SchemaType=\"DATABASE\" ParameterMarker=\"?\" StatementTerminator=\"!\" BatchTerminator=\"GO\""));
+			OdbcToadConnection connection = Sources.Connect(Sources.NewSqlite());
+			SchemeDefinition original = connection.SchemeDefinition;
+			TextWriter console = Console.Out;
+			var output = new StringWriter();
+			try
+			{
+				new SchemeDefinition(file).AssignDefinition();
+				Sources.Use(Sources.NewSqlite(), editing =>
+				{
+					Console.SetOut(output);
+					Assert.Equal(0, Program.Sql(editing, new[] { "SELECT 'a;b' AS a ! SELECT 2 AS b\n go \nSELECT 3 AS c" }));
+				});
+			}
+			finally
+			{
+				Console.SetOut(console);
+				original.AssignDefinition();
+				connection.Close();
+			}
+			Assert.Equal(new[] { "> SELECT 'a;b' AS a", "> SELECT 2 AS b", "> SELECT 3 AS c" },
+				output.ToString().Split('\n').Where(line => line.StartsWith(">")).Select(line => line.TrimEnd()));
+		}
+
+		[Fact]
 		public void EditedDefinitionIsSavedLoadedBackAndShownByTheBrowser()
 		{
 			string sqlite = Sources.NewSqlite();

@@ -1,4 +1,4 @@
-// Stand-in for the host program's SQL parser (Quest.QP5): statements split on terminators, each typed by its first keyword;
+// Stand-in for the host program's SQL parser (Quest.QP5): statements split on a terminator, each typed by its first keyword;
 // a SELECT's parse information lists the table references of its FROM clause.
 using System;
 using System.Collections.Generic;
@@ -124,6 +124,7 @@ namespace Quest.QP5
 	{
 		public Shell(Language language)
 		{
+			StatementTerminator = ";";
 		}
 
 		public static void Init(int flags)
@@ -133,6 +134,9 @@ namespace Quest.QP5
 		public bool MySqlAnsiQuotes { get; set; }
 		public string ParameterPrefix { get; set; }
 		public string UserBatchRegexp { get; set; }
+
+		// What ends a statement outside quotes and comments; none (null or empty): the text is one statement.
+		public string StatementTerminator { get; set; }
 
 		public void SetLanguageExtensions(LanguageExtensions extensions)
 		{
@@ -165,7 +169,7 @@ namespace Quest.QP5
 			return result;
 		}
 
-		// Appends one line to the statement being built; a ';' outside quotes and comments ends it.
+		// Appends one line to the statement being built; the terminator outside quotes and comments ends it.
 		private void SplitLine(string line, StringBuilder current, List<Chunk> result)
 		{
 			char quote = '\0';
@@ -188,10 +192,11 @@ namespace Quest.QP5
 					quote = c;
 				else if (c == '[')
 					quote = ']';
-				if (c == ';')
+				if (!string.IsNullOrEmpty(StatementTerminator) && string.CompareOrdinal(line, i, StatementTerminator, 0, StatementTerminator.Length) == 0)
 				{
 					Add(current.ToString(), result);
 					current.Length = 0;
+					i += StatementTerminator.Length - 1;
 					continue;
 				}
 				current.Append(c);
@@ -248,7 +253,7 @@ namespace Quest.Toad.Parser
 			Shell = shell;
 		}
 
-		internal Shell Shell { get; private set; }
+		public Shell Shell { get; private set; }
 
 		public IEnumerable<Chunk> Chunks(string text)
 		{
