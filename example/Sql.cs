@@ -7,6 +7,9 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
+using Mono.Unix;
+using Mono.Unix.Native;
 using Quest.FastData;
 using Quest.QP5;
 using Quest.Toad.Db;
@@ -25,7 +28,8 @@ namespace Example
 		/// <summary>
 		/// sql "&lt;statements&gt;" [:name[:type]=value ...]: the editor with auto-commit off. Each statement is
 		/// prepared, shown and run; COMMIT and ROLLBACK end the transaction through the connection, and what
-		/// is left open at the end is rolled back.
+		/// is left open at the end is rolled back. SIGINT (Ctrl+C) is the editor's stop button: it cancels the
+		/// running statement through the connection.
 		/// </summary>
 		public static int Sql(OdbcToadConnection connection, string[] args)
 		{
@@ -39,6 +43,22 @@ namespace Example
 			connection.AutoCommit = false;
 			bool pending = false;
 			IDbConnection db = connection.Db(ConnectionType.Query);
+			IDbCommand running = null;
+			bool done = false;
+			var stop = new UnixSignal(Signum.SIGINT);
+			var stopButton = new Thread(() =>
+			{
+				while (!done)
+				{
+					if (!stop.WaitOne(200, false))
+						continue;
+					stop.Reset();
+					IDbCommand command = running;
+					if (command != null)
+						connection.Cancel(command);
+				}
+			});
+			stopButton.Start();
 			try
 			{
 				foreach (Chunk chunk in Statements(connection, args[0]))
@@ -76,7 +96,9 @@ namespace Example
 					foreach (IDataParameter parameter in parameters)
 						adapter.DbDataAdapter.SelectCommand.Parameters.Add(parameter);
 					var table = new FastTable();
+					running = adapter.DbDataAdapter.SelectCommand;
 					adapter.Fill(table);
+					running = null;
 					if (table.Columns.Count > 0)
 						Print(table);
 					else
@@ -88,6 +110,9 @@ namespace Example
 			}
 			finally
 			{
+				done = true;
+				stopButton.Join();
+				stop.Dispose();
 				connection.Release(db);
 			}
 			if (pending)

@@ -2,8 +2,10 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Data.Odbc;
+using System.Diagnostics;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using Quest.FastData;
 using Quest.QP5;
 using Quest.Toad.Db;
@@ -126,6 +128,21 @@ namespace Quest.Toad.Odbc.Tests
 				{
 					connection.Release(db);
 				}
+			});
+		}
+
+		[Fact]
+		public void InterruptCancelsTheRunningStatementWithTheDriversMessage()
+		{
+			Sources.Use(Sources.Postgres, connection =>
+			{
+				var watch = Stopwatch.StartNew();
+				using (new Timer(_ => Process.Start("kill", "-INT " + Process.GetCurrentProcess().Id), null, 2000, Timeout.Infinite))
+				{
+					var error = Assert.Throws<OdbcException>(() => Example.Program.Sql(connection, new[] { "SELECT pg_sleep(30)" }));
+					Assert.Contains("canceling statement due to user request", error.Message);
+				}
+				Assert.InRange(watch.Elapsed.TotalSeconds, 2, 10);
 			});
 		}
 
