@@ -75,6 +75,8 @@ namespace Example
 					return 0;
 				case "sql":
 					return Sql(connection, args);
+				case "cross-query":
+					return CrossQuery(connection, args);
 				case "count":
 					return Count(connection, args[0]);
 				case "save":

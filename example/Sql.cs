@@ -12,6 +12,7 @@ using Mono.Unix;
 using Mono.Unix.Native;
 using Quest.FastData;
 using Quest.QP5;
+using Quest.Toad.Access;
 using Quest.Toad.Db;
 using Quest.Toad.Odbc;
 using Quest.Toad.Odbc.Scheme.TableList;
@@ -132,6 +133,59 @@ namespace Example
 				? Regex.Split(script, @"^[ \t]*" + Regex.Escape(connection.BatchTerminator) + @"[ \t]*\r?$", RegexOptions.Multiline | RegexOptions.IgnoreCase)
 				: new[] { script };
 			return batches.SelectMany(parser.Chunks);
+		}
+
+		/// <summary>
+		/// cross-query "&lt;select&gt;" &lt;name&gt;[:&lt;provider type&gt;]="&lt;connection string&gt;" ...: the host's cross
+		/// query. Each named connection is opened (provider type Access: through the Access provider), the
+		/// cross-query connection is made over the connection's options, and each statement goes through its
+		/// SpecialExecute: the statement as mapped, the connection it runs on, then its rows.
+		/// </summary>
+		public static int CrossQuery(OdbcToadConnection connection, string[] args)
+		{
+			var opened = new List<Connection>();
+			try
+			{
+				foreach (string arg in args.Skip(1))
+				{
+					int eq = arg.IndexOf('=');
+					string[] name = arg.Substring(0, eq).Split(new[] { ':' }, 2);
+					OdbcConnectMediator mediator = Mediator(arg.Substring(eq + 1));
+					mediator.Name = name[0];
+					OdbcProvider provider = name.Length > 1 && name[1] == "Access" ? new AccessProvider() : new OdbcProvider();
+					mediator.ProviderType = provider.Type;
+					opened.Add(provider.CreateConnection(mediator));
+					opened.Last().Connect();
+				}
+				OdbcToadConnection hub = new AccessProvider().CreateHeterogeneousQueryConnection(connection.ConnectOptions);
+				opened.Add(hub);
+				hub.Connect();
+				foreach (Chunk chunk in Statements(hub, args[0]))
+				{
+					var context = new SpecialExecuteContext(chunk, hub, null);
+					hub.SpecialExecute(context);
+					string sql = context.Processing == SpecialExecuteContext.SpecialExecuteProcessing.Complete ? context.Sql : chunk.Text;
+					Console.WriteLine("> " + hub.GetCommandDisplayText(sql, true));
+					Console.WriteLine("On: " + context.Connection.Name);
+					IDbConnection db = context.Connection.Db(ConnectionType.Query);
+					try
+					{
+						var table = new FastTable();
+						context.Connection.Adapter(db, sql).Fill(table);
+						Print(table);
+					}
+					finally
+					{
+						context.Connection.Release(db);
+					}
+				}
+			}
+			finally
+			{
+				foreach (Connection open in opened)
+					open.Close();
+			}
+			return 0;
 		}
 
 		/// <summary>

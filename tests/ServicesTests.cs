@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Xml;
 using ClosedXML.Excel;
 using Quest.QP5;
+using Quest.Toad.Access;
 using Quest.Toad.Db;
 using Quest.Toad.Notification;
 using Quest.Toad.Odbc.Help;
@@ -41,22 +42,9 @@ namespace Quest.Toad.Odbc.Tests
 			}
 		}
 
-		/// <summary>
-		/// The host's cross-query connection: its own provider type, and the name that marks it.
-		/// </summary>
-		private sealed class HubProvider : OdbcProvider
-		{
-			public override string Type
-			{
-				get { return "Access"; }
-			}
-		}
-
 		private static OdbcToadConnection CrossQueryHub(string engine)
 		{
-			OdbcConnectMediator mediator = Example.Program.Mediator(engine);
-			mediator.Name = "Heterogeneous Query Connection";
-			return (OdbcToadConnection)new HubProvider().CreateConnection(mediator);
+			return new AccessProvider().CreateHeterogeneousQueryConnection(Example.Program.Mediator(engine));
 		}
 
 		private static OdbcToadConnection Named(string connectString, string name, string providerType)
