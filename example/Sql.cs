@@ -7,9 +7,13 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using DevExpress.XtraEditors.Repository;
+using Mono.Unix;
+using Mono.Unix.Native;
 using Quest.FastData;
 using Quest.QP5;
+using Quest.Toad.Access;
 using Quest.Toad.Db;
 using Quest.Toad.Odbc;
 using Quest.Toad.Odbc.Scheme.TableList;
@@ -26,7 +30,8 @@ namespace Example
 		/// <summary>
 		/// sql "&lt;statements&gt;" [:name[:type]=value ...]: the editor with auto-commit off. Each statement is
 		/// prepared, shown and run; COMMIT and ROLLBACK end the transaction through the connection, and what
-		/// is left open at the end is rolled back.
+		/// is left open at the end is rolled back. SIGINT (Ctrl+C) is the editor's stop button: it cancels the
+		/// running statement through the connection.
 		/// </summary>
 		public static int Sql(OdbcToadConnection connection, string[] args)
 		{
@@ -40,9 +45,25 @@ namespace Example
 			connection.AutoCommit = false;
 			bool pending = false;
 			IDbConnection db = connection.Db(ConnectionType.Query);
+			IDbCommand running = null;
+			bool done = false;
+			var stop = new UnixSignal(Signum.SIGINT);
+			var stopButton = new Thread(() =>
+			{
+				while (!done)
+				{
+					if (!stop.WaitOne(200, false))
+						continue;
+					stop.Reset();
+					IDbCommand command = running;
+					if (command != null)
+						connection.Cancel(command);
+				}
+			});
+			stopButton.Start();
 			try
 			{
-				foreach (Chunk chunk in ((ParserShell)connection.Parser).Chunks(args[0]))
+				foreach (Chunk chunk in Statements(connection, args[0]))
 				{
 					var context = new SpecialExecuteContext(chunk, connection, db);
 					connection.SpecialExecute(context);
@@ -77,7 +98,9 @@ namespace Example
 					foreach (IDataParameter parameter in parameters)
 						adapter.DbDataAdapter.SelectCommand.Parameters.Add(parameter);
 					var table = new FastTable();
+					running = adapter.DbDataAdapter.SelectCommand;
 					adapter.Fill(table);
+					running = null;
 					if (table.Columns.Count > 0)
 						Print(table);
 					else
@@ -89,10 +112,80 @@ namespace Example
 			}
 			finally
 			{
+				done = true;
+				stopButton.Join();
+				stop.Dispose();
 				connection.Release(db);
 			}
 			if (pending)
 				Console.WriteLine("Not committed: rolled back.");
+			return 0;
+		}
+
+		/// <summary>
+		/// The editor's statements: the script split into batches at each line that holds the connection's batch
+		/// terminator alone, and each batch by the connection's parser at its statement terminator.
+		/// </summary>
+		private static IEnumerable<Chunk> Statements(OdbcToadConnection connection, string script)
+		{
+			var parser = (ParserShell)connection.Parser;
+			parser.Shell.StatementTerminator = connection.StatementTerminator;
+			string[] batches = connection.BatchSupported
+				? Regex.Split(script, @"^[ \t]*" + Regex.Escape(connection.BatchTerminator) + @"[ \t]*\r?$", RegexOptions.Multiline | RegexOptions.IgnoreCase)
+				: new[] { script };
+			return batches.SelectMany(parser.Chunks);
+		}
+
+		/// <summary>
+		/// cross-query "&lt;select&gt;" &lt;name&gt;[:&lt;provider type&gt;]="&lt;connection string&gt;" ...: the host's cross
+		/// query. Each named connection is opened (provider type Access: through the Access provider), the
+		/// cross-query connection is made over the connection's options, and each statement goes through its
+		/// SpecialExecute: the statement as mapped, the connection it runs on, then its rows.
+		/// </summary>
+		public static int CrossQuery(OdbcToadConnection connection, string[] args)
+		{
+			var opened = new List<Connection>();
+			try
+			{
+				foreach (string arg in args.Skip(1))
+				{
+					int eq = arg.IndexOf('=');
+					string[] name = arg.Substring(0, eq).Split(new[] { ':' }, 2);
+					OdbcConnectMediator mediator = Mediator(arg.Substring(eq + 1));
+					mediator.Name = name[0];
+					OdbcProvider provider = name.Length > 1 && name[1] == "Access" ? new AccessProvider() : new OdbcProvider();
+					mediator.ProviderType = provider.Type;
+					opened.Add(provider.CreateConnection(mediator));
+					opened.Last().Connect();
+				}
+				OdbcToadConnection hub = new AccessProvider().CreateHeterogeneousQueryConnection(connection.ConnectOptions);
+				opened.Add(hub);
+				hub.Connect();
+				foreach (Chunk chunk in Statements(hub, args[0]))
+				{
+					var context = new SpecialExecuteContext(chunk, hub, null);
+					hub.SpecialExecute(context);
+					string sql = context.Processing == SpecialExecuteContext.SpecialExecuteProcessing.Complete ? context.Sql : chunk.Text;
+					Console.WriteLine("> " + hub.GetCommandDisplayText(sql, true));
+					Console.WriteLine("On: " + context.Connection.Name);
+					IDbConnection db = context.Connection.Db(ConnectionType.Query);
+					try
+					{
+						var table = new FastTable();
+						context.Connection.Adapter(db, sql).Fill(table);
+						Print(table);
+					}
+					finally
+					{
+						context.Connection.Release(db);
+					}
+				}
+			}
+			finally
+			{
+				foreach (Connection open in opened)
+					open.Close();
+			}
 			return 0;
 		}
 

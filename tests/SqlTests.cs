@@ -2,8 +2,10 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Data.Odbc;
+using System.Diagnostics;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using Quest.FastData;
 using Quest.QP5;
 using Quest.Toad.Db;
@@ -108,6 +110,40 @@ namespace Quest.Toad.Odbc.Tests
 				connection.Release(db);
 				connection.Close();
 			}
+		}
+
+		[Fact]
+		public void ConnectOptionsOfTheConnectionStringSetIsolationAndStripComments()
+		{
+			Sources.Use(Sources.Postgres + ";IsolationLevel=8;StripComments=true", connection =>
+			{
+				connection.AutoCommit = false;
+				IDbConnection db = connection.Db(ConnectionType.Query);
+				try
+				{
+					Assert.Equal("serializable", Run(connection, db, "SHOW transaction_isolation").Rows[0][0]);
+					Assert.DoesNotContain("note", connection.PrepareSqlText("SELECT 1 -- note", ChunkTypes.SelectStatement));
+				}
+				finally
+				{
+					connection.Release(db);
+				}
+			});
+		}
+
+		[Fact]
+		public void InterruptCancelsTheRunningStatementWithTheDriversMessage()
+		{
+			Sources.Use(Sources.Postgres, connection =>
+			{
+				var watch = Stopwatch.StartNew();
+				using (new Timer(_ => Process.Start("kill", "-INT " + Process.GetCurrentProcess().Id), null, 2000, Timeout.Infinite))
+				{
+					var error = Assert.Throws<OdbcException>(() => Example.Program.Sql(connection, new[] { "SELECT pg_sleep(30)" }));
+					Assert.Contains("canceling statement due to user request", error.Message);
+				}
+				Assert.InRange(watch.Elapsed.TotalSeconds, 2, 10);
+			});
 		}
 
 		[Fact]
