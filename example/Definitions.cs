@@ -85,13 +85,8 @@ namespace Example
 		public static void Answer(string choice, Action ask)
 		{
 			string offered = null;
-			var timer = new Timer { Interval = 50 };
-			timer.Tick += delegate
+			Timer timer = WhenOpen<Form>(box =>
 			{
-				Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
-				if (box == null)
-					return;
-				timer.Stop();
 				var list = All(box).OfType<ComboBox>().First();
 				List<string> entries = list.Items.Cast<object>().Select(item => item.ToString()).ToList();
 				if (choice != null)
@@ -103,8 +98,7 @@ namespace Example
 				}
 				offered = string.Join(", ", entries);
 				box.CancelButton.PerformClick();
-			};
-			timer.Start();
+			});
 			try
 			{
 				ask();

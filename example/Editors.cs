@@ -144,14 +144,15 @@ namespace Example
 		}
 
 		/// <summary>
-		/// Does the action on the window of the type once one is open (the timer is disposed when done with).
+		/// Does the action on the modal window of the type (the last opened) once one is open (the timer is disposed
+		/// when done with).
 		/// </summary>
 		public static Timer WhenOpen<T>(Action<T> action) where T : Form
 		{
 			var timer = new Timer { Interval = 100 };
 			timer.Tick += delegate
 			{
-				T form = Application.OpenForms.OfType<T>().FirstOrDefault();
+				T form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Modal);
 				if (form == null)
 					return;
 				timer.Stop();
