@@ -56,14 +56,7 @@ namespace Example
 				}
 				return 0;
 			}
-			BaseSqlTrl sql = trl as BaseSqlTrl;
-			CachedTrl cached = trl as CachedTrl;
-			object data = sql != null ? sql.FastTable : cached != null ? cached.Data : null;
-			FastTable fast = data as FastTable;
-			if (fast == null && data is DataTable)
-			{
-				fast = new FastTable((DataTable)data);
-			}
+			FastTable fast = BaseGridViewControl.Rows(trl);
 			ITrlRelation relation = trl as ITrlRelation;
 			if (fast == null && relation != null)
 			{

@@ -38,7 +38,7 @@ namespace Quest.Toad.Dov
 			set
 			{
 				trl = value;
-				rows = Rows(value);
+				rows = Rows(value) ?? new FastTable();
 				Grid.DataSource = rows.GetDataTable(new DefaultFastConversion());
 				Grid.PopulateColumns();
 			}
@@ -61,13 +61,13 @@ namespace Quest.Toad.Dov
 			return control;
 		}
 
-		// The rows of a node: a SQL-backed node's result, else its cached data.
-		internal static FastTable Rows(ITrl trl)
+		// The rows of a node: a SQL-backed node's result, else its cached data; null where it has no table.
+		public static FastTable Rows(ITrl trl)
 		{
 			BaseSqlTrl sql = trl as BaseSqlTrl;
 			CachedTrl cached = trl as CachedTrl;
 			object data = sql != null ? sql.FastTable : cached != null ? cached.Data : null;
-			return data as FastTable ?? (data is DataTable ? new FastTable((DataTable)data) : new FastTable());
+			return data as FastTable ?? (data is DataTable ? new FastTable((DataTable)data) : null);
 		}
 	}
 
@@ -94,7 +94,7 @@ namespace Quest.Toad.Dov
 			{
 				trl = value;
 				Fields.Rows.Clear();
-				FastTable rows = BaseGridViewControl.Rows(value);
+				FastTable rows = BaseGridViewControl.Rows(value) ?? new FastTable();
 				foreach (FastColumn column in rows.Count == 0 ? new FastColumnCollection() : rows.Columns)
 				{
 					Fields.Rows.Add(column.ColumnName, rows.Rows[0][column]);
