@@ -29,7 +29,7 @@ namespace Quest.Toad.Odbc.Doe.Table
         private int precision;
         /// <summary>
         /// Starts at 4, which matches the default the SecondaryPrecision description shows the
-        /// user, and Clone does not pass this field, so a copy always starts back at 4.
+        /// user.
         /// </summary>
         private int secondaryPrecision = 4;
         private int scale;
@@ -404,13 +404,12 @@ namespace Quest.Toad.Odbc.Doe.Table
 
         #region ICloneable Members
         /// <summary>
-        /// Copies the visibility flags as they are. SecondaryPrecision is not a parameter, so a
-        /// clone gets the default of 4 rather than the source value.
+        /// Copies the visibility flags as they are.
         /// </summary>
         private ColumnProperties(IConnection connection, ITrl trl, string name, ITrl dataType, bool notNull, bool unique,
-                                 int primaryKey, int length, int precision, int scale, string defaultValue,
+                                 int primaryKey, int length, int precision, int secondaryPrecision, int scale, string defaultValue,
                                  bool lengthVisible, bool precisionVisible, bool secondaryPrecisionVisible, bool scaleVisible,
-                                 string checkExpression)
+                                 bool notnullVisible, string checkExpression)
         {
             this.connection = connection;
             this.trl = trl;
@@ -421,12 +420,14 @@ namespace Quest.Toad.Odbc.Doe.Table
             this.primaryKey = primaryKey;
             this.length = length;
             this.precision = precision;
+            this.secondaryPrecision = secondaryPrecision;
             this.scale = scale;
             this.defaultValue = defaultValue;
             this.lengthVisible = lengthVisible;
             this.precisionVisible = precisionVisible;
             this.secondaryPrecisionVisible = secondaryPrecisionVisible;
             this.scaleVisible = scaleVisible;
+            this.notnullVisible = notnullVisible;
             this.checkExpression = checkExpression;
         }
 
@@ -437,8 +438,8 @@ namespace Quest.Toad.Odbc.Doe.Table
         public object Clone()
         {
             return new ColumnProperties(this.connection, this.trl, this.name, this.dataType, this.notNull, this.unique,
-                                        this.primaryKey, this.length, this.precision, this.scale, this.defaultValue, this.lengthVisible,
-                                        this.precisionVisible, this.secondaryPrecisionVisible, this.scaleVisible, this.checkExpression);
+                                        this.primaryKey, this.length, this.precision, this.secondaryPrecision, this.scale, this.defaultValue, this.lengthVisible,
+                                        this.precisionVisible, this.secondaryPrecisionVisible, this.scaleVisible, this.notnullVisible, this.checkExpression);
         }
         #endregion
     }
