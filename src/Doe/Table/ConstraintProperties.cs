@@ -339,18 +339,17 @@ namespace Quest.Toad.Odbc.Doe.Table
         }
 
         /// <summary>
-        /// Shallow copy that shares the collections and the column list with the original. Match
-        /// and the on delete and on update actions are not passed, so the clone gets their default
-        /// values.
+        /// Shallow copy that shares the collections and the column list with the original.
         /// </summary>
         public object Clone()
         {
             return new ConstraintProperties(connection, trl, referenceSchema, referenceTable, checkExpression, constraintName,
-                                            deferrable, initially, unique, foreignKeyColumns, referenceColumns, columns);
+                                            deferrable, initially, unique, foreignKeyColumns, referenceColumns, columns, match, onDeleteAction, onUpdateAction);
         }
 
         private ConstraintProperties(IConnection connection, ITrl trl, ITrl referenceSchema, ITrl referenceTable, string checkExpression, string constraintName,
-                                     bool deferrable, InitiallyEnum initially, TrlCollection unique, TrlCollection foreignKeyColumns, TrlCollection referenceColumns, List<ColumnProperties> columns)
+                                     bool deferrable, InitiallyEnum initially, TrlCollection unique, TrlCollection foreignKeyColumns, TrlCollection referenceColumns, List<ColumnProperties> columns,
+                                     MatchEnum match, ConstraintActionEnum onDeleteAction, ConstraintActionEnum onUpdateAction)
         {
             this.connection = connection;
             this.trl = trl;
@@ -364,6 +363,9 @@ namespace Quest.Toad.Odbc.Doe.Table
             this.foreignKeyColumns = foreignKeyColumns;
             this.referenceColumns = referenceColumns;
             this.columns = columns;
+            this.match = match;
+            this.onDeleteAction = onDeleteAction;
+            this.onUpdateAction = onUpdateAction;
         }
     }
 
