@@ -230,13 +230,13 @@ namespace Quest.Toad.Odbc.Dov
         }
 
         /// <summary>
-        /// Only the "Text" column of the first row is shown. An empty table clears the editor to an
-        /// empty string.
+        /// Only the "Text" column of the first row is shown. An empty table, or none yet, clears the
+        /// editor to an empty string.
         /// </summary>
         private void FillEditor(FastTable table)
         {
             StringBuilder sb = new StringBuilder();
-            if (table.Count > 0)
+            if (table != null && table.Count > 0)
             {
                 if (table.Rows[0] != null)
                 {
