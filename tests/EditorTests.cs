@@ -277,5 +277,51 @@ namespace Quest.Toad.Odbc.Tests
 				return Convert.ToString(value);
 			}
 		}
+
+		/// <summary>
+		/// A column or constraint removed from the table editor leaves its properties: they show the
+		/// row that the grid shows in its place, so what is typed there goes into the script, and
+		/// none once the last constraint is removed.
+		/// </summary>
+		[Fact]
+		public void TableEditorShowsTheRowLeftAfterARemove()
+		{
+			OdbcToadConnection connection = Sources.Connect(Sources.NewSqlite());
+			try
+			{
+				using (var form = new TableEditForm { Connection = connection, Trl = TrlScheme.CreateTrl("Connection/TABLE//orders", connection), IsCreate = true })
+				{
+					form.Show();
+					var columnProperties = (Quest.Toad.GlobalizedProperties.LivePropertyGrid)Program.Find(form, "livePropertyGridColumnProperties");
+					var columns = ((Quest.Toad.Grid.ToadGridControl)Program.Find(form, "toadGridControlTableColumns")).GridControl;
+					Program.Press(form, "buttonAddColumn");
+					Program.Press(form, "buttonAddColumn");
+					columns.CurrentCell = columns.Rows[0].Cells[1];
+					Program.Press(form, "buttonRemoveColumn");
+					columnProperties.SetValue("Default Value", "7");
+					Assert.Contains("Column_2 bit DEFAULT 7,", form.GetScript().ToString());
+
+					var properties = (Quest.Toad.GlobalizedProperties.LivePropertyGrid)Program.Find(form, "livePropertyGridConstraints");
+					var grid = ((Quest.Toad.Grid.ToadGridControl)Program.Find(form, "toadGridControlConstraints")).GridControl;
+					Program.Press(form, "buttonAddConstraint");
+					properties.SetValue("Constraint Name", "first");
+					Program.Press(form, "buttonAddConstraint");
+					properties.SetValue("Constraint Name", "second");
+					Program.Press(form, "buttonAddConstraint");
+					properties.SetValue("Constraint Name", "third");
+					grid.CurrentCell = grid.Rows[0].Cells[0];
+					Program.Press(form, "buttonRemoveConstraint");
+					properties.SetValue("Check Expression", "Column_2 = 1");
+					Assert.Contains("CONSTRAINT second CHECK (Column_2 = 1)", form.GetScript().ToString());
+					Program.Press(form, "buttonRemoveConstraint");
+					Program.Press(form, "buttonRemoveConstraint");
+					Assert.Null(properties.SelectedObject);
+				}
+			}
+			finally
+			{
+				connection.Close();
+			}
+		}
 	}
 }

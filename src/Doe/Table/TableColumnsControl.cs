@@ -539,7 +539,10 @@ namespace Quest.Toad.Odbc.Doe.Table
                 this.columnList.Remove(currentColumn);
                 this.DoColumnChanged(currentColumn, ColumnChangeEnum.Removed);
                 currentColumn.Dispose();
+                this.livePropertyGridColumnProperties.SelectedObject = null;
                 this.RefreshGrid();
+                // The focused handle may stay the same, so the pane is pointed at the row now there.
+                this.ShowCurrentRow();
             }
         }
 

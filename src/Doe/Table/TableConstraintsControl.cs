@@ -373,8 +373,11 @@ namespace Quest.Toad.Odbc.Doe.Table
                 // Raised before Dispose so that handlers still get a live object.
                 DoConstraintChanged(constraintProperties, ColumnChangeEnum.Removed);
                 constraintProperties.Dispose();
+                this.livePropertyGridConstraints.SelectedObject = null;
 
                 RefreshGrid();
+                // The focused handle may stay the same, so the pane is pointed at the row now there.
+                ShowCurrentRow();
             }
         }
 
