@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
 using System.Data;
+using System.Data.Common;
 using System.Data.Odbc;
 using System.IO;
 using System.Security;
@@ -204,7 +205,7 @@ namespace Quest.Toad.Odbc
 			EasyList<string> dataTypes;
 			if (DataTypeSupport.ContainsKey(conn.OdbcDBType))
 			{
-				dataTypes = DataTypeSupport[conn.OdbcDBType];
+				dataTypes = new EasyList<string>(DataTypeSupport[conn.OdbcDBType]);
 			}
 			else
 			{
@@ -330,6 +331,7 @@ namespace Quest.Toad.Odbc
 			{
 				GetSchema(new OdbcNativeDataTypes(conn));
 				GetSchema(new OdbcNativeReservedWords(conn));
+				GetSchema(new OdbcNetSchema(conn, DataSourceInformation));
 				_supportsProcedures = conn.SupportedSQLInformation.Procedures == "Y";
 				// CreateView is a bit mask. Any set CV_CREATE_VIEW bit counts as view support.
 				_supportsViews = (conn.SupportedSQLInformation.CreateView & OdbcAPI.CREATE_VIEW.CV_CREATE_VIEW) > 0;
@@ -366,9 +368,9 @@ namespace Quest.Toad.Odbc
 
 		private sealed class OdbcNetSchema : SchemaTableProvider
 		{
-			private readonly OdbcConnection _conn;
+			private readonly DbConnection _conn;
 
-			public OdbcNetSchema(OdbcConnection conn, string metaDataType) : base(metaDataType)
+			public OdbcNetSchema(DbConnection conn, string metaDataType) : base(metaDataType)
 			{
 				_conn = conn;
 			}
@@ -431,7 +433,13 @@ namespace Quest.Toad.Odbc
                         "DOMAIN,DOUBLE,DROP,ELSE,END,END-EXEC,ESCAPE,EXCEPT,EXCEPTION,EXEC,EXECUTE,EXISTS,EXTERNAL,EXTRACT,FALSE,FETCH,FIRST," +
                         "FLOAT,FOR,FOREIGN,FORTRAN,FOUND,FROM,FULL,GET,GLOBAL,GO,GOTO,GRANT,GROUP,HAVING,HOUR,IDENTITY,IMMEDIATE,IN,INCLUDE," +
                         "INDEX,INDICATOR,INITIALLY,INNER,INPUT,INSENSITIVE,INSERT,INT,INTEGER,INTERSECT,INTERVAL,INTO,IS,ISOLATION,JOIN,KEY," +
-                        "LANGUAGE,LAST,LEADING,LEFT,LEVEL,LIKE,LOCAL,LOWER,MATCH,MAX,MIN,MINUTE,MODULE,MONTH,NAMES,NATIO");
+                        "LANGUAGE,LAST,LEADING,LEFT,LEVEL,LIKE,LOCAL,LOWER,MATCH,MAX,MIN,MINUTE,MODULE,MONTH,NAMES,NATIONAL,NATURAL,NCHAR," +
+                        "NEXT,NO,NONE,NOT,NULL,NULLIF,NUMERIC,OCTET_LENGTH,OF,ON,ONLY,OPEN,OPTION,OR,ORDER,OUTER,OUTPUT,OVERLAPS,PAD,PARTIAL," +
+                        "PASCAL,PLI,POSITION,PRECISION,PREPARE,PRESERVE,PRIMARY,PRIOR,PRIVILEGES,PROCEDURE,PUBLIC,READ,REAL,REFERENCES,RELATIVE," +
+                        "RESTRICT,REVOKE,RIGHT,ROLLBACK,ROWS,SCHEMA,SCROLL,SECOND,SECTION,SELECT,SESSION,SESSION_USER,SET,SIZE,SMALLINT,SOME," +
+                        "SPACE,SQL,SQLCA,SQLCODE,SQLERROR,SQLSTATE,SQLWARNING,SUBSTRING,SUM,SYSTEM_USER,TABLE,TEMPORARY,THEN,TIME,TIMESTAMP," +
+                        "TIMEZONE_HOUR,TIMEZONE_MINUTE,TO,TRAILING,TRANSACTION,TRANSLATE,TRANSLATION,TRIM,TRUE,UNION,UNIQUE,UNKNOWN,UPDATE," +
+                        "UPPER,USAGE,USER,USING,VALUE,VALUES,VARCHAR,VARYING,VIEW,WHEN,WHENEVER,WHERE,WITH,WORK,WRITE,YEAR,ZONE");
 					// Driver-specific keywords are appended after the fixed list. Words present in
 					// both appear twice, because the table has no unique constraint.
 					ParseDelimited(reservedWords, _conn.SupportedSQLInformation.Keywords);

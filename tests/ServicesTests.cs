@@ -364,6 +364,11 @@ namespace Quest.Toad.Odbc.Tests
 				written.ReadXml(metaData.WriteXml().FullName);
 				Assert.Contains(written.Tables["DataTypes"].Rows.Cast<DataRow>(), r => (string)r["TYPE_NAME"] == "integer");
 				Assert.Contains(written.Tables["ReservedWords"].Rows.Cast<DataRow>(), r => (string)r["DataType"] == "FROM");
+				Assert.Contains(written.Tables["ReservedWords"].Rows.Cast<DataRow>(), r => (string)r["DataType"] == "NATIONAL");
+				Assert.Contains(written.Tables["ReservedWords"].Rows.Cast<DataRow>(), r => (string)r["DataType"] == "ZONE");
+				Assert.DoesNotContain(written.Tables["ReservedWords"].Rows.Cast<DataRow>(), r => (string)r["DataType"] == "NATIO");
+				Assert.True(metaData.HasDataSourceInfo);
+				Assert.True(metaData.VerifyDriverSupport(false));
 			}
 			finally
 			{
