@@ -803,13 +803,13 @@ namespace Quest.Toad.Odbc
                             p.DbType = System.Data.DbType.Double;
                             break;
                         case OdbcAPI.OdbcType.SmallInt:
-                            p.DbType = System.Data.DbType.UInt16;
+                            p.DbType = System.Data.DbType.Int16;
                             break;
                         case OdbcAPI.OdbcType.Int:
-                            p.DbType = System.Data.DbType.UInt32;
+                            p.DbType = System.Data.DbType.Int32;
                             break;
                         case OdbcAPI.OdbcType.TinyInt:
-                            p.DbType = System.Data.DbType.UInt64;
+                            p.DbType = System.Data.DbType.Int16;
                             break;
                         default:
                             p.DbType = (DbType) Enum.Parse(typeof(DbType), p.OdbcType.ToString(), true);
@@ -1891,8 +1891,8 @@ namespace Quest.Toad.Odbc
         /// <summary>
         /// When LOBs are not read, byte[] columns are never fetched and stay null in the row.
         /// Values whose type differs from the column type go through Convert.ChangeType first, then
-        /// through a static Parse found on the value's own type. If both fail, the cell becomes
-        /// null rather than failing the row.
+        /// through the column type's static Parse(string) on the value's text. If both fail, the
+        /// cell becomes null rather than failing the row.
         /// </summary>
         public override void ReadRow(IDataReader reader, FastTable datatable, FastReadOptions options, ToadDataAdapter.PrePostProcessHandler prePostProcessHandler)
         {
@@ -1929,7 +1929,7 @@ namespace Quest.Toad.Odbc
                 try
                 {
                     // try reading the column type's Parse(string) static method
-                    MethodInfo mi = value.GetType().GetMethod("Parse", BindingFlags.Static);
+                    MethodInfo mi = column.DataType.GetMethod("Parse", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(string) }, null);
                     if (mi != null)
                         rValues[vi] = mi.Invoke(null, new[] { value.ToString() });
                     else

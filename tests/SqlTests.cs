@@ -352,6 +352,25 @@ namespace Quest.Toad.Odbc.Tests
 			Assert.Equal(DbType.String, unknown.DbType);
 			connection.AssignParameterValue(unknown, null);
 			Assert.Equal(DBNull.Value, unknown.Value);
+
+			// An integer of each width binds as the integer argument of a PostgreSQL function.
+			Sources.Use(Sources.Postgres, postgres =>
+			{
+				IDbConnection db = postgres.Db(ConnectionType.Query);
+				try
+				{
+					foreach (var bind in new[] { Tuple.Create("TinyInt", 1, 200m), Tuple.Create("SmallInt", 2, 20.5m), Tuple.Create("Int", -1, 0m) })
+					{
+						IDataParameter customer = postgres.CreateParameter(bind.Item1, null);
+						postgres.AssignParameterValue(customer, bind.Item2);
+						Assert.Equal(bind.Item3, Convert.ToDecimal(Run(postgres, db, "SELECT shop.order_total(?)", customer).Rows[0][0]));
+					}
+				}
+				finally
+				{
+					postgres.Release(db);
+				}
+			});
 		}
 
 		[Fact]
