@@ -154,7 +154,7 @@ namespace Quest.Toad.Odbc {
 						return new ColumnTrl(trl, parser.Extra[1], string.Empty, string.Empty, string.Empty, false, false, 0, 0, 0, null, conn);
 					}
 					else {
-						return new ColumnTrl(trl, null, string.Empty, string.Empty, string.Empty, false, false, 0, 0, 0, null, conn);
+						return new ColumnTrl(trl, parser.Extra[1], string.Empty, string.Empty, string.Empty, false, false, 0, 0, 0, null, conn);
 					}
 				}
 				return new ViewTrl(trl, null, null, conn);
@@ -428,7 +428,7 @@ namespace Quest.Toad.Odbc {
 
 		/// <summary>
 		/// Builds the name used in SQL: [schema.][owner.]object, quoting each part only when
-		/// needed. The connection taken here is never released.
+		/// needed.
 		/// </summary>
 		public override string GetObjectName(ITrl trl, ITrlScheme quotingSchema) {
 			TrlParser trlParser = new TrlParser(trl);
@@ -437,37 +437,41 @@ namespace Quest.Toad.Odbc {
 			OdbcToadConnection conn = (OdbcToadConnection)trl.Connection;
 			NativeOdbcConnection db = (NativeOdbcConnection)conn.Db(ConnectionType.ReadOnlyShared);
 
-			int numSchemaArgs = NumSchemaArgs(conn, trlParser.Schema, trlParser.Extra);
-			if (numSchemaArgs > 1) {
-				// must append the schema or catalog
-				string schema = trlParser.Schema;
-				// Informix qualifies with the owner rather than the database.
-				if (db.IsInformix && trlParser.Extra != null && !string.IsNullOrEmpty(trlParser.Extra[0])) {
-					schema = trlParser.Extra[0];
-				}
-				if (db.IsPostgreSQL && string.IsNullOrEmpty(schema)) {
-					schema = "public";
-				}
-				if (quotingSchema.NeedsQuoteInSql(conn, schema)) {
-					objName.Append(quotingSchema.Quote(conn, schema, true));
-				} else {
-					objName.Append(schema);
-				}
-
-				// The owner is added only for three-part drivers and only when it differs from the
-				// schema.
-				if (numSchemaArgs > 2 && trlParser.Extra != null && !string.IsNullOrEmpty(trlParser.Extra[0]) && trlParser.Extra[0] != trlParser.Schema) {
-					objName.Append(".");
-					if (quotingSchema.NeedsQuoteInSql(conn, trlParser.Extra[0])) {
-						objName.Append(quotingSchema.Quote(conn, trlParser.Extra[0], true));
+			try {
+				int numSchemaArgs = NumSchemaArgs(conn, trlParser.Schema, trlParser.Extra);
+				if (numSchemaArgs > 1) {
+					// must append the schema or catalog
+					string schema = trlParser.Schema;
+					// Informix qualifies with the owner rather than the database.
+					if (db.IsInformix && trlParser.Extra != null && !string.IsNullOrEmpty(trlParser.Extra[0])) {
+						schema = trlParser.Extra[0];
+					}
+					if (db.IsPostgreSQL && string.IsNullOrEmpty(schema)) {
+						schema = "public";
+					}
+					if (quotingSchema.NeedsQuoteInSql(conn, schema)) {
+						objName.Append(quotingSchema.Quote(conn, schema, true));
 					} else {
-						objName.Append(trlParser.Extra[0]);
+						objName.Append(schema);
+					}
+
+					// The owner is added only for three-part drivers and only when it differs from the
+					// schema.
+					if (numSchemaArgs > 2 && trlParser.Extra != null && !string.IsNullOrEmpty(trlParser.Extra[0]) && trlParser.Extra[0] != trlParser.Schema) {
+						objName.Append(".");
+						if (quotingSchema.NeedsQuoteInSql(conn, trlParser.Extra[0])) {
+							objName.Append(quotingSchema.Quote(conn, trlParser.Extra[0], true));
+						} else {
+							objName.Append(trlParser.Extra[0]);
+						}
+					}
+
+					if (!string.IsNullOrEmpty(trlParser.DatabaseObject)) {
+						objName.Append(".");
 					}
 				}
-
-				if (!string.IsNullOrEmpty(trlParser.DatabaseObject)) {
-					objName.Append(".");
-				}
+			} finally {
+				conn.Release(db);
 			}
 
 			if (!string.IsNullOrEmpty(trlParser.DatabaseObject)) {

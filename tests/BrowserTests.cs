@@ -229,6 +229,13 @@ namespace Quest.Toad.Odbc.Tests
 				ITrl orders = Resolve(connection, "TABLE/shop/orders/");
 				Assert.Equal(2, OdbcScheme.NumSchemaArgs(connection, null));
 				Assert.Equal("shop.orders", TrlScheme.ObjectName(orders));
+				// Naming an object gives back the connection that it takes.
+				IDbConnection free = connection.Db(ConnectionType.ReadOnlyShared);
+				connection.Release(free);
+				TrlScheme.ObjectName(orders);
+				IDbConnection next = connection.Db(ConnectionType.ReadOnlyShared);
+				connection.Release(next);
+				Assert.Same(free, next);
 				Assert.Equal(3, Rows(Tab(orders, "Data")).Count);
 			});
 		}
@@ -252,6 +259,7 @@ namespace Quest.Toad.Odbc.Tests
 				Assert.Equal(new[] { "big_orders" }, Names(Resolve(connection, "VIEW/shop")));
 				FastTable script = Rows(Tab(Resolve(connection, "VIEW/shop/big_orders/"), "Script"));
 				Assert.StartsWith("CREATE VIEW big_orders", (string)script.Rows[0]["Text"]);
+				Assert.Equal("amount", Resolve(connection, "VIEW/shop/big_orders//amount").Name);
 			});
 		}
 
