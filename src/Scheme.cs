@@ -437,42 +437,39 @@ namespace Quest.Toad.Odbc {
 			OdbcToadConnection conn = (OdbcToadConnection)trl.Connection;
 			NativeOdbcConnection db = (NativeOdbcConnection)conn.Db(ConnectionType.ReadOnlyShared);
 
-			try {
-				int numSchemaArgs = NumSchemaArgs(conn, trlParser.Schema, trlParser.Extra);
-				if (numSchemaArgs > 1) {
-					// must append the schema or catalog
-					string schema = trlParser.Schema;
-					// Informix qualifies with the owner rather than the database.
-					if (db.IsInformix && trlParser.Extra != null && !string.IsNullOrEmpty(trlParser.Extra[0])) {
-						schema = trlParser.Extra[0];
-					}
-					if (db.IsPostgreSQL && string.IsNullOrEmpty(schema)) {
-						schema = "public";
-					}
-					if (quotingSchema.NeedsQuoteInSql(conn, schema)) {
-						objName.Append(quotingSchema.Quote(conn, schema, true));
+			int numSchemaArgs = NumSchemaArgs(conn, trlParser.Schema, trlParser.Extra);
+			if (numSchemaArgs > 1) {
+				// must append the schema or catalog
+				string schema = trlParser.Schema;
+				// Informix qualifies with the owner rather than the database.
+				if (db.IsInformix && trlParser.Extra != null && !string.IsNullOrEmpty(trlParser.Extra[0])) {
+					schema = trlParser.Extra[0];
+				}
+				if (db.IsPostgreSQL && string.IsNullOrEmpty(schema)) {
+					schema = "public";
+				}
+				if (quotingSchema.NeedsQuoteInSql(conn, schema)) {
+					objName.Append(quotingSchema.Quote(conn, schema, true));
+				} else {
+					objName.Append(schema);
+				}
+
+				// The owner is added only for three-part drivers and only when it differs from the
+				// schema.
+				if (numSchemaArgs > 2 && trlParser.Extra != null && !string.IsNullOrEmpty(trlParser.Extra[0]) && trlParser.Extra[0] != trlParser.Schema) {
+					objName.Append(".");
+					if (quotingSchema.NeedsQuoteInSql(conn, trlParser.Extra[0])) {
+						objName.Append(quotingSchema.Quote(conn, trlParser.Extra[0], true));
 					} else {
-						objName.Append(schema);
-					}
-
-					// The owner is added only for three-part drivers and only when it differs from the
-					// schema.
-					if (numSchemaArgs > 2 && trlParser.Extra != null && !string.IsNullOrEmpty(trlParser.Extra[0]) && trlParser.Extra[0] != trlParser.Schema) {
-						objName.Append(".");
-						if (quotingSchema.NeedsQuoteInSql(conn, trlParser.Extra[0])) {
-							objName.Append(quotingSchema.Quote(conn, trlParser.Extra[0], true));
-						} else {
-							objName.Append(trlParser.Extra[0]);
-						}
-					}
-
-					if (!string.IsNullOrEmpty(trlParser.DatabaseObject)) {
-						objName.Append(".");
+						objName.Append(trlParser.Extra[0]);
 					}
 				}
-			} finally {
-				conn.Release(db);
+
+				if (!string.IsNullOrEmpty(trlParser.DatabaseObject)) {
+					objName.Append(".");
+				}
 			}
+			conn.Release(db);
 
 			if (!string.IsNullOrEmpty(trlParser.DatabaseObject)) {
 				if (quotingSchema.NeedsQuoteInSql(conn, trlParser.DatabaseObject)) {
