@@ -154,7 +154,7 @@ namespace Quest.Toad.Odbc {
 						return new ColumnTrl(trl, parser.Extra[1], string.Empty, string.Empty, string.Empty, false, false, 0, 0, 0, null, conn);
 					}
 					else {
-						return new ColumnTrl(trl, null, string.Empty, string.Empty, string.Empty, false, false, 0, 0, 0, null, conn);
+						return new ColumnTrl(trl, parser.Extra[1], string.Empty, string.Empty, string.Empty, false, false, 0, 0, 0, null, conn);
 					}
 				}
 				return new ViewTrl(trl, null, null, conn);
@@ -428,7 +428,7 @@ namespace Quest.Toad.Odbc {
 
 		/// <summary>
 		/// Builds the name used in SQL: [schema.][owner.]object, quoting each part only when
-		/// needed. The connection taken here is never released.
+		/// needed.
 		/// </summary>
 		public override string GetObjectName(ITrl trl, ITrlScheme quotingSchema) {
 			TrlParser trlParser = new TrlParser(trl);
@@ -469,6 +469,7 @@ namespace Quest.Toad.Odbc {
 					objName.Append(".");
 				}
 			}
+			conn.Release(db);
 
 			if (!string.IsNullOrEmpty(trlParser.DatabaseObject)) {
 				if (quotingSchema.NeedsQuoteInSql(conn, trlParser.DatabaseObject)) {
