@@ -11,6 +11,7 @@ using Quest.Toad.Odbc.Scheme;
 using Quest.Toad.Odbc.Scheme.RelationTab;
 using Quest.Toad.Odbc.Scheme.ScriptTab;
 using Quest.Toad.Odbc.Scheme.TableList;
+using Quest.Toad.Odbc.Trl;
 using Quest.Toad.Trl;
 using Xunit;
 using static Quest.Toad.Odbc.Tests.Sources;
@@ -260,8 +261,18 @@ namespace Quest.Toad.Odbc.Tests
 		{
 			Use(Sources.Postgres, connection =>
 			{
-				ITrl function = Children(Resolve(connection, "PROCEDURE/shop")).Single();
+				ITrl procedures = Resolve(connection, "PROCEDURE/shop");
+				ITrl function = Children(procedures).Single();
 				Assert.Equal("order_total", function.Name);
+				Assert.Equal(1, ((OdbcCachedTrl)procedures).GetTrlCount());
+				// The tree reads the list's images as it draws it; the connection that takes goes back.
+				IDbConnection free = connection.Db();
+				connection.Release(free);
+				Assert.Equal(96, ((ITrlImages)procedures).ImageIndex);
+				Assert.Equal(96, ((ITrlImages)procedures).SelectedImageIndex);
+				IDbConnection next = connection.Db();
+				connection.Release(next);
+				Assert.Same(free, next);
 				FastTable parameters = Rows(Tab(function, "Parameters"));
 				Assert.Equal(new object[] { "ReturnValue", "Input" }, Column(parameters, "COLUMN_TYPE_NAME"));
 				Assert.Equal("customer", Column(parameters, "COLUMN_NAME")[1]);

@@ -50,10 +50,10 @@ namespace Quest.Toad.Odbc.Scheme.ProcedureList
 
         public override int GetTrlCount()
         {
-            IDictionary<string, string> fastDict = Data as IDictionary<string, string>;
-            if (fastDict != null)
+            FastTable table = Data as FastTable;
+            if (table != null)
             {
-                return fastDict.Count;
+                return table.Rows.Count;
             }
             return 0;
         }
@@ -75,15 +75,15 @@ namespace Quest.Toad.Odbc.Scheme.ProcedureList
             get
             {
                 NativeOdbcConnection dbODBC = (NativeOdbcConnection)Connection.Db(ConnectionType.Default);
-                // Vertica is checked first and always gets "Functions", whatever term the driver
-                // reports.
-                if (dbODBC.IsVertica)
-                    return "Functions";
-                
                 string pterm;
                 // The connection is released in finally even if reading the procedure term throws.
                 try
                 {
+                    // Vertica is checked first and always gets "Functions", whatever term the driver
+                    // reports.
+                    if (dbODBC.IsVertica)
+                        return "Functions";
+
                     pterm = dbODBC.DataSourceInformation.ProcedureTerm;
                 }
                 finally
@@ -106,8 +106,15 @@ namespace Quest.Toad.Odbc.Scheme.ProcedureList
             get
             {
                 NativeOdbcConnection dbODBC = (NativeOdbcConnection)Connection.Db(ConnectionType.Default);
-                if (dbODBC.IsVertica)
-                    return 87;
+                try
+                {
+                    if (dbODBC.IsVertica)
+                        return 87;
+                }
+                finally
+                {
+                    Connection.Release(dbODBC);
+                }
                 return 96;
             }
         }
@@ -120,8 +127,15 @@ namespace Quest.Toad.Odbc.Scheme.ProcedureList
             get
             {
                 NativeOdbcConnection dbODBC = (NativeOdbcConnection)Connection.Db(ConnectionType.Default);
-                if (dbODBC.IsVertica)
-                    return 87;
+                try
+                {
+                    if (dbODBC.IsVertica)
+                        return 87;
+                }
+                finally
+                {
+                    Connection.Release(dbODBC);
+                }
                 return 96;
             }
         }
