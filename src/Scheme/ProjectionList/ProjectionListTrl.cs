@@ -53,12 +53,12 @@ namespace Quest.Toad.Odbc.Scheme.ProjectionList
 		}
 
 		/// <summary>
-		/// The count is 0 unless the data is a string dictionary, and the list data is a FastTable.
+		/// One per projection row; 0 when no data has been loaded.
 		/// </summary>
 		public override int GetTrlCount()
 		{
-			IDictionary<string, string> dict = Data as IDictionary<string, string>;
-			return (dict == null) ? 0 : dict.Count;
+			FastTable table = Data as FastTable;
+			return (table == null) ? 0 : table.Rows.Count;
 		}
 
 		public override string Name

@@ -19,7 +19,7 @@ namespace Quest.Toad.Odbc.Scheme.ProjectionList
 
 			TrlParser parser = new TrlParser(projectionTrl.Location);
 			Name = Global.GetString(typeof(ProjectionSourceTrl), "Script");
-         Description = Global.GetString(typeof(ProjectionSourceTrl), "Projection {0}", Name);
+         Description = Global.GetString(typeof(ProjectionSourceTrl), "Projection {0}", projectionTrl.Name);
 
 			Sql = CommonSQLEvents.GetProjectionSource;
 			// The query parameter is the qualified name "schema.projection".
