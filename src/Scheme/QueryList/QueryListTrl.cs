@@ -61,14 +61,13 @@ namespace Quest.Toad.Odbc.Scheme.QueryList
         }
 
         /// <summary>
-        /// Counts dictionary entries, not objects: the result is 0, 1 or 2 depending on which of
-        /// the view and procedure entries exist.
+        /// Counts the query nodes that GetTrls builds from the view and procedure entries.
         /// </summary>
         public override int GetTrlCount()
         {
             ListDictionary dict = this.Data as ListDictionary;
 
-            return (dict != null) ? dict.Count : 0;
+            return (dict != null) ? GetTrls().Count : 0;
         }
 
         #region ITrl Members
@@ -126,8 +125,8 @@ namespace Quest.Toad.Odbc.Scheme.QueryList
                         }
 
                         FastTable procedureTable = conn.GetProcedures(null);
-                        // Keyed by bare procedure name, so two procedures with the same name in
-                        // different schemas make Add throw an ArgumentException.
+                        // Keyed by bare procedure name, so procedures with the same name in
+                        // different schemas (or overloads) give one entry.
                         Dictionary<string, string> procedures = new Dictionary<string, string>();
                         foreach (FastRow procRow in procedureTable.Rows)
                         {
@@ -139,7 +138,7 @@ namespace Quest.Toad.Odbc.Scheme.QueryList
                                 schema = procRow["PROCEDURE_SCHEM"].ToString();
                             }
 
-                            procedures.Add(procRow["PROCEDURE_NAME"].ToString(), schema);
+                            procedures[procRow["PROCEDURE_NAME"].ToString()] = schema;
                         }
                         result.Add(procedureKey, procedures);
 

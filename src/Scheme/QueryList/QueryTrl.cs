@@ -73,7 +73,7 @@ namespace Quest.Toad.Odbc.Scheme.QueryList
       }
 
       /// <summary>
-      /// Always emits DROP VIEW, even for the procedure type; for example "DROP VIEW x CASCADE"
+      /// Emits DROP VIEW, or DROP PROCEDURE for the procedure type; for example "DROP VIEW x CASCADE"
       /// when CASCADE is chosen.
       /// </summary>
       public string GetDropSql(object options)
@@ -81,7 +81,7 @@ namespace Quest.Toad.Odbc.Scheme.QueryList
          StringBuilder sb = new StringBuilder();
          Quest.Toad.Odbc.Scheme.TableList.TableDropOptions dropOptions = options as TableList.TableDropOptions;
 
-         sb.Append("DROP VIEW ");
+         sb.Append(_type == QueryTypeEnum.Procedure ? "DROP PROCEDURE " : "DROP VIEW ");
          sb.Append(TrlScheme.ObjectName(this));
 
          if((dropOptions != null) && (dropOptions.Constraints != TableList.TableDropConstraint.None))
