@@ -196,14 +196,14 @@ namespace Quest.Toad.Odbc.Scheme.TableList
                         try
                         {
                             // Jet/Access does not take a schema filter. Its table type choice
-                            // differs from other drivers: it always asks for links, and adds
-                            // system and ordinary tables only when system tables are excluded.
+                            // differs from other drivers: it always asks for links and ordinary
+                            // tables, and adds system tables only when they are included.
                             if (conn.IsJetEngineConnection)
                             {
                                 //Access connection should not have a schema                            
                                 schema = null;
 
-                                return ((OdbcConnectMediator)Connection.ConnectOptions).IncludeSystemTables ? conn.GetTables(schema, NativeOdbcConnection.TableTypes.Link) : conn.GetTables(schema, NativeOdbcConnection.TableTypes.SystemTable | NativeOdbcConnection.TableTypes.Link | NativeOdbcConnection.TableTypes.Table);
+                                return ((OdbcConnectMediator)Connection.ConnectOptions).IncludeSystemTables ? conn.GetTables(schema, NativeOdbcConnection.TableTypes.SystemTable | NativeOdbcConnection.TableTypes.Link | NativeOdbcConnection.TableTypes.Table) : conn.GetTables(schema, NativeOdbcConnection.TableTypes.Link | NativeOdbcConnection.TableTypes.Table);
                             }
                             return ((OdbcConnectMediator)Connection.ConnectOptions).IncludeSystemTables ? conn.GetTables(schema, NativeOdbcConnection.TableTypes.SystemTable | NativeOdbcConnection.TableTypes.Table) : conn.GetTables(schema, NativeOdbcConnection.TableTypes.Table);
                         }

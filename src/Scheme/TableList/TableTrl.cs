@@ -482,6 +482,7 @@ namespace Quest.Toad.Odbc.Scheme.TableList
 					{
 						//remember old table reference (if we previously didn't finished with another table)
 						TableTrl tempTbl = currentTableRef;
+						currentTableRef = null;
 						//enumerate tables with this table name
 						TableListTrl tblListTrl = new TableListTrl(Parser.BaseTrl + "/TABLE/" + TrlParser.Encode(Parser.Schema), this.Connection);
 						foreach (TableTrl ttt in tblListTrl.GetTrls())
@@ -510,8 +511,7 @@ namespace Quest.Toad.Odbc.Scheme.TableList
 
 					}
 
-					// Rows whose table is not found in the list add nothing; if the lookup fails,
-					// currentTableRef still points at the previous table.
+					// Rows whose table is not found in the list add nothing.
 					if (currentTableRef != null)
 					{
 						//add this truple into the arraylist
@@ -609,6 +609,7 @@ namespace Quest.Toad.Odbc.Scheme.TableList
 					{
 						//remember old table reference (if we previously didn't finished with another table)
 						TableTrl tempTbl = currentTableRef;
+						currentTableRef = null;
 						//enumerate tables with this table name
 						TableListTrl tblListTrl = new TableListTrl(Parser.BaseTrl + "/TABLE/" + TrlParser.Encode(Parser.Schema), this.Connection);
 						foreach (TableTrl ttt in tblListTrl.GetTrls())
