@@ -97,9 +97,8 @@ namespace Quest.Toad.Odbc.Scheme.ScriptTab
 			foreach (FastRow row in result.Rows)
 			{
 				var objName = GetQuotedName(row["COLUMN_NAME"].ToString());
-				// This tests the trl's Name, not the column name. A column is quoted again here
-				// only when Name needs quoting.
-				if (Connection.Scheme.NeedsQuoteInSql(Connection, Name))
+				// A name that GetQuotedName already quoted needs no more quoting.
+				if (Connection.Scheme.NeedsQuoteInSql(Connection, objName))
 					buffer.Append(Connection.Scheme.Quote(Connection, objName, true));
 				else
 					buffer.Append(objName);
@@ -107,8 +106,9 @@ namespace Quest.Toad.Odbc.Scheme.ScriptTab
 			}
 
 			// Drops the comma from the trailing ", " but keeps the space, so "FROM" follows
-			// directly. With no columns this removes part of "  SELECT " instead.
-			buffer.Remove(buffer.Length - 2, 1);
+			// directly. With no columns there is no comma to drop.
+			if (result.Rows.Count > 0)
+				buffer.Remove(buffer.Length - 2, 1);
 			buffer.Append("FROM <table_name>;");
 			ddlScript = Quest.Toad.Formatting.SqlFormatter.FormatText(((OdbcToadConnection)Connection).Parser, buffer.ToString());
 		}
@@ -122,11 +122,11 @@ namespace Quest.Toad.Odbc.Scheme.ScriptTab
 			buffer.AppendLine("(");
 
 			var internalConn = (NativeOdbcConnection)Connection.Db(ConnectionType.StateBrowsing);
-			internalConn.ChangeDatabase(Connection.LastSchema);
 			FastTable pKeys, fKeys, columns;
 			var netezzaDistributeOn = new SortedList<int, string>();
 			try
 			{
+				internalConn.ChangeDatabase(Connection.LastSchema);
 				// An owner from the trl takes precedence over the parsed schema. File-based
 				// databases get no schema at all.
 				string schema = ownerObject;
@@ -291,15 +291,15 @@ namespace Quest.Toad.Odbc.Scheme.ScriptTab
 				buffer.AppendLine("");
 				buffer.Append("DISTRIBUTE on (");
 
-				// Distribution keys are read by DISTSEQNO from 1 upward. The indexer throws if the
-				// sequence numbers are not exactly 1..Count.
+				// Distribution keys are written in DISTSEQNO order; a gap in the numbers skips
+				// nothing.
 				for (int idx = 1; idx <= netezzaDistributeOn.Count; idx++)
 				{
 					if (idx > 1)
 					{
 						buffer.Append(", ");
 					}
-					buffer.Append(netezzaDistributeOn[idx]);
+					buffer.Append(netezzaDistributeOn.Values[idx - 1]);
 				}
 				
 				buffer.Append(")");
