@@ -317,6 +317,51 @@ namespace Quest.Toad.Odbc.Tests
 			});
 		}
 
+		[Fact]
+		public void PostgresQueryListHoldsViewsAndFunctionsAndDropsEachByItsKind()
+		{
+			Use(Sources.Postgres, connection =>
+			{
+				// The catalog's functions include names in several schemas and overloads.
+				TrlCollection queries = Children(Resolve(connection, "QUERY"));
+				Assert.StartsWith("DROP VIEW ", ((ITrlDrop)queries.Single(t => t.Name == "big_orders")).GetDropSql(null));
+				Assert.StartsWith("DROP PROCEDURE ", ((ITrlDrop)queries.Single(t => t.Name == "order_total")).GetDropSql(null));
+			});
+		}
+
+		[Fact]
+		public void PostgresRelationsLeaveOutTheKeysOfTablesOfAnotherSchema()
+		{
+			Action<string> run = sql =>
+			{
+				using (var db = new System.Data.Odbc.OdbcConnection(Sources.Postgres))
+				{
+					db.Open();
+					using (var command = new System.Data.Odbc.OdbcCommand(sql, db))
+						command.ExecuteNonQuery();
+				}
+			};
+			run("CREATE SCHEMA warehouse; CREATE TABLE warehouse.depots (id integer PRIMARY KEY, customer_id integer REFERENCES shop.customers (id)); " +
+				"CREATE TABLE shop.browser_items (id integer, customer_id integer REFERENCES shop.customers (id), depot_id integer REFERENCES warehouse.depots (id))");
+			try
+			{
+				Use(Sources.Postgres, connection =>
+				{
+					TrlRelation[] referedTo = ((TableTrl)Resolve(connection, "TABLE/shop/customers/")).GetReferedTo();
+					Assert.Equal(new[] { "browser_items_customer_id_fkey browser_items customer_id", "orders_customer_id_fkey orders customer_id" },
+						referedTo.Select(r => r.Name + " " + r.ReferingObject.Name + " " + string.Join(",", r.ReferingTrls.Select(c => c.Name))).OrderBy(s => s));
+					TrlRelation referedBy = ((TableTrl)Resolve(connection, "TABLE/shop/browser_items/")).GetReferedBy().Single();
+					Assert.Equal("browser_items_customer_id_fkey", referedBy.Name);
+					Assert.Equal("customers", referedBy.ReferedObject.Name);
+					Assert.Equal(new[] { "customer_id" }, referedBy.ReferingTrls.Select(c => c.Name));
+				});
+			}
+			finally
+			{
+				run("DROP TABLE IF EXISTS shop.browser_items; DROP SCHEMA IF EXISTS warehouse CASCADE");
+			}
+		}
+
 		/// <summary>
 		/// A browser definition for SQLite with a list from a schema collection (its tabs: basic,
 		/// script, relation) and one from SQL.
