@@ -11,6 +11,7 @@ using Quest.Toad.Odbc.Scheme;
 using Quest.Toad.Odbc.Scheme.RelationTab;
 using Quest.Toad.Odbc.Scheme.ScriptTab;
 using Quest.Toad.Odbc.Scheme.TableList;
+using Quest.Toad.Odbc.Trl;
 using Quest.Toad.Trl;
 using Xunit;
 using static Quest.Toad.Odbc.Tests.Sources;
@@ -268,8 +269,18 @@ namespace Quest.Toad.Odbc.Tests
 		{
 			Use(Sources.Postgres, connection =>
 			{
-				ITrl function = Children(Resolve(connection, "PROCEDURE/shop")).Single();
+				ITrl procedures = Resolve(connection, "PROCEDURE/shop");
+				ITrl function = Children(procedures).Single();
 				Assert.Equal("order_total", function.Name);
+				Assert.Equal(1, ((OdbcCachedTrl)procedures).GetTrlCount());
+				// The tree reads the list's images as it draws it; the connection that takes goes back.
+				IDbConnection free = connection.Db();
+				connection.Release(free);
+				Assert.Equal(96, ((ITrlImages)procedures).ImageIndex);
+				Assert.Equal(96, ((ITrlImages)procedures).SelectedImageIndex);
+				IDbConnection next = connection.Db();
+				connection.Release(next);
+				Assert.Same(free, next);
 				FastTable parameters = Rows(Tab(function, "Parameters"));
 				Assert.Equal(new object[] { "ReturnValue", "Input" }, Column(parameters, "COLUMN_TYPE_NAME"));
 				Assert.Equal("customer", Column(parameters, "COLUMN_NAME")[1]);
@@ -312,6 +323,51 @@ namespace Quest.Toad.Odbc.Tests
 				Assert.Equal(connection.TypeTrlPath + "TABLE/shop/orders/shop", byParts.Location);
 				Assert.Equal(connection.TypeTrlPath + "TABLE/shop/orders/", Resolve(connection, "TABLE/shop/orders").Location);
 			});
+		}
+
+		[Fact]
+		public void PostgresQueryListHoldsViewsAndFunctionsAndDropsEachByItsKind()
+		{
+			Use(Sources.Postgres, connection =>
+			{
+				// The catalog's functions include names in several schemas and overloads.
+				TrlCollection queries = Children(Resolve(connection, "QUERY"));
+				Assert.StartsWith("DROP VIEW ", ((ITrlDrop)queries.Single(t => t.Name == "big_orders")).GetDropSql(null));
+				Assert.StartsWith("DROP PROCEDURE ", ((ITrlDrop)queries.Single(t => t.Name == "order_total")).GetDropSql(null));
+			});
+		}
+
+		[Fact]
+		public void PostgresRelationsLeaveOutTheKeysOfTablesOfAnotherSchema()
+		{
+			Action<string> run = sql =>
+			{
+				using (var db = new System.Data.Odbc.OdbcConnection(Sources.Postgres))
+				{
+					db.Open();
+					using (var command = new System.Data.Odbc.OdbcCommand(sql, db))
+						command.ExecuteNonQuery();
+				}
+			};
+			run("CREATE SCHEMA warehouse; CREATE TABLE warehouse.depots (id integer PRIMARY KEY, customer_id integer REFERENCES shop.customers (id)); " +
+				"CREATE TABLE shop.browser_items (id integer, customer_id integer REFERENCES shop.customers (id), depot_id integer REFERENCES warehouse.depots (id))");
+			try
+			{
+				Use(Sources.Postgres, connection =>
+				{
+					TrlRelation[] referedTo = ((TableTrl)Resolve(connection, "TABLE/shop/customers/")).GetReferedTo();
+					Assert.Equal(new[] { "browser_items_customer_id_fkey browser_items customer_id", "orders_customer_id_fkey orders customer_id" },
+						referedTo.Select(r => r.Name + " " + r.ReferingObject.Name + " " + string.Join(",", r.ReferingTrls.Select(c => c.Name))).OrderBy(s => s));
+					TrlRelation referedBy = ((TableTrl)Resolve(connection, "TABLE/shop/browser_items/")).GetReferedBy().Single();
+					Assert.Equal("browser_items_customer_id_fkey", referedBy.Name);
+					Assert.Equal("customers", referedBy.ReferedObject.Name);
+					Assert.Equal(new[] { "customer_id" }, referedBy.ReferingTrls.Select(c => c.Name));
+				});
+			}
+			finally
+			{
+				run("DROP TABLE IF EXISTS shop.browser_items; DROP SCHEMA IF EXISTS warehouse CASCADE");
+			}
 		}
 
 		/// <summary>
