@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Quest.Toad.Db;
 using Quest.Toad.Dov;
 using Quest.Toad.Odbc.Scheme;
+using Quest.Toad.Odbc.Scheme.ColumnList;
 using Quest.Toad.Odbc.Scheme.Editor;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
@@ -254,6 +255,36 @@ namespace Quest.Toad.Odbc.Tests
 				}
 				new SchemeDefinition(Path.Combine(SchemeDefinition.DefinitionDirectory, "SQLite.tsd")).AssignDefinition();
 				Sources.Use(sqlite, browsing => Assert.Equal(new[] { "TYPE_NAME", "COLUMN_NAME", "ORDINAL_POSITION" }, ShownColumns(browsing)));
+
+				// Unticked, showing only the ordered columns is saved and loaded back as unticked. A
+				// Columns tab added makes its columns of the data type column given, and of the size
+				// column that the editor does not ask for.
+				Sources.Use(sqlite, editing =>
+				{
+					using (var editor = new SchemeEditorForm(editing))
+					{
+						editor.Show();
+						Program.Select(editor, "TABLE/COLUMNS");
+						Program.Set(editor, "onlyShowOrderedEdit=false");
+						Program.Select(editor, "TABLE");
+						Program.Answer("Columns tab", () => Program.Press(editor, "addTabItem"));
+						foreach (string setting in new[] { "nameEdit=Details", "nameColumnEdit=COLUMN_NAME", "datatypeEdit=SQL_DATA_TYPE" })
+							Program.Set(editor, setting);
+						Program.Press(editor, "addVersionButton");
+						Program.Set(editor, "schemaTypeEdit=true");
+						Program.Set(editor, "textEdit=Columns");
+						Program.Press(editor, "okButton");
+					}
+				});
+				new SchemeDefinition(Path.Combine(SchemeDefinition.DefinitionDirectory, "SQLite.tsd")).AssignDefinition();
+				Sources.Use(sqlite, browsing =>
+				{
+					Assert.Equal(new[] { "TYPE_NAME", "COLUMN_NAME", "ORDINAL_POSITION", "TABLE_CAT" }, ShownColumns(browsing).Take(4));
+					var details = ((ITrlList)Sources.Tab(Sources.Resolve(browsing, "TABLE//orders/"), "Details")).GetTrls().Cast<ColumnTrl>();
+					Assert.Equal(new[] { "id", "customer_id", "amount", "placed" }, details.Select(c => c.Name));
+					Assert.Equal(new[] { "4", "4", "8", "91" }, details.Select(c => c.Datatype));
+					Assert.Equal(new[] { 9, 9, 2, 0 }, details.Select(c => c.ColumnSize));
+				});
 			}
 			finally
 			{

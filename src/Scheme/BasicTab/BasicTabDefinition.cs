@@ -39,8 +39,7 @@ namespace Quest.Toad.Odbc.Scheme.BasicTab
         private readonly StringCollection hiddenColumns = new StringCollection();
         private readonly StringCollection columnOrder = new StringCollection();
         /// <summary>
-        /// True by default, and the loader only ever sets it to true, so a saved false reads back
-        /// as true.
+        /// True by default; a definition read from a file without the attribute keeps it.
         /// </summary>
         private bool onlyShowSpecifiedColumns = true;
 
@@ -102,10 +101,7 @@ namespace Quest.Toad.Odbc.Scheme.BasicTab
                 }
                 if (root.HasAttribute("OnlyOrdered"))
                 {
-                    if (root.GetAttribute("OnlyOrdered") == "True")
-                    {
-                        onlyShowSpecifiedColumns = true;
-                    }
+                    onlyShowSpecifiedColumns = root.GetAttribute("OnlyOrdered") == "True";
                 }
 
                 // Child elements keep document order, and that order becomes the column order.
@@ -161,11 +157,8 @@ namespace Quest.Toad.Odbc.Scheme.BasicTab
             {
                 rootElement.SetAttribute("CardView", "True");
             }
-            // A false value writes no attribute, the same as a missing one.
-            if (onlyShowSpecifiedColumns)
-            {
-                rootElement.SetAttribute("OnlyOrdered", "True");
-            }
+            // A false value is written too, as a missing attribute reads back as true.
+            rootElement.SetAttribute("OnlyOrdered", onlyShowSpecifiedColumns ? "True" : "False");
             foreach (String name in hiddenColumns)
             {
                 XmlElement hidden = rootElement.OwnerDocument.CreateElement("HiddenColumn");

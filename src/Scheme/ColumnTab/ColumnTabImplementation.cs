@@ -54,13 +54,14 @@ namespace Quest.Toad.Odbc.Scheme.ColumnTab
 			// cast throws.
 			ColumnTabDefinition columnTabDefinition = (ColumnTabDefinition)trlSchemeDefinition.Definition;
 			string text = BaseTrlDefinition.FindColumnString(row, columnTabDefinition.NameColumn);
-			string text2 = BaseTrlDefinition.FindColumnString(row, "TYPE_NAME");
+			string text2 = BaseTrlDefinition.FindColumnString(row, columnTabDefinition.DatatypeColumn ?? "TYPE_NAME");
 			string text3 = BaseTrlDefinition.FindColumnString(row, "TYPE_NAME");
 			string text4 = BaseTrlDefinition.FindColumnString(row, columnTabDefinition.CommentColumn);
 			bool booleanValue = SchemeDefinition.GetBooleanValue(BaseTrlDefinition.FindColumnData(row, columnTabDefinition.PrimaryKeyColumn));
 			// Parsed without a null check, unlike COLUMN_SIZE and DECIMAL_DIGITS below, so the
-			// configured size column must hold an integer in every row or int.Parse throws.
-			int num = int.Parse(BaseTrlDefinition.FindColumnString(row, columnTabDefinition.ColumnSizeColumn));
+			// size column (COLUMN_SIZE unless configured) must hold an integer in every row or
+			// int.Parse throws.
+			int num = int.Parse(BaseTrlDefinition.FindColumnString(row, columnTabDefinition.ColumnSizeColumn ?? "COLUMN_SIZE"));
 			int num2 = 0;
 			// A missing COLUMN_SIZE or DECIMAL_DIGITS value leaves the figure at 0 instead of
 			// throwing.
