@@ -38,7 +38,7 @@ namespace Quest.Toad.Odbc.Scheme.ColumnTab {
 				// A null caption marks a column as hidden; only columns that exist in the result
 				// are touched, so unknown names in the list are ignored.
 				foreach (string columnname in _definition.HiddenColumns) {
-					if (table.Columns.Contains(columnname)) {
+					if (table != null && table.Columns.Contains(columnname)) {
 						table.Columns[columnname].Caption = null;
 					}	
 				}

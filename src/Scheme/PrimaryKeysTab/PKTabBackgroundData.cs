@@ -20,12 +20,12 @@ namespace Quest.Toad.Odbc.Scheme.PrimaryKeysTab {
 		protected override object BackgroundData {
 			get {
 				NativeOdbcConnection conn = (NativeOdbcConnection)Connection.Db(Db.ConnectionType.ReadOnlyShared);
-				conn.ChangeDatabase(Connection.LastSchema);
 				FastData.FastTable table;
 
 				// The connection is released in finally, so it goes back to the pool even when
-				// GetPrimaryKeys throws.
+				// ChangeDatabase or GetPrimaryKeys throws.
 				try {
+					conn.ChangeDatabase(Connection.LastSchema);
 					string owner = _tableTrl.Owner;
 					// An empty owner falls back to the schema part of the location.
 					if (string.IsNullOrEmpty(owner)) {
