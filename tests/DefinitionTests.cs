@@ -422,5 +422,27 @@ namespace Quest.Toad.Odbc.Tests
 				connection.Close();
 			}
 		}
+
+		[Fact]
+		public void StatementsAreAddedUntilEachHasADefinition()
+		{
+			Sources.Use(Sources.NewSqlite(), connection =>
+			{
+				using (var editor = new SchemeEditorForm(connection))
+				{
+					editor.Show();
+					Program.Select(editor, "");
+					var items = (ComboBox)Program.Find(editor, "itemEdit");
+					int count;
+					do
+					{
+						count = items.Items.Count;
+						Program.Answer(null, () => Program.Press(editor, "addItemButton"));
+					}
+					while (items.Items.Count > count);
+					Assert.Equal(Sql.AvailableSql.Length, count);
+				}
+			});
+		}
 	}
 }

@@ -25,7 +25,7 @@ namespace Quest.Toad.Odbc.Scheme.Editor
 		}
 
 		/// <summary>
-		/// Returns null when the picker is not confirmed with OK.
+		/// Returns null when no statement is left to add or the picker is not confirmed with OK.
 		/// </summary>
 		private DataDefinitionItem NewItem(Object sender, EventArgs args)
 		{
@@ -63,6 +63,9 @@ namespace Quest.Toad.Odbc.Scheme.Editor
 						}
 					}
 				}
+				// Nothing to add when every statement has a definition.
+				if (comboBox.Properties.Items.Count == 0)
+					return null;
 				// The list is sorted, so this preselects the first entry in sort order, not the
 				// first in AvailableSql.
 				comboBox.EditValue = comboBox.Properties.Items[0];

@@ -257,6 +257,9 @@ namespace Quest.Toad.Odbc.Scheme.RelationTab
                         Global.GetString(typeof(RelationTabConfigControl), "Destination Columns")));
 
                     dataDefinitionControl.DataDefinitions = dataDefinitions;
+                    // The boxes still hold the previous definition's query, which is not to be
+                    // saved into this one.
+                    currentItem = null;
                     // Stored before the refresh so the handler reads the column mappings from the
                     // new definition.
                     base.Definition = value;
