@@ -444,5 +444,38 @@ namespace Quest.Toad.Odbc.Tests
 				}
 			});
 		}
+
+		[Fact]
+		public void DefinitionsAreCheckedOnlineAgainAndAgain()
+		{
+			OdbcToadConnection connection = Sources.Connect(Sources.NewSqlite());
+			string served = Path.Combine(home, "served");
+			Directory.CreateDirectory(served);
+			File.WriteAllText(Path.Combine(served, "fits.tsd"), Tsd("Type=\"SQLite\" SchemeVersion=\"1.0\" Author=\"fits\""));
+			var free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			string linkBase = Environment.GetEnvironmentVariable("TOAD_LINK_BASE");
+			Environment.SetEnvironmentVariable("TOAD_LINK_BASE", "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/");
+			free.Stop();
+			try
+			{
+				string saved = Path.Combine(SchemeDefinition.DefinitionDirectory, "SQLite.tsd");
+				using (new DefinitionServer.Server(served))
+				{
+					// Each check on the same server lists and downloads the definition again.
+					for (int i = 0; i < 3; i++)
+					{
+						File.Delete(saved);
+						Program.Answer(null, () => SchemeDefinition.CheckDefinitionOnline(connection));
+						Assert.Equal("fits", new SchemeDefinition(saved).Author);
+					}
+				}
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("TOAD_LINK_BASE", linkBase);
+				connection.Close();
+			}
+		}
 	}
 }

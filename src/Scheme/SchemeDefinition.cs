@@ -765,9 +765,11 @@ namespace Quest.Toad.Odbc.Scheme
 				string type = ((OdbcToadConnection)connection).OdbcDBType;
 				WebRequest request = WebRequest.Create(WebBrowser.ToadResolver.ResolveLink("toad://toadodbcclient/"));
 				request.Proxy = WebRequest.DefaultWebProxy;
-				WebResponse response = request.GetResponse();
+				WebResponse response;
 
-				// Any other content type is silently ignored, and no message is shown.
+				// Any other content type is silently ignored, and no message is shown. The response
+				// is closed when the check ends.
+				using (response = request.GetResponse())
 				if (response.ContentType == "text/xml")
 				{
 					XmlDocument doc = new XmlDocument();
@@ -806,8 +808,7 @@ namespace Quest.Toad.Odbc.Scheme
 							{
 								string file = Path.Combine(DefinitionDirectory, type + ".tsd");
 								request = WebRequest.Create(WebBrowser.ToadResolver.ResolveLink("toad://toadodbcdownload/" + ((SchemeDefinitionItem)schemes.EditValue).Id));
-								response = request.GetResponse();
-
+								using (response = request.GetResponse())
 								if (response.ContentType == "x-application/toad-scheme-definition")
 								{
 									doc = new XmlDocument();
