@@ -340,17 +340,8 @@ namespace Quest.Toad.Odbc.Tests
 		[Fact]
 		public void PostgresRelationsLeaveOutTheKeysOfTablesOfAnotherSchema()
 		{
-			Action<string> run = sql =>
-			{
-				using (var db = new System.Data.Odbc.OdbcConnection(Sources.Postgres))
-				{
-					db.Open();
-					using (var command = new System.Data.Odbc.OdbcCommand(sql, db))
-						command.ExecuteNonQuery();
-				}
-			};
-			run("CREATE SCHEMA warehouse; CREATE TABLE warehouse.depots (id integer PRIMARY KEY, customer_id integer REFERENCES shop.customers (id)); " +
-				"CREATE TABLE shop.browser_items (id integer, customer_id integer REFERENCES shop.customers (id), depot_id integer REFERENCES warehouse.depots (id))");
+			Use(Sources.Postgres, connection => Execute(connection, "CREATE SCHEMA warehouse; CREATE TABLE warehouse.depots (id integer PRIMARY KEY, customer_id integer REFERENCES shop.customers (id)); " +
+				"CREATE TABLE shop.browser_items (id integer, customer_id integer REFERENCES shop.customers (id), depot_id integer REFERENCES warehouse.depots (id))"));
 			try
 			{
 				Use(Sources.Postgres, connection =>
@@ -366,7 +357,7 @@ namespace Quest.Toad.Odbc.Tests
 			}
 			finally
 			{
-				run("DROP TABLE IF EXISTS shop.browser_items; DROP SCHEMA IF EXISTS warehouse CASCADE");
+				Use(Sources.Postgres, connection => Execute(connection, "DROP TABLE IF EXISTS shop.browser_items; DROP SCHEMA IF EXISTS warehouse CASCADE"));
 			}
 		}
 

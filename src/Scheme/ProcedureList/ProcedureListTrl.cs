@@ -124,20 +124,7 @@ namespace Quest.Toad.Odbc.Scheme.ProcedureList
         /// </summary>
         public int SelectedImageIndex
         {
-            get
-            {
-                NativeOdbcConnection dbODBC = (NativeOdbcConnection)Connection.Db(ConnectionType.Default);
-                try
-                {
-                    if (dbODBC.IsVertica)
-                        return 87;
-                }
-                finally
-                {
-                    Connection.Release(dbODBC);
-                }
-                return 96;
-            }
+            get { return ImageIndex; }
         }
 
         public int StateImageIndex

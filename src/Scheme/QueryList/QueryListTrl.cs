@@ -65,9 +65,7 @@ namespace Quest.Toad.Odbc.Scheme.QueryList
         /// </summary>
         public override int GetTrlCount()
         {
-            ListDictionary dict = this.Data as ListDictionary;
-
-            return (dict != null) ? GetTrls().Count : 0;
+            return GetTrls().Count;
         }
 
         #region ITrl Members
