@@ -139,7 +139,7 @@ namespace Quest.Toad.Odbc.Doe
 			using(new Busy())
 			{
 				ScriptInfo scriptInfo = GetScript();
-				StringCollection toReturn = new StringCollection();
+				StringCollection errors = new StringCollection();
 				if(scriptInfo != null && CheckErrors(scriptInfo))
 				{
 					bool success = false;
@@ -260,9 +260,9 @@ namespace Quest.Toad.Odbc.Doe
 								// Messages are inserted at the front, so the warning lists errors
 								// in list order even though items run in reverse.
 								if (ex.InnerException != null)
-									toReturn.Insert(0, ex.InnerException.Message);
+									errors.Insert(0, ex.InnerException.Message);
 								else
-									toReturn.Insert(0, ex.Message);
+									errors.Insert(0, ex.Message);
 								this.ScriptFailed(engine);
 							}
 						}
@@ -274,13 +274,13 @@ namespace Quest.Toad.Odbc.Doe
 
 					// Any error means the success notification is skipped and false is returned,
 					// even if other objects were dropped.
-					if (toReturn.Count > 0)
+					if (errors.Count > 0)
 					{
 						StringBuilder sb = new StringBuilder();
 
-						foreach (string st in toReturn)
+						foreach (string error in errors)
 						{
-							sb.Append(st);
+							sb.Append(error);
 							sb.Append("\n");
 						}
 
