@@ -95,8 +95,8 @@ namespace Quest.Toad.Odbc.Doe.Synonym
                     if (((DevExpress.XtraEditors.Controls.ImageComboBoxItem)this.dbObjectComboBox.SelectedItem).Value is Quest.Toad.Odbc.Scheme.ViewList.ViewTrl)
                     {
                         Quest.Toad.Odbc.Scheme.ViewList.ViewTrl
-                            targetTable = (Quest.Toad.Odbc.Scheme.ViewList.ViewTrl)((DevExpress.XtraEditors.Controls.ImageComboBoxItem)this.dbObjectComboBox.SelectedItem).Value;
-                        return targetTable.ViewWithOwner;
+                            targetView = (Quest.Toad.Odbc.Scheme.ViewList.ViewTrl)((DevExpress.XtraEditors.Controls.ImageComboBoxItem)this.dbObjectComboBox.SelectedItem).Value;
+                        return targetView.ViewWithOwner;
                     }
                 }
                 // This also returns an empty string when the selected value is neither a table nor
@@ -122,12 +122,12 @@ namespace Quest.Toad.Odbc.Doe.Synonym
                 RefreshDatabaseObjectsComboBox();
                 // This runs after the object list is filled, so that the preset object can be
                 // found in it.
-                InitdbObjectComboBox();
+                InitDbObjectComboBox();
                 this.dbComboBox.SelectedValueChanged += dbComboBox_SelectedValueChanged;
             }
         }
 
-        private void InitdbObjectComboBox()
+        private void InitDbObjectComboBox()
         {
             // Only the first entry is used. If it is not found, the object list keeps whatever it
             // already had selected.
@@ -135,14 +135,14 @@ namespace Quest.Toad.Odbc.Doe.Synonym
             {
                 if (this._dataTrls[0] is Quest.Toad.Odbc.Scheme.TableList.TableTrl)
                 {
-                    Quest.Toad.Odbc.Scheme.TableList.TableTrl dbObjeTrl = (Quest.Toad.Odbc.Scheme.TableList.TableTrl)this._dataTrls[0];
-                    this.LocateDatabaseObject(dbObjeTrl.TableWithOwner);
+                    Quest.Toad.Odbc.Scheme.TableList.TableTrl tableTrl = (Quest.Toad.Odbc.Scheme.TableList.TableTrl)this._dataTrls[0];
+                    this.LocateDatabaseObject(tableTrl.TableWithOwner);
 
                 }
                 if (this._dataTrls[0] is Quest.Toad.Odbc.Scheme.ViewList.ViewTrl)
                 {
-                    Quest.Toad.Odbc.Scheme.ViewList.ViewTrl dbObjeTrl = (Quest.Toad.Odbc.Scheme.ViewList.ViewTrl)this._dataTrls[0];
-                    this.LocateDatabaseObject(dbObjeTrl.ViewWithOwner);
+                    Quest.Toad.Odbc.Scheme.ViewList.ViewTrl viewTrl = (Quest.Toad.Odbc.Scheme.ViewList.ViewTrl)this._dataTrls[0];
+                    this.LocateDatabaseObject(viewTrl.ViewWithOwner);
                 }
             }
         }
@@ -156,10 +156,10 @@ namespace Quest.Toad.Odbc.Doe.Synonym
 
             for (int index = 0; index < this.dbComboBox.Properties.Items.Count; index++)
             {
-                SchemaTrl sTrl = (SchemaTrl)this.dbComboBox.Properties.Items[index].Value;
+                SchemaTrl schemaTrl = (SchemaTrl)this.dbComboBox.Properties.Items[index].Value;
                 // The match is exact and case-sensitive. If no schema matches, the current
                 // selection stays as it is.
-                if (sTrl.Name.Equals(schema, StringComparison.InvariantCulture))
+                if (schemaTrl.Name.Equals(schema, StringComparison.InvariantCulture))
                 {
                     this.dbComboBox.SelectedIndex = index;
                     return;
@@ -179,10 +179,10 @@ namespace Quest.Toad.Odbc.Doe.Synonym
             {
                 if (this.dbObjectComboBox.Properties.Items[index].Value is Quest.Toad.Odbc.Scheme.TableList.TableTrl)
                 {
-                    Quest.Toad.Odbc.Scheme.TableList.TableTrl dbObjeTrl = (Quest.Toad.Odbc.Scheme.TableList.TableTrl)this.dbObjectComboBox.Properties.Items[index].Value;
+                    Quest.Toad.Odbc.Scheme.TableList.TableTrl tableTrl = (Quest.Toad.Odbc.Scheme.TableList.TableTrl)this.dbObjectComboBox.Properties.Items[index].Value;
                     // This compares against the owner-qualified name, which is also the text each
                     // item shows.
-                    if (dbObjeTrl.TableWithOwner.Equals(dbObject, StringComparison.InvariantCulture))
+                    if (tableTrl.TableWithOwner.Equals(dbObject, StringComparison.InvariantCulture))
                     {
                         this.dbObjectComboBox.SelectedIndex = index;
                         return;
@@ -190,8 +190,8 @@ namespace Quest.Toad.Odbc.Doe.Synonym
                 }
                 if (this.dbObjectComboBox.Properties.Items[index].Value is Quest.Toad.Odbc.Scheme.ViewList.ViewTrl)
                 {
-                    Quest.Toad.Odbc.Scheme.ViewList.ViewTrl dbObjeTrl = (Quest.Toad.Odbc.Scheme.ViewList.ViewTrl)this.dbObjectComboBox.Properties.Items[index].Value;
-                    if (dbObjeTrl.ViewWithOwner.Equals(dbObject, StringComparison.InvariantCulture))
+                    Quest.Toad.Odbc.Scheme.ViewList.ViewTrl viewTrl = (Quest.Toad.Odbc.Scheme.ViewList.ViewTrl)this.dbObjectComboBox.Properties.Items[index].Value;
+                    if (viewTrl.ViewWithOwner.Equals(dbObject, StringComparison.InvariantCulture))
                     {
                         this.dbObjectComboBox.SelectedIndex = index;
                         return;
@@ -230,27 +230,27 @@ namespace Quest.Toad.Odbc.Doe.Synonym
                 SchemaTrl dbTrl = (SchemaTrl)((DevExpress.XtraEditors.Controls.ImageComboBoxItem)this.dbComboBox.SelectedItem).Value;
                 // Tables are added first, then views, into one list. The list stays empty when no
                 // schema is selected.
-                Quest.Toad.Odbc.Scheme.TableList.TableListTrl trl = new Quest.Toad.Odbc.Scheme.TableList.TableListTrl(dbTrl.ToString(), dbTrl.Connection);
-                foreach (Quest.Toad.Odbc.Scheme.TableList.TableTrl Tbl in trl.GetTrls())
+                Quest.Toad.Odbc.Scheme.TableList.TableListTrl tableListTrl = new Quest.Toad.Odbc.Scheme.TableList.TableListTrl(dbTrl.ToString(), dbTrl.Connection);
+                foreach (Quest.Toad.Odbc.Scheme.TableList.TableTrl table in tableListTrl.GetTrls())
                 {
 
                     DevExpress.XtraEditors.Controls.ImageComboBoxItem item =
                         new DevExpress.XtraEditors.Controls.ImageComboBoxItem(
-                            Tbl.TableWithOwner,
-                            Tbl,
-                            Tbl.ImageIndex);
+                            table.TableWithOwner,
+                            table,
+                            table.ImageIndex);
                     this.dbObjectComboBox.Properties.Items.Add(item);
                 }
 
-                Quest.Toad.Odbc.Scheme.ViewList.ViewListTrl vTrl = new Quest.Toad.Odbc.Scheme.ViewList.ViewListTrl(dbTrl.ToString(), dbTrl.Connection);
-                foreach (Quest.Toad.Odbc.Scheme.ViewList.ViewTrl View in vTrl.GetTrls())
+                Quest.Toad.Odbc.Scheme.ViewList.ViewListTrl viewListTrl = new Quest.Toad.Odbc.Scheme.ViewList.ViewListTrl(dbTrl.ToString(), dbTrl.Connection);
+                foreach (Quest.Toad.Odbc.Scheme.ViewList.ViewTrl view in viewListTrl.GetTrls())
                 {
 
                     DevExpress.XtraEditors.Controls.ImageComboBoxItem item =
                         new DevExpress.XtraEditors.Controls.ImageComboBoxItem(
-                            View.ViewWithOwner,
-                            View,
-                            View.ImageIndex);
+                            view.ViewWithOwner,
+                            view,
+                            view.ImageIndex);
                     this.dbObjectComboBox.Properties.Items.Add(item);
                 }
 
