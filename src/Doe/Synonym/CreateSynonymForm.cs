@@ -121,12 +121,12 @@ namespace Quest.Toad.Odbc.Doe.Synonym
 
                 // Builds the Trl of the new synonym. The name is unquoted for the Trl only, and
                 // the script text keeps it exactly as the user typed it.
-                TrlParser tp = new TrlParser(this.Connection.TypeTrl);  
+                TrlParser parser = new TrlParser(this.Connection.TypeTrl);  
                 
-                tp.Type = "SYNONYM";
-                tp.Schema = this.synonymPicker.TargetSchemaName;
-                tp.DatabaseObject = scheme.Unquote(this.Connection, this.synonymPicker.SynonymName, true);              
-                ITrl trl = TrlScheme.CreateTrl(tp.Trl, this.Connection);
+                parser.Type = "SYNONYM";
+                parser.Schema = this.synonymPicker.TargetSchemaName;
+                parser.DatabaseObject = scheme.Unquote(this.Connection, this.synonymPicker.SynonymName, true);              
+                ITrl trl = TrlScheme.CreateTrl(parser.Trl, this.Connection);
 
                 info = new NotificationInfo(Quest.Toad.Notification.ObjectActivity.Create, trl);
 
