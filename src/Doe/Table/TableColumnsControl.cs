@@ -497,16 +497,16 @@ namespace Quest.Toad.Odbc.Doe.Table
                             || dataType.Name.StartsWith("DATETIME YEAR", StringComparison.InvariantCultureIgnoreCase)
                             || dataType.Name.StartsWith("INTERVAL", StringComparison.InvariantCultureIgnoreCase)))
                         {
-                            string[] terms1 = dataType.Name.Split(' ');
-                            if (terms1.Length > 0)
+                            string[] dataTypeTerms = dataType.Name.Split(' ');
+                            if (dataTypeTerms.Length > 0)
                             {
-                                for (int i = 0; i < terms1.Length; i++)
+                                for (int i = 0; i < dataTypeTerms.Length; i++)
                                 {
-                                    terms1[i] = this.RemoveEndingParen(terms1[i]);
+                                    dataTypeTerms[i] = this.RemoveEndingParen(dataTypeTerms[i]);
                                 }
                             }
 
-                            if (string.Join(" ", terms).Equals(string.Join(" ", terms1), StringComparison.InvariantCultureIgnoreCase))
+                            if (string.Join(" ", terms).Equals(string.Join(" ", dataTypeTerms), StringComparison.InvariantCultureIgnoreCase))
                             {
                                 return dataType;
                             }

@@ -442,10 +442,10 @@ namespace Quest.Toad.Odbc.Doe.Table
         private void ShowCurrentRow()
         {
             // The pane keeps its previous object when the focused row is not a constraint.
-            ConstraintProperties dataItemProperties = this.CurrentGridView.GetRow(this.CurrentGridView.FocusedRowHandle) as ConstraintProperties;
-            if (dataItemProperties != null)
+            ConstraintProperties constraintProperties = this.CurrentGridView.GetRow(this.CurrentGridView.FocusedRowHandle) as ConstraintProperties;
+            if (constraintProperties != null)
             {
-                this.livePropertyGridConstraints.SelectedObject = dataItemProperties;
+                this.livePropertyGridConstraints.SelectedObject = constraintProperties;
             }
         }
 
