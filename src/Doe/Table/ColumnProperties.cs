@@ -154,8 +154,7 @@ namespace Quest.Toad.Odbc.Doe.Table
             {
                 // Query the connection for a list of available data types.
                 TrlParser connectionParser = new TrlParser(this.connection.SchemaTrl);
-                string scheme = "DataTypes";
-                return new DataTypeListTrl(connectionParser.BaseTrl + "/" + scheme.ToUpper(), connection);
+                return new DataTypeListTrl(connectionParser.BaseTrl + "/DATATYPES", connection);
             }
         }
 
@@ -304,11 +303,10 @@ namespace Quest.Toad.Odbc.Doe.Table
    
         #region FilteredObject
         /// <summary>
-        /// Never makes a property read-only; the name it reads is unused.
+        /// Never makes a property read-only.
         /// </summary>
         protected override bool ForceReadOnly(System.ComponentModel.PropertyDescriptor oProp)
         {
-            string name = oProp.Name;
             return false;
         }
 
@@ -342,7 +340,7 @@ namespace Quest.Toad.Odbc.Doe.Table
                 case "Unique":
                     // Shown only while the column is not a primary key. This class has no "Unique"
                     // property, so this branch applies only if one is added.
-                    return primaryKey == 0 ? true : false;
+                    return primaryKey == 0;
                 default:
                     return true;
             }

@@ -224,7 +224,7 @@ namespace Quest.Toad.Odbc.Doe.Table
             {
                 if ((intervalIndex == 1 && !word.Equals("fraction", StringComparison.InvariantCultureIgnoreCase)) || (intervalIndex > 1 && word.Contains("(%d)")))
                 {
-                    string typeWord = (string)word.Clone();
+                    string typeWord = word;
                     if(typeWord.Contains("(%d)"))
                     {
                         typeWord = word.Substring(0, word.IndexOf('('));
