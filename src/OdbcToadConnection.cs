@@ -1612,37 +1612,37 @@ namespace Quest.Toad.Odbc
 				// password. Escaped strings carry a {0} placeholder, and the real password follows
 				// the comma inside the {{Odbc(...)}} wrapper.
 				case IncludePasswordEnum.MaskPassword:
-					var tmpCOnnectMediator = ConnectMediator.CreateInstance(ConnectOptions);
-					if (!string.IsNullOrEmpty(tmpCOnnectMediator.Password))
-						tmpCOnnectMediator.Password = "XXX";
-					var csb1 = new System.Data.Odbc.OdbcConnectionStringBuilder(Provider.ConnectString(tmpCOnnectMediator));
+					var maskedMediator = ConnectMediator.CreateInstance(ConnectOptions);
+					if (!string.IsNullOrEmpty(maskedMediator.Password))
+						maskedMediator.Password = "XXX";
+					var maskedBuilder = new System.Data.Odbc.OdbcConnectionStringBuilder(Provider.ConnectString(maskedMediator));
 					if (limitDatabase)
-						csb1["Database"] = schema;
-					result = csb1.ToString();
+						maskedBuilder["Database"] = schema;
+					result = maskedBuilder.ToString();
 					break;
 				case IncludePasswordEnum.Include:
-					var csb2 = new System.Data.Odbc.OdbcConnectionStringBuilder(ConnectString);
+					var fullBuilder = new System.Data.Odbc.OdbcConnectionStringBuilder(ConnectString);
 					if (limitDatabase)
-						csb2["Database"] = schema;
-					result = csb2.ToString();
+						fullBuilder["Database"] = schema;
+					result = fullBuilder.ToString();
 					break;
 				default:
 				case IncludePasswordEnum.ExcludePassword:
-					var tmpConnectMediator = ConnectMediator.CreateInstance(ConnectOptions);
-					tmpConnectMediator.Password = null;
-					var csb3 = new System.Data.Odbc.OdbcConnectionStringBuilder(Provider.ConnectString(tmpConnectMediator));
+					var noPasswordMediator = ConnectMediator.CreateInstance(ConnectOptions);
+					noPasswordMediator.Password = null;
+					var noPasswordBuilder = new System.Data.Odbc.OdbcConnectionStringBuilder(Provider.ConnectString(noPasswordMediator));
 					if (limitDatabase)
-						csb3["Database"] = schema;
-					result = csb3.ToString();
+						noPasswordBuilder["Database"] = schema;
+					result = noPasswordBuilder.ToString();
 					break;
 				case IncludePasswordEnum.EscapePassword:
-					var tmpConnectMediator4 = ConnectMediator.CreateInstance(ConnectOptions);
-					tmpConnectMediator4.Password = "{0}";
-					var csb4 = new System.Data.Odbc.OdbcConnectionStringBuilder(Provider.ConnectString(tmpConnectMediator4));
+					var escapedMediator = ConnectMediator.CreateInstance(ConnectOptions);
+					escapedMediator.Password = "{0}";
+					var escapedBuilder = new System.Data.Odbc.OdbcConnectionStringBuilder(Provider.ConnectString(escapedMediator));
 					if (limitDatabase)
-						csb4["Database"] = schema;
+						escapedBuilder["Database"] = schema;
 					var odbcString = new StringBuilder("{{Odbc(\"");
-					odbcString.Append(csb4.ToString());
+					odbcString.Append(escapedBuilder.ToString());
 					odbcString.Append(",");
 					odbcString.Append(ConnectOptions.Password);
 					odbcString.Append("\")}}");
