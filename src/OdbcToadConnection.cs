@@ -769,10 +769,10 @@ namespace Quest.Toad.Odbc
 			{
 				try
 				{
-					string tmpString = datatype.ToUpper();
-					if (tmpString == "INTEGER" || tmpString == "COUNTER" || tmpString == "SERIAL")
+					string upperDatatype = datatype.ToUpper();
+					if (upperDatatype == "INTEGER" || upperDatatype == "COUNTER" || upperDatatype == "SERIAL")
 						datatype = "Int";
-					if (tmpString == "NUMBER" || tmpString == "CURRENCY")
+					if (upperDatatype == "NUMBER" || upperDatatype == "CURRENCY")
 						datatype = "Numeric";
 
 					p.OdbcType = (OdbcAPI.OdbcType) Enum.Parse(typeof(OdbcAPI.OdbcType), datatype, true);
@@ -1330,33 +1330,33 @@ namespace Quest.Toad.Odbc
 
 		public override void SaveExplainPlan(string FileName)
 		{
-			var _source = new XmlDocument();
-			var saveExplainPlan = _source.CreateElement("Save");
-			_source.AppendChild(saveExplainPlan);
+			var document = new XmlDocument();
+			var saveExplainPlan = document.CreateElement("Save");
+			document.AppendChild(saveExplainPlan);
 			if (Global.CurrentConnection != null)
-				_source.DocumentElement.InnerXml = Global.CurrentConnection.ConnectOptions.Xml;
-			var sqlElement = _source.CreateElement("Sql");
+				document.DocumentElement.InnerXml = Global.CurrentConnection.ConnectOptions.Xml;
+			var sqlElement = document.CreateElement("Sql");
 			saveExplainPlan.AppendChild(sqlElement);
-			XmlCDataSection cDataSection = _source.CreateCDataSection(odbcExplain.Sql);
+			XmlCDataSection cDataSection = document.CreateCDataSection(odbcExplain.Sql);
 			sqlElement.AppendChild(cDataSection);
-			var providerElement = _source.CreateElement("Provider");
+			var providerElement = document.CreateElement("Provider");
 			saveExplainPlan.AppendChild(providerElement);
-			cDataSection = _source.CreateCDataSection(Type);
+			cDataSection = document.CreateCDataSection(Type);
 			providerElement.AppendChild(cDataSection);
-			var metaDataElement = _source.CreateElement("MetaData");
+			var metaDataElement = document.CreateElement("MetaData");
 			saveExplainPlan.AppendChild(metaDataElement);
-			cDataSection = _source.CreateCDataSection(ExplainPlanMetaData);
+			cDataSection = document.CreateCDataSection(ExplainPlanMetaData);
 			metaDataElement.AppendChild(cDataSection);
-			var colDefs = _source.CreateElement("ColDefs");
+			var colDefs = document.CreateElement("ColDefs");
 			saveExplainPlan.AppendChild(colDefs);
-			cDataSection = _source.CreateCDataSection(ExplainPlanColDefs);
+			cDataSection = document.CreateCDataSection(ExplainPlanColDefs);
 			colDefs.AppendChild(cDataSection);
-			var element = _source.CreateElement("XPLAN");
+			var element = document.CreateElement("XPLAN");
 			var datasetXML = new XmlDocument();
 			datasetXML.InnerXml = odbcExplain.DataSetAsExplainXML;
 			element.InnerXml = datasetXML.OuterXml;
 			saveExplainPlan.AppendChild(element);
-			_source.Save(FileName);
+			document.Save(FileName);
 		}
 
 		/// <summary>
@@ -1976,7 +1976,7 @@ namespace Quest.Toad.Odbc
         /// </summary>
         public override bool GenerateInsertValues(object row, StringBuilder builder, Quest.Toad.Trl.TrlCollection trlColumns)
         {
-            var builder2 = new StringBuilder(2000);
+            var valuesBuilder = new StringBuilder(2000);
             bool first = true;
             var dataRow = row as DataRow;
             var fastRow = row as FastRow;
@@ -1999,15 +1999,15 @@ namespace Quest.Toad.Odbc
                         object val = dataRow != null ? dataRow[i] : fastRow[i];
                         var colTrl = (trlColumns != null && i < trlColumns.Count) ?
                                 trlColumns[i] as Quest.Toad.Trl.ITrlDatatype : null;
-                        if (first) first = false; else builder2.Append(separator);
+                        if (first) first = false; else valuesBuilder.Append(separator);
                         string decNum;
                         if (TryDecimalNumber(val, out decNum, new System.Globalization.CultureInfo("en-US").NumberFormat))
                         {
-                            builder2.Append(decNum);
+                            valuesBuilder.Append(decNum);
                         }
                         else
                         {
-                            GenerateColumnInsertValue(val, builder2, colTrl, oracleQuote, quoteEscape);
+                            GenerateColumnInsertValue(val, valuesBuilder, colTrl, oracleQuote, quoteEscape);
                         }
                     }
                 }
@@ -2016,7 +2016,7 @@ namespace Quest.Toad.Odbc
             {
                 return false;
             }
-            builder.Append(builder2.ToString()); // Only append when successful
+            builder.Append(valuesBuilder.ToString()); // Only append when successful
             return true;
         }
 
@@ -2027,30 +2027,30 @@ namespace Quest.Toad.Odbc
         /// character doubled. Anything else goes through ValueToSQLLiteral, or ToString as a last
         /// resort.
         /// </summary>
-        private void GenerateColumnInsertValue(object obj, StringBuilder builder, Quest.Toad.Trl.ITrlDatatype columnTrl,
+        private void GenerateColumnInsertValue(object value, StringBuilder builder, Quest.Toad.Trl.ITrlDatatype columnTrl,
                                                                                 string quotes, string doubleThese)
         {
-            if (obj is DBNull || obj == null || (obj is INullable && ((INullable)obj).IsNull))
+            if (value is DBNull || value == null || (value is INullable && ((INullable)value).IsNull))
             {
                 builder.Append("null");
                 return;
             }
 
             #region TimeSpan/intervals and time values
-            if (obj is TimeSpan ||
+            if (value is TimeSpan ||
                 (columnTrl != null && columnTrl.Datatype.Equals("TIME", StringComparison.InvariantCultureIgnoreCase)))
             {
                 // Big difference between odbc 2.5 and odbc 3.8. define option...
                 string sVal = TimeSpan.Zero.ToString(); // Default without decimal points
                 // Get nanoseconds into varchar -- "HH:mm:ss"
-                if (obj is TimeSpan)
+                if (value is TimeSpan)
                 {
-                    var ts = (TimeSpan)obj;
+                    var ts = (TimeSpan)value;
                     sVal = ts.ToString(); // @@"hh:mm:ss.ffffff";
                 }
-                else if (obj is DateTime)
+                else if (value is DateTime)
                 {
-                    DateTime dt = (DateTime)obj;
+                    DateTime dt = (DateTime)value;
                     TimeSpan ts = dt.TimeOfDay;
                     sVal = ts.ToString();
                 }
@@ -2067,18 +2067,18 @@ namespace Quest.Toad.Odbc
             }
             #endregion
             #region DateTime values
-            else if (obj is DateTime ||
+            else if (value is DateTime ||
                 (columnTrl != null && columnTrl.Datatype.Equals("DATE", StringComparison.InvariantCultureIgnoreCase)))
             {
                 // Big difference between odbc 2.5 and odbc 3.8. define option...
                 DateTime dt = DateTime.Now;
-                if (obj is DateTime)
+                if (value is DateTime)
                 {
-                    dt = (DateTime)obj;
+                    dt = (DateTime)value;
                 }
                 else
                 {
-                    DateTime.TryParse(obj.ToString(), out dt);
+                    DateTime.TryParse(value.ToString(), out dt);
                 }
                 if (columnTrl != null)
                 {
@@ -2102,26 +2102,26 @@ namespace Quest.Toad.Odbc
                             if (OdbcDBType.IndexOf("Teradata", StringComparison.InvariantCultureIgnoreCase) >= 0)
                                 builder.AppendFormat("CAST('{0}' as TIMESTAMP(0))", dt.ToString("u").TrimEnd(new[] { 'z', 'Z' })); // remove indicator
                             else
-                                builder.AppendFormat(quotes, ((DateTime)obj).ToString("u").TrimEnd(new[] { 'z', 'Z' })); // remove indicator
+                                builder.AppendFormat(quotes, ((DateTime)value).ToString("u").TrimEnd(new[] { 'z', 'Z' })); // remove indicator
                             break;
                         case "DATETIME HOUR TO SECOND":
-                            builder.AppendFormat(quotes, ((DateTime)obj).TimeOfDay.ToString());
+                            builder.AppendFormat(quotes, ((DateTime)value).TimeOfDay.ToString());
                             break;
                         default:
-                            builder.AppendFormat(quotes, ((DateTime)obj).ToString("u").TrimEnd(new[] { 'z', 'Z' })); // remove indicator
+                            builder.AppendFormat(quotes, ((DateTime)value).ToString("u").TrimEnd(new[] { 'z', 'Z' })); // remove indicator
                             break;
                     }
                 }
                 else
                 {
-                    builder.AppendFormat(quotes, ((DateTime)obj).ToString("u").TrimEnd(new[] { 'z', 'Z' })); // remove indicator)
+                    builder.AppendFormat(quotes, ((DateTime)value).ToString("u").TrimEnd(new[] { 'z', 'Z' })); // remove indicator)
                 }
             }
             #endregion
             #region String + nullable String
-            else if (obj is string)
+            else if (value is string)
             {
-                string sVal = obj.ToString();
+                string sVal = value.ToString();
                 if (doubleThese != null && sVal.IndexOfAny(doubleThese.ToCharArray()) != -1)
                 {
                     foreach (Char c in doubleThese)
@@ -2136,7 +2136,7 @@ namespace Quest.Toad.Odbc
 
             }
             #endregion
-            else if (obj is byte[])
+            else if (value is byte[])
             {
                 builder.Append("null");
             }
@@ -2144,7 +2144,7 @@ namespace Quest.Toad.Odbc
             {
                 bool quote;
                 string literal;
-                if (ValueToSQLLiteral(obj, out quote, out literal, false))
+                if (ValueToSQLLiteral(value, out quote, out literal, false))
                 {
                     if (quote)
                         builder.AppendFormat("'{0}'", literal);
@@ -2152,7 +2152,7 @@ namespace Quest.Toad.Odbc
                         builder.Append(literal);
                 }
                 else
-                    builder.Append(obj.ToString());
+                    builder.Append(value.ToString());
             }
 
         }
@@ -2439,7 +2439,7 @@ namespace Quest.Toad.Odbc
                     if (otherConnection != null && !otherConnection.CopyCurrent)
                         otherConnection.CreateCopy();
                     string odbcString = remoteConnection.GetODBCString(schema, IncludePasswordEnum.EscapePassword);
-                    var t = Connection.Scheme;
+                    var scheme = Connection.Scheme;
                     string result;
                     // Each pass drops the leading name part and tries two spellings: the remaining
                     // parts quoted as a single dotted identifier, then each part quoted only when
@@ -2454,27 +2454,27 @@ namespace Quest.Toad.Odbc
                             throw new DatabaseException(Global.GetString(typeof(OdbcToadConnection), "Can't address object {0} from cross query engine", string.Join(".", UnquotedIdentifiers(reference).ToArray())), Connection);
                         if (parts.Count > 1)
                         {
-                            var part1 = new StringBuilder();
+                            var dottedName = new StringBuilder();
                             foreach (string part in parts)
                             {
-                                if(part1.Length > 0) part1.Append(".");
-                                part1.Append(part);
+                                if(dottedName.Length > 0) dottedName.Append(".");
+                                dottedName.Append(part);
                             }
-                            result = string.Format("{0}.{1}", odbcString, t.Quote(remoteConnection, part1.ToString(), true));
+                            result = string.Format("{0}.{1}", odbcString, scheme.Quote(remoteConnection, dottedName.ToString(), true));
                             if(ValidIdentifier(result))
                                 break;
                         }
-                        var part3 = new StringBuilder();
+                        var quotedName = new StringBuilder();
                         foreach (string part in parts)
                         {
-                            if (part3.Length > 0)
-                                part3.Append(".");
-                            if(t.NeedsQuoteInSql(Connection, part))
-                                part3.Append(t.Quote(Connection, part, true));
+                            if (quotedName.Length > 0)
+                                quotedName.Append(".");
+                            if(scheme.NeedsQuoteInSql(Connection, part))
+                                quotedName.Append(scheme.Quote(Connection, part, true));
                             else
-                                part3.Append(part);
+                                quotedName.Append(part);
                         }
-                        result = string.Format("{0}.{1}", odbcString, part3);
+                        result = string.Format("{0}.{1}", odbcString, quotedName);
                     }while(!ValidIdentifier(result));
                     DebugLogging.Debug("CROSSQUERYMAPPING", "mapping: {0}", result);
                     newConnection = null;
