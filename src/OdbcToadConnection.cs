@@ -1838,7 +1838,7 @@ namespace Quest.Toad.Odbc
                                 {
                                     string orig = elementChild.GetAttribute("value");
                                     var replaceFunction = maskPassword ? new MatchEvaluator(MaskPassword) : new MatchEvaluator(DecryptPassword);
-                                    string replacement = regex.Replace(orig, new MatchEvaluator(replaceFunction));
+                                    string replacement = regex.Replace(orig, replaceFunction);
                                     sb.Replace(orig, replacement);
                                 }
                             }
@@ -2332,8 +2332,7 @@ namespace Quest.Toad.Odbc
                 var path = Path.Combine(Global.ApplicationLocalData, "temp");
                 if(!Directory.Exists(path)) Directory.CreateDirectory(path);
                 string defaultSchema = DefaultSchema;
-                var filename = Path.Combine(path, Global.EncodedHash(defaultSchema) + Path.GetExtension(defaultSchema));
-                return filename;
+                return Path.Combine(path, Global.EncodedHash(defaultSchema) + Path.GetExtension(defaultSchema));
             }
         }
 

@@ -566,8 +566,7 @@ namespace Quest.Toad.Odbc {
 			if (objectName) {
 				string quote = "`";
 				string doubleQuote = "``";
-				string s = string.Format("{0}{1}{0}", quote, name.Replace(quote, doubleQuote));
-				return s;
+				return string.Format("{0}{1}{0}", quote, name.Replace(quote, doubleQuote));
 			}
 			return base.Quote(conn, name, objectName);
 		}
