@@ -173,12 +173,12 @@ namespace Quest.Toad.Odbc.Scheme.ViewList
 				sb.Append("  SELECT ");
 
 				TrlCollection trls = GetColumnTrls();
-				foreach(Scheme.ColumnList.ColumnTrl ctrl in trls)
+				foreach(Scheme.ColumnList.ColumnTrl columnTrl in trls)
 				{
-					if (Connection.Scheme.NeedsQuoteInSql(Connection, ctrl.Name))
-						sb.Append(Connection.Scheme.Quote(Connection, ctrl.Name, true));
+					if (Connection.Scheme.NeedsQuoteInSql(Connection, columnTrl.Name))
+						sb.Append(Connection.Scheme.Quote(Connection, columnTrl.Name, true));
 					else
-						sb.Append(ctrl.Name);
+						sb.Append(columnTrl.Name);
 					sb.Append(", ");
 				}
 				// Removes the comma of the trailing ", " and keeps the space before FROM; with no

@@ -40,11 +40,11 @@ namespace Quest.Toad.Odbc {
 				ex = ex.InnerException;
 			}
 
-			OdbcException orex = ex as OdbcException;
-			if( orex != null ) {
+			OdbcException odbcException = ex as OdbcException;
+			if( odbcException != null ) {
 				// Only ODBC errors are replaced. Any other exception is left in the args as it
 				// arrived.
-				args.Exception = new DatabaseException(orex.Message, orex.ErrorCode, conn);
+				args.Exception = new DatabaseException(odbcException.Message, odbcException.ErrorCode, conn);
 			}
 		}
 

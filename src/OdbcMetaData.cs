@@ -657,8 +657,8 @@ namespace Quest.Toad.Odbc
 			if (flags.Length > 0)
 			{
 				bool result;
-				object o = flags[0][AvailableCol];
-				if (o != null && bool.TryParse(o.ToString(), out result))
+				object availableValue = flags[0][AvailableCol];
+				if (availableValue != null && bool.TryParse(availableValue.ToString(), out result))
 				{
 					return result;
 				}

@@ -63,27 +63,27 @@ namespace Quest.Toad.Odbc
         {
             // Each name goes through Global.GetString, so the list holds display text.
             // AggregateFunctionDisplayToSql compares against that same localized text.
-            ArrayList l = new ArrayList();
+            ArrayList aggregateFunctions = new ArrayList();
             if (stringFunctions)
             {
-                l.Add(Global.GetString(typeof(SqlEngineOdbc), "<none>"));
-                l.Add(Global.GetString(typeof(SqlEngineOdbc), "Count"));
-                l.Add(Global.GetString(typeof(SqlEngineOdbc), "Count(Distinct)"));
-                l.Add(Global.GetString(typeof(SqlEngineOdbc), "Max"));
-                l.Add(Global.GetString(typeof(SqlEngineOdbc), "Min"));
+                aggregateFunctions.Add(Global.GetString(typeof(SqlEngineOdbc), "<none>"));
+                aggregateFunctions.Add(Global.GetString(typeof(SqlEngineOdbc), "Count"));
+                aggregateFunctions.Add(Global.GetString(typeof(SqlEngineOdbc), "Count(Distinct)"));
+                aggregateFunctions.Add(Global.GetString(typeof(SqlEngineOdbc), "Max"));
+                aggregateFunctions.Add(Global.GetString(typeof(SqlEngineOdbc), "Min"));
             }
             else
             {
-                l.Add(Global.GetString(typeof(SqlEngineOdbc), "<none>"));
-                l.Add(Global.GetString(typeof(SqlEngineOdbc), "Avg"));
-                l.Add(Global.GetString(typeof(SqlEngineOdbc), "Count"));
-                l.Add(Global.GetString(typeof(SqlEngineOdbc), "Count(Distinct)"));
-                l.Add(Global.GetString(typeof(SqlEngineOdbc), "Max"));
-                l.Add(Global.GetString(typeof(SqlEngineOdbc), "Min"));
-                l.Add(Global.GetString(typeof(SqlEngineOdbc), "Stdev"));
-                l.Add(Global.GetString(typeof(SqlEngineOdbc), "Sum"));
+                aggregateFunctions.Add(Global.GetString(typeof(SqlEngineOdbc), "<none>"));
+                aggregateFunctions.Add(Global.GetString(typeof(SqlEngineOdbc), "Avg"));
+                aggregateFunctions.Add(Global.GetString(typeof(SqlEngineOdbc), "Count"));
+                aggregateFunctions.Add(Global.GetString(typeof(SqlEngineOdbc), "Count(Distinct)"));
+                aggregateFunctions.Add(Global.GetString(typeof(SqlEngineOdbc), "Max"));
+                aggregateFunctions.Add(Global.GetString(typeof(SqlEngineOdbc), "Min"));
+                aggregateFunctions.Add(Global.GetString(typeof(SqlEngineOdbc), "Stdev"));
+                aggregateFunctions.Add(Global.GetString(typeof(SqlEngineOdbc), "Sum"));
             }
-            return l;
+            return aggregateFunctions;
         }
 
         /// <summary>

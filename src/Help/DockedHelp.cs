@@ -18,7 +18,7 @@ namespace Quest.Toad.Odbc.Help {
 		public DockedHelp() {
 			InitializeComponent();
 			Quest.Toad.Notification.NotificationManager.AddSubscriber(this);
-			this.ParentChanged += new EventHandler(AnalystBrowserControl_ParentChanged);
+			this.ParentChanged += new EventHandler(DockedHelp_ParentChanged);
 		}
 
 		private void DockedHelp_Load(object sender, EventArgs e) {
@@ -34,7 +34,7 @@ namespace Quest.Toad.Odbc.Help {
 			}
 		}
 
-		private void AnalystBrowserControl_ParentChanged(object sender, EventArgs e) {
+		private void DockedHelp_ParentChanged(object sender, EventArgs e) {
 			ActiproSoftware.UIStudio.Dock.ToolWindow window = this.Parent as ActiproSoftware.UIStudio.Dock.ToolWindow;
 			// CanClose is set only while the panel is hosted in a ToolWindow and visible; other
 			// parents are left unchanged.
