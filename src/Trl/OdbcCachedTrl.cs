@@ -108,7 +108,7 @@ namespace Quest.Toad.Odbc.Trl
          TrlCollection res = new TrlCollection();
 
          bool info_valid = (info != null) && !info.Unfiltered;
-         int file_index = 0;
+         int folder_index = 0;
 
          for (int i = 0; (res.Count < maxCount) && (i < trls.Count); i++)
          {
@@ -139,7 +139,7 @@ namespace Quest.Toad.Odbc.Trl
             {
                // Sub-folder entries are inserted in order ahead of plain items, so A, F1, B, F2
                // becomes F1, F2, A, B. This reordering applies within one page only.
-               res.Insert(file_index++, trl);
+               res.Insert(folder_index++, trl);
             }
             else
             {

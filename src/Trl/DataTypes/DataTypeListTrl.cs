@@ -26,10 +26,10 @@ namespace Quest.Toad.Odbc.Trl.DataTypes
         {
             get
             {
-                TrlParser trlP = new TrlParser(Location);
+                TrlParser parser = new TrlParser(Location);
                 // With no schema in the location, a fixed localized label is shown instead of the
                 // base name.
-                if (trlP.Schema == null)
+                if (parser.Schema == null)
                     return Global.GetString(typeof(DataTypeListTrl), "Data Types");
                 else
                     return base.Name;
@@ -40,18 +40,18 @@ namespace Quest.Toad.Odbc.Trl.DataTypes
         {
             get
             {
-                NativeOdbcConnection oracConn = (NativeOdbcConnection)Connection.Db(ConnectionType.Read);
+                NativeOdbcConnection nativeConn = (NativeOdbcConnection)Connection.Db(ConnectionType.Read);
                 try
                 {
                     // Each read of Data queries the connection again, so GetTrls and GetTrlCount
                     // each fetch the list separately.
-                    return oracConn.GetSupportedDataTypes();
+                    return nativeConn.GetSupportedDataTypes();
                 }
                 finally
                 {
                     // The read connection is released in finally so it goes back even when the
                     // query throws.
-                    Connection.Release(oracConn);
+                    Connection.Release(nativeConn);
                 }
             }
         }
@@ -61,9 +61,9 @@ namespace Quest.Toad.Odbc.Trl.DataTypes
 
         public virtual TrlCollection GetTrls()
         {
-            FastTable d = Data;
+            FastTable dataTypes = Data;
             TrlCollection trls = new TrlCollection();
-            foreach (FastRow row in d.Rows)
+            foreach (FastRow row in dataTypes.Rows)
             {
                 ITrl trl = CreateTrl(row);
                 if (trl != null)
@@ -83,8 +83,8 @@ namespace Quest.Toad.Odbc.Trl.DataTypes
 
         public virtual int GetTrlCount()
         {
-            FastTable d = Data;
-            return d == null ? 0 : d.Rows.Count;
+            FastTable dataTypes = Data;
+            return dataTypes == null ? 0 : dataTypes.Rows.Count;
         }
 
         #endregion Methods

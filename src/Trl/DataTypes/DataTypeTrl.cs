@@ -24,27 +24,27 @@ namespace Quest.Toad.Odbc.Trl.DataTypes
          Name = Parser.Schema;
          Description = Global.GetString(typeof(DataTypeTrl), "Data Type {0}", Parser.Schema);
 
-         int tryParse;
+         int dataType;
          // When DATA_TYPE is not an integer, SqlType stays 0.
-         if (int.TryParse(row["DATA_TYPE"].ToString(), out tryParse))
+         if (int.TryParse(row["DATA_TYPE"].ToString(), out dataType))
          {
-            this.sqlType = tryParse;
+            this.sqlType = dataType;
          }
 
          this.createParameters = new List<string>();
-         string tmp = string.Empty;
+         string createParams = string.Empty;
 
          if (row["CREATE_PARAMS"] != null)
          {
             // Trailing NUL characters and spaces from the driver are trimmed, so an empty value
             // gives no parameters.
-            tmp = row["CREATE_PARAMS"].ToString().Trim(new[] { '\0', ' ' });
+            createParams = row["CREATE_PARAMS"].ToString().Trim(new[] { '\0', ' ' });
          }
-         if (! string.IsNullOrEmpty(tmp))
+         if (! string.IsNullOrEmpty(createParams))
          {
             // For example, "precision,scale" yields two entries, and each modifier check below
             // looks for its word as a substring, ignoring case.
-            this.createParameters.AddRange(tmp.Split(','));
+            this.createParameters.AddRange(createParams.Split(','));
          }
       }
 
@@ -93,8 +93,8 @@ namespace Quest.Toad.Odbc.Trl.DataTypes
 
       public bool RequiresScaleModifier()
       {
-         string lengthMod = this.CreateParameters.Find(DataTypeTrl.DataTypeRequiresScale);
-         return ! string.IsNullOrEmpty(lengthMod);
+         string scaleMod = this.CreateParameters.Find(DataTypeTrl.DataTypeRequiresScale);
+         return ! string.IsNullOrEmpty(scaleMod);
       }
 
       public override string ToString ()
