@@ -53,29 +53,29 @@ namespace Quest.Toad.Odbc.Scheme.ColumnTab
 			// The parent must expose a ColumnTabDefinition through ITrlSchemeDefinition, or this
 			// cast throws.
 			ColumnTabDefinition columnTabDefinition = (ColumnTabDefinition)trlSchemeDefinition.Definition;
-			string text = BaseTrlDefinition.FindColumnString(row, columnTabDefinition.NameColumn);
-			string text2 = BaseTrlDefinition.FindColumnString(row, columnTabDefinition.DatatypeColumn ?? "TYPE_NAME");
-			string text3 = BaseTrlDefinition.FindColumnString(row, "TYPE_NAME");
-			string text4 = BaseTrlDefinition.FindColumnString(row, columnTabDefinition.CommentColumn);
-			bool booleanValue = SchemeDefinition.GetBooleanValue(BaseTrlDefinition.FindColumnData(row, columnTabDefinition.PrimaryKeyColumn));
+			string columnName = BaseTrlDefinition.FindColumnString(row, columnTabDefinition.NameColumn);
+			string datatype = BaseTrlDefinition.FindColumnString(row, columnTabDefinition.DatatypeColumn ?? "TYPE_NAME");
+			string datatypeForDisplay = BaseTrlDefinition.FindColumnString(row, "TYPE_NAME");
+			string comment = BaseTrlDefinition.FindColumnString(row, columnTabDefinition.CommentColumn);
+			bool primaryKey = SchemeDefinition.GetBooleanValue(BaseTrlDefinition.FindColumnData(row, columnTabDefinition.PrimaryKeyColumn));
 			// Parsed without a null check, unlike COLUMN_SIZE and DECIMAL_DIGITS below, so the
 			// size column (COLUMN_SIZE unless configured) must hold an integer in every row or
 			// int.Parse throws.
-			int num = int.Parse(BaseTrlDefinition.FindColumnString(row, columnTabDefinition.ColumnSizeColumn ?? "COLUMN_SIZE"));
-			int num2 = 0;
+			int columnSize = int.Parse(BaseTrlDefinition.FindColumnString(row, columnTabDefinition.ColumnSizeColumn ?? "COLUMN_SIZE"));
+			int precision = 0;
 			// A missing COLUMN_SIZE or DECIMAL_DIGITS value leaves the figure at 0 instead of
 			// throwing.
 			if (row["COLUMN_SIZE"] != null)
 			{
-				num2 = int.Parse(BaseTrlDefinition.FindColumnString(row, "COLUMN_SIZE"));
+				precision = int.Parse(BaseTrlDefinition.FindColumnString(row, "COLUMN_SIZE"));
 			}
-			int num3 = 0;
+			int scale = 0;
 			if (row["DECIMAL_DIGITS"] != null)
 			{
-				num3 = int.Parse(BaseTrlDefinition.FindColumnString(row, "DECIMAL_DIGITS"));
+				scale = int.Parse(BaseTrlDefinition.FindColumnString(row, "DECIMAL_DIGITS"));
 			}
-			bool booleanValue2 = SchemeDefinition.GetBooleanValue(BaseTrlDefinition.FindColumnData(row, columnTabDefinition.AllowNullColumn));
-			return new ColumnTrl(parent.Location, text, text2, text3, text4, booleanValue2, booleanValue, num, num2, num3, null, parent.Connection);
+			bool allowNull = SchemeDefinition.GetBooleanValue(BaseTrlDefinition.FindColumnData(row, columnTabDefinition.AllowNullColumn));
+			return new ColumnTrl(parent.Location, columnName, datatype, datatypeForDisplay, comment, allowNull, primaryKey, columnSize, precision, scale, null, parent.Connection);
 		}
 
 		public override BaseTrlDefinition CreateDefinition(Facility facility, XmlElement rootElement)
