@@ -57,13 +57,13 @@ namespace Quest.Toad.Odbc.Scheme.IndexTab
 					RemoveDuplicates(data, new FastColumn[] { data.Columns[definition.IndexNameColumn], data.Columns[definition.ColumnNameColumn] });
 
 					// Hide the columns that are specified to be hiden.
-					foreach (string indexName in _definition.HiddenColumns)
+					foreach (string columnName in _definition.HiddenColumns)
 					{
-						if (data.Columns.Contains(indexName))
+						if (data.Columns.Contains(columnName))
 						{
 							// A null caption marks the column as hidden; columns named in the list
 							// but absent from the result are skipped.
-							data.Columns[indexName].Caption = null;
+							data.Columns[columnName].Caption = null;
 						}
 					}
 				}
