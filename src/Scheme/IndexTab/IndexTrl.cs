@@ -17,11 +17,10 @@ namespace Quest.Toad.Odbc.Scheme.IndexTab
     {
         private bool _nonUnique;
 
-        public IndexTrl(bool unique, string trl, string indexName, IConnection conn)
+        public IndexTrl(bool nonUnique, string trl, string indexName, IConnection conn)
             : base(TrlStrings.CreateNewStringTrl(typeof(IndexTrl), trl, indexName, null), conn)
         {
-            // The constructor argument is stored as NonUnique as given.
-            _nonUnique = unique;
+            _nonUnique = nonUnique;
         }
 
         public bool NonUnique
