@@ -16,20 +16,20 @@ namespace Quest.Toad.Odbc.Scheme.PrivilegesTab
         {
             get
             {
-                var _table = default(FastData.FastTable);
-                NativeOdbc.NativeOdbcConnection _connection;
+                var table = default(FastData.FastTable);
+                NativeOdbc.NativeOdbcConnection conn;
                 if (Connection is OdbcToadConnection)
                 {
-                    _connection = (NativeOdbc.NativeOdbcConnection)Connection.Db(Db.ConnectionType.Ado);
+                    conn = (NativeOdbc.NativeOdbcConnection)Connection.Db(Db.ConnectionType.Ado);
                     try
                     {
-                        _table = _connection.GetTablePrivileges(_tableTrl.Owner, _tableTrl.Parser.DatabaseObject);
+                        table = conn.GetTablePrivileges(_tableTrl.Owner, _tableTrl.Parser.DatabaseObject);
                     }
                     finally
                     {
                         // The connection is handed back even when the privilege query throws, so a
                         // failed load does not keep it checked out.
-                        Connection.Release(_connection);
+                        Connection.Release(conn);
                     }
 
                     // Hidden columns stay in the table; clearing the caption is how the tab marks
@@ -37,13 +37,13 @@ namespace Quest.Toad.Odbc.Scheme.PrivilegesTab
                     // set does not throw.
                     foreach (string item in _definition.HiddenColumns)
                     {
-                        if (_table.Columns.Contains(item))
-                            _table.Columns[item].Caption = null;
+                        if (table.Columns.Contains(item))
+                            table.Columns[item].Caption = null;
                     }
                 }
                 // For any connection other than OdbcToadConnection no query runs and null is
                 // returned.
-                return _table;
+                return table;
             }
         }
     }
