@@ -88,7 +88,7 @@ namespace Quest.Toad.Odbc.Scheme.BasicTab {
 		#region Implementation
 		public virtual Control Show(Control previous) {
 			if (definition.CardView) {
-				BasePropertyViewControl propertyView = (BasePropertyViewControl)BasePropertyViewControl.CheckControl(this, previous);
+				BasePropertyViewControl propertyView = BasePropertyViewControl.CheckControl(this, previous);
 				propertyView.Trl = this;
 				if (propertyView != previous) {
 					new SimpleExtensible(propertyView, Connection);
@@ -96,7 +96,7 @@ namespace Quest.Toad.Odbc.Scheme.BasicTab {
 				return propertyView;
 			} else {
 				BaseGridViewControl gridView =
-					(BaseGridViewControl)BaseGridViewControl.CheckControl(this, previous, createTrlCallback);
+					BaseGridViewControl.CheckControl(this, previous, createTrlCallback);
 
 				//We are interseted in the ColumnsPopulated event only for the new grid view control
 				if (gridView != previous) {

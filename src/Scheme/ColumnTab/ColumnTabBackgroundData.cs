@@ -44,8 +44,8 @@ namespace Quest.Toad.Odbc.Scheme.ColumnTab {
 				}
 
                 // Need to use the construed Type as oppose to just TYPE_NAME
-				if (table != null  &&  ((FastTable)table).Rows.Count > 0) {
-					foreach (FastRow row in ((FastTable)table).Rows) {
+				if (table != null  &&  table.Rows.Count > 0) {
+					foreach (FastRow row in table.Rows) {
                         // TYPE_NAME is overwritten in every row, so later readers of this table
                         // see the built type rather than the driver's raw name.
                         row["TYPE_NAME"] = ColumnList.ColumnTrl.ContructDatatype(row);

@@ -29,7 +29,7 @@ namespace Quest.Toad.Odbc.Scheme.ColumnTab
             // 174.
             this.InitializeComponent();
 
-            ((Control)this.columnList).Height = ((Control)this.nameColumnEdit).Top - ((Control)this.columnList).Top - 6;
+            this.columnList.Height = this.nameColumnEdit.Top - this.columnList.Top - 6;
         }
         
         /// <summary>

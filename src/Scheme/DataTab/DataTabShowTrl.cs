@@ -158,7 +158,7 @@ namespace Quest.Toad.Odbc.Scheme.DataTab
                     {
                         // String values are unquoted and then quoted again, so a value typed with
                         // or without quotes ends up quoted exactly once.
-                        string parmVal = (string)scheme.Unquote(Connection, parm.Value.ToString(), false);
+                        string parmVal = scheme.Unquote(Connection, parm.Value.ToString(), false);
                         arguments.Add(scheme.Quote(Connection, parmVal, false));
                     }
                     else

@@ -26,7 +26,7 @@ namespace Quest.Toad.Odbc.Scheme.Editor
 
 			foreach(KeyValuePair<string, int> pair in icons)
 			{
-				this.Properties.Items.Add(new ImageComboBoxItem(pair.Key, pair.Value, (int)pair.Value));
+				this.Properties.Items.Add(new ImageComboBoxItem(pair.Key, pair.Value, pair.Value));
 			}
 		}
 	}

@@ -27,7 +27,7 @@ namespace Quest.Toad.Odbc.Scheme.IndexTab
 				FastTable data = null;
 				if (Connection is OdbcToadConnection)
 				{
-					NativeOdbcConnection conn = (NativeOdbcConnection)((OdbcToadConnection)Connection).Db(ConnectionType.Read);
+					NativeOdbcConnection conn = (NativeOdbcConnection)Connection.Db(ConnectionType.Read);
 					try
 					{
 						var owner = Parser.Schema;
