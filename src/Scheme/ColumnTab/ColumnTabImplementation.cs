@@ -4,7 +4,6 @@ using Quest.Toad.Odbc.Scheme.BasicTab;
 using Quest.Toad.Odbc.Scheme.ColumnList;
 using Quest.Toad.Trl;
 using Quest.Toad.Util;
-using System.Runtime.CompilerServices;
 using System.Xml;
 
 namespace Quest.Toad.Odbc.Scheme.ColumnTab
@@ -18,8 +17,7 @@ namespace Quest.Toad.Odbc.Scheme.ColumnTab
 			get
 			{
 				// Created on first access; later calls return the same instance.
-				ColumnTabImplementation columnTabImplementation = ColumnTabImplementation.instance;
-				if (columnTabImplementation == null)
+				if (ColumnTabImplementation.instance == null)
 				{
 					ColumnTabImplementation.instance = new ColumnTabImplementation();
 				}
