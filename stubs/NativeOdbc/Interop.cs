@@ -118,7 +118,7 @@ namespace Quest.Toad.NativeOdbc
 			if (Failed(SQLGetInfoW(hdbc, infoType, buffer, (short)buffer.Length, out length)))
 				return null;
 			if (text)
-				return Encoding.Unicode.GetString(buffer, 0, Math.Max(0, Math.Min((int)length, buffer.Length - 2)));
+				return Encoding.Unicode.GetString(buffer, 0, Math.Max(0, Math.Min(length, buffer.Length - 2)));
 			return BitConverter.ToUInt32(buffer, 0);
 		}
 
@@ -194,7 +194,7 @@ namespace Quest.Toad.NativeOdbc
 				IntPtr indicator;
 				short rc = SQLGetData(hstmt, column, cType, buffer, (IntPtr)buffer.Length, out indicator);
 				if (rc == SQL_NO_DATA)
-					return text == null ? (object)DBNull.Value : text.ToString();
+					return text == null ? DBNull.Value : text.ToString();
 				Check(rc, SQL_HANDLE_STMT, hstmt);
 				long length = indicator.ToInt64();
 				if (length == SQL_NULL_DATA)

@@ -798,7 +798,7 @@ namespace Quest.Toad.NativeOdbc
 
 		private static object Flag(object value)
 		{
-			return value is DBNull ? value : (object)(value.ToString() == "1");
+			return value is DBNull ? value : (value.ToString() == "1");
 		}
 
 		#endregion

@@ -232,7 +232,7 @@ namespace Quest.Toad.Db
 		public object SyncObject(IDbConnection connection)
 		{
 			PoolEntry entry = Find(connection);
-			return entry != null ? entry.Sync : (object)connection;
+			return entry != null ? entry.Sync : connection;
 		}
 
 		public List<IDbConnection> LockAllConnections()

@@ -396,7 +396,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 				GridColumn column = grid.CurrentCell == null ? null : ColumnOf(grid.CurrentCell.ColumnIndex);
 				if (grid.IsCurrentCellDirty && column != null && column.ColumnEdit is RepositoryItemCheckEdit)
 				{
-					column.ColumnEdit.OnEditValueChanged(grid.EditingControl ?? (object)grid);
+					column.ColumnEdit.OnEditValueChanged(grid.EditingControl ?? grid);
 				}
 			};
 			// A combo editor closes when its value is chosen.
