@@ -149,7 +149,7 @@ namespace Example
 			{
 				TreeListColumn column = ((ToadTreeList)control).Columns.First(c => c.FieldName == name[2]);
 				TreeListNode row = ((ToadTreeList)control).Nodes.Cast<TreeListNode>().First(n => n.Text == name[1]);
-				row[column] = column.ColumnEdit is RepositoryItemCheckEdit ? (object)bool.Parse(value) : value;
+				row[column] = column.ColumnEdit is RepositoryItemCheckEdit ? bool.Parse(value) : value;
 			}
 			else if (control is CheckBox)
 				((CheckBox)control).Checked = bool.Parse(value);
