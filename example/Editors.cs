@@ -348,7 +348,7 @@ namespace Example
 		}
 
 		/// <summary>
-		/// Clicks a button, first bringing up the page it is on.
+		/// The form's control of that name, of the type given.
 		/// </summary>
 		private static T Find<T>(Form form, string name) where T : Control
 		{
