@@ -179,8 +179,6 @@ namespace Quest.Toad.Editor
 		// A plain window: the SQL text in an editor control, with its connection.
 		public EditorForm()
 		{
-			Text = "Editor";
-			ClientSize = new System.Drawing.Size(640, 360);
 			editorControl = new EditorControl();
 			editorControl.Dock = DockStyle.Fill;
 			editorControl.EditorForm = this;
