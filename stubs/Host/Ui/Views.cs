@@ -104,8 +104,7 @@ namespace Quest.Toad.Dov
 
 		public static BasePropertyViewControl CheckControl(ITrl trl, Control previous)
 		{
-			BasePropertyViewControl control = previous as BasePropertyViewControl;
-			return control ?? new BasePropertyViewControl();
+			return previous as BasePropertyViewControl ?? new BasePropertyViewControl();
 		}
 	}
 
