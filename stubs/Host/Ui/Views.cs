@@ -104,8 +104,7 @@ namespace Quest.Toad.Dov
 
 		public static BasePropertyViewControl CheckControl(ITrl trl, Control previous)
 		{
-			BasePropertyViewControl control = previous as BasePropertyViewControl;
-			return control ?? new BasePropertyViewControl();
+			return previous as BasePropertyViewControl ?? new BasePropertyViewControl();
 		}
 	}
 
@@ -179,8 +178,6 @@ namespace Quest.Toad.Editor
 		// A plain window: the SQL text in an editor control, with its connection.
 		public EditorForm()
 		{
-			Text = "Editor";
-			ClientSize = new System.Drawing.Size(640, 360);
 			editorControl = new EditorControl();
 			editorControl.Dock = DockStyle.Fill;
 			editorControl.EditorForm = this;
