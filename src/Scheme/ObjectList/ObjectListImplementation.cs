@@ -25,7 +25,7 @@ namespace Quest.Toad.Odbc.Scheme.ObjectList
 			}
 		}
 
-		public new static Facility Facility
+		public static Facility Facility
 		{
 			get { return FacilityFactory.GetFacility(@"Database:Odbc/Scheme:Odbc/ObjectList:ObjectList"); }
 		}

@@ -17,9 +17,9 @@ namespace Quest.Toad.Odbc.Scheme.ProcedureList
     internal sealed class ProcedureColumnsTabImplementation : BaseTrlImplementation
     {
         /// <summary>
-        /// Hides the base Facility so this tab resolves its own facility path.
+        /// This tab resolves its own facility path.
         /// </summary>
-        public static new Facility Facility
+        public static Facility Facility
         {
             get { return FacilityFactory.GetFacility("Database:Odbc/Scheme:Odbc/Tabs:ProcedureColumns"); }
         }

@@ -8,7 +8,7 @@ using Quest.FastData;
 
 namespace Quest.Toad.Odbc.Scheme.ProjectionList {
     internal sealed class ProjectionColumnsTabImplementation : BaseTrlImplementation {
-        public new static Facility Facility {
+        public static Facility Facility {
             get { return FacilityFactory.GetFacility("Database:Odbc/Scheme:Odbc/Tabs:ProjectionColumns"); }
         }
 
