@@ -81,7 +81,7 @@ namespace Quest.Toad.Odbc.Scheme.ColumnList
                   scale = int.Parse(row["DECIMAL_DIGITS"].ToString());
                }
 
-               (trls as System.Collections.Generic.List<ITrl>).Add(new ColumnTrl(Location, columnName, datatype, rawDatatype,
+               trls.Add(new ColumnTrl(Location, columnName, datatype, rawDatatype,
                   comment, allowNull, primaryKey, columnSize, precision, scale, null, Connection));
             }
          }

@@ -45,7 +45,7 @@ namespace Quest.Toad.Odbc.Scheme.ProjectionList
 						ProjSchema = row["projection_schema"].ToString();
 					}
 					ProjectionTrl projTrl = new ProjectionTrl(Location, row["projection_name"].ToString(), ProjSchema, Connection);
-               (trls as List<ITrl>).Add(projTrl);
+               trls.Add(projTrl);
 				}
 			}
 

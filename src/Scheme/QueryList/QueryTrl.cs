@@ -156,7 +156,7 @@ namespace Quest.Toad.Odbc.Scheme.QueryList
          foreach (BaseTrlDefinition tabTrl in type.TabTrls)
          {
             if (tabTrl.CanHandle(Connection))
-               (trls as List<ITrl>).Add(tabTrl.BaseTrlImplementation.CreateTrl(Connection, Location, tabTrl));
+               trls.Add(tabTrl.BaseTrlImplementation.CreateTrl(Connection, Location, tabTrl));
          }
 
          if(definition.SchemaType == type)
@@ -171,7 +171,7 @@ namespace Quest.Toad.Odbc.Scheme.QueryList
                if(td.InSchema)
                {
                   parser.Type = td.Id;
-                  (trls as List<ITrl>).Add(td.BaseTrlImplementation.CreateTrl(Connection, parser.Trl, td));
+                  trls.Add(td.BaseTrlImplementation.CreateTrl(Connection, parser.Trl, td));
                }
             }
          }
