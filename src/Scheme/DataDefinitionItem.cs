@@ -47,8 +47,8 @@ namespace Quest.Toad.Odbc.Scheme
         /// </summary>
         public int CompareTo(object obj)
         {
-            DataDefinitionItem item2 = (DataDefinitionItem)obj;
-            return Description.CompareTo(item2.Description);
+            DataDefinitionItem other = (DataDefinitionItem)obj;
+            return Description.CompareTo(other.Description);
         }
 
         #endregion

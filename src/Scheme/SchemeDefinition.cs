@@ -193,31 +193,31 @@ namespace Quest.Toad.Odbc.Scheme
 			// Rebuilds the id map from scratch and reassigns every id, so it must run again
 			// whenever the types list changes or GetType will miss entries.
 			typeMap.Clear();
-			string s;
+			string id;
 			int i;
 			foreach (TypeTrlDefinition def in types)
 			{
 				// Ids are the upper-cased type name with one trailing "S" dropped, so "Tables"
 				// becomes "TABLE"; a name that is just "S" stays as is.
-				s = def.Name.ToUpper();
-				if (s.EndsWith("S") && s.Length > 1)
+				id = def.Name.ToUpper();
+				if (id.EndsWith("S") && id.Length > 1)
 				{
-					s = s.Substring(0, s.Length-1);
+					id = id.Substring(0, id.Length-1);
 				}
 				// A clash gets the first free numeric suffix starting at 0, so a second "Tables"
 				// becomes "TABLE0" and a third "TABLE1". Ids therefore depend on list order, and
 				// reordering types changes them.
-				if (typeMap.ContainsKey(s))
+				if (typeMap.ContainsKey(id))
 				{
 					i = 0;
-					while (typeMap.ContainsKey(s + i.ToString()))
+					while (typeMap.ContainsKey(id + i.ToString()))
 					{
 						i++;
 					}
-					s = s + i.ToString();
+					id = id + i.ToString();
 				}
-				def.AssignId(s);
-				typeMap[s] = def;
+				def.AssignId(id);
+				typeMap[id] = def;
 			}
 		}
 

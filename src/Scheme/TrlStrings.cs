@@ -404,12 +404,12 @@ namespace Quest.Toad.Odbc.Scheme
 		/// Same four-part layout as a table path, with the QUERY prefix.
 		/// </summary>
 		private static string CreateNewQueryTrl(string trlBase, string schema,
-			string viewName, string owner)
+			string queryName, string owner)
 		{
 			#region Garbage checking
 			if (trlBase == null) trlBase = string.Empty;
 			if (schema == null) schema = string.Empty;
-			if (viewName == null) viewName = string.Empty;
+			if (queryName == null) queryName = string.Empty;
 			if (owner == null) owner = string.Empty;
 			#endregion
 
@@ -420,7 +420,7 @@ namespace Quest.Toad.Odbc.Scheme
 			sb.Append("/");
             sb.Append(TrlParser.Encode(schema));
 			sb.Append("/");
-            sb.Append(TrlParser.Encode(viewName));
+            sb.Append(TrlParser.Encode(queryName));
 			sb.Append("/");
             sb.Append(TrlParser.Encode(owner));
 
