@@ -97,10 +97,10 @@ namespace Quest.Toad.Odbc.Scheme.ObjectList
             // When the box is unchecked, the result is null and no example parameters are passed.
             if (inSchemaEdit.Checked)
             {
-                Dictionary<string, object> drill = new Dictionary<string, object>();
-                drill["Schema"] = ExampleSchema;
+                Dictionary<string, object> parameters = new Dictionary<string, object>();
+                parameters["Schema"] = ExampleSchema;
 
-                return drill;
+                return parameters;
             }
 
             return null;

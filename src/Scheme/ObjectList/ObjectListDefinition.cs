@@ -213,26 +213,26 @@ namespace Quest.Toad.Odbc.Scheme.ObjectList {
         /// Accepts booleans, integers (any nonzero is true), and case-insensitive "true", "yes" or
         /// "SYSTEM TABLE"; null, DBNull and any other text give false.
         /// </summary>
-        public static void SetSystemObject(ObjectTrl ret, object system)
+        public static void SetSystemObject(ObjectTrl trl, object system)
         {
             if (system is DBNull || system == null)
-                ret.SystemObject = false;
+                trl.SystemObject = false;
             else if (system is bool)
-                ret.SystemObject = (bool)system;
+                trl.SystemObject = (bool)system;
             else
             {
-                string b = system.ToString();
+                string text = system.ToString();
                 int i;
-                if (int.TryParse(b, out i))
-                    ret.SystemObject = (i != 0);
-                else if (string.Compare(b, "true", true) == 0)
-                    ret.SystemObject = true;
-                else if (string.Compare(b, "yes", true) == 0)
-                    ret.SystemObject = true;
-                else if (string.Compare(b, "SYSTEM TABLE", true) == 0)
-                    ret.SystemObject = true;
+                if (int.TryParse(text, out i))
+                    trl.SystemObject = (i != 0);
+                else if (string.Compare(text, "true", true) == 0)
+                    trl.SystemObject = true;
+                else if (string.Compare(text, "yes", true) == 0)
+                    trl.SystemObject = true;
+                else if (string.Compare(text, "SYSTEM TABLE", true) == 0)
+                    trl.SystemObject = true;
                 else
-                    ret.SystemObject = false;
+                    trl.SystemObject = false;
             }
         }
     }

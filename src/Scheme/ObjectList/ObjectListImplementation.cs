@@ -37,19 +37,19 @@ namespace Quest.Toad.Odbc.Scheme.ObjectList
 
 		public override ITrl CreateTrl(IConnection connection, string path, BaseTrlDefinition definition)
 		{
-			ObjectListDefinition ObjectListDefn = (ObjectListDefinition)definition;
-			DataVersion version = ObjectListDefn.Definition.GetVersion(connection);
+			ObjectListDefinition objectListDefinition = (ObjectListDefinition)definition;
+			DataVersion version = objectListDefinition.Definition.GetVersion(connection);
 			TrlParser parser = new TrlParser(path);
 
 			// With InSchema, only a path down to a database object names one object. Otherwise any
 			// path with a schema does. Such paths get a single-object Trl, not a list.
-			if (ObjectListDefn.InSchema ? parser.DatabaseObject != null : parser.Schema != null)
-				return CreateObjectTrl(connection, path, ObjectListDefn);
+			if (objectListDefinition.InSchema ? parser.DatabaseObject != null : parser.Schema != null)
+				return CreateObjectTrl(connection, path, objectListDefinition);
 
 			if (version.DataType == DataTypeEnum.Schema)
-				return new ObjectListOdbcTrl(ObjectListDefn, path, connection);
+				return new ObjectListOdbcTrl(objectListDefinition, path, connection);
 			else
-				return new ObjectListSqlTrl(ObjectListDefn, path, connection);
+				return new ObjectListSqlTrl(objectListDefinition, path, connection);
 		}
 
 		/// <summary>

@@ -77,10 +77,10 @@ namespace Quest.Toad.Odbc.Scheme.ObjectList {
 		}
 
 		public override TrlCollection GetTrls() {
-			TrlCollection c = new TrlCollection();
+			TrlCollection trls = new TrlCollection();
 			foreach (BaseTrlDefinition def in definition.TabTrls) {
 				if (def.CanHandle(Connection)) {
-					c.Add(def.BaseTrlImplementation.CreateTrl(Connection, Location + '/' + def.Id, def));
+					trls.Add(def.BaseTrlImplementation.CreateTrl(Connection, Location + '/' + def.Id, def));
 				}
 			}
 
@@ -92,11 +92,11 @@ namespace Quest.Toad.Odbc.Scheme.ObjectList {
 			  foreach (TypeTrlDefinition def in scheme.Types) {
 			   if (def.InSchema) {
 			    parser.Type = def.Id;
-			    c.Add(def.BaseTrlImplementation.CreateTrl(Connection, parser.Trl, def));
+			    trls.Add(def.BaseTrlImplementation.CreateTrl(Connection, parser.Trl, def));
 			   }
 			  }
 			 }
-			 return c;
+			 return trls;
 			}
 		}
 
