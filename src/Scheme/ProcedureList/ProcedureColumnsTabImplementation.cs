@@ -48,10 +48,10 @@ namespace Quest.Toad.Odbc.Scheme.ProcedureList
         {
             ITrlSchemeDefinition def = (ITrlSchemeDefinition)parent;
             ProcedureColumnsTabDefinition tabdef = (ProcedureColumnsTabDefinition)def.Definition;
-            string Name = BaseTrlDefinition.FindColumnString(row, tabdef.NameColumn);
+            string name = BaseTrlDefinition.FindColumnString(row, tabdef.NameColumn);
             // The parent's string form serves as the child's location, and the schema is left
             // empty.
-            return new ProcedureTrl(parent.ToString(), Name, "", parent.Connection);
+            return new ProcedureTrl(parent.ToString(), name, "", parent.Connection);
         }
 
         public override BaseTrlDefinition CreateDefinition(Facility facility, XmlElement rootElement)

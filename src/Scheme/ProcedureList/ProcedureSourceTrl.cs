@@ -175,11 +175,11 @@ namespace Quest.Toad.Odbc.Scheme.ProcedureList
                     scriptText.Append(Environment.NewLine);
 
                     // RESULT_SETS is read as an integer; a value of 0 leaves the clause out.
-                    var num = Convert.ToInt32(baseSqlTrl.FastTable.Rows[0]["RESULT_SETS"]);
-                    if (num > 0)
+                    var resultSets = Convert.ToInt32(baseSqlTrl.FastTable.Rows[0]["RESULT_SETS"]);
+                    if (resultSets > 0)
                     {
                         scriptText.Append("RESULT SETS ");
-                        scriptText.Append(num);
+                        scriptText.Append(resultSets);
                         scriptText.Append(Environment.NewLine);
                     }
 

@@ -33,8 +33,8 @@ namespace Quest.Toad.Odbc.Scheme.ProjectionList {
         /// throw.
         /// </summary>
         private static ITrl CreateChildTrl(ITrl parent, FastRow row) {
-            ITrlSchemeDefinition scheamTrl = (ITrlSchemeDefinition)parent;
-            ProjectionColumnsTabDefinition columnDef = (ProjectionColumnsTabDefinition)scheamTrl.Definition;
+            ITrlSchemeDefinition schemeTrl = (ITrlSchemeDefinition)parent;
+            ProjectionColumnsTabDefinition columnDef = (ProjectionColumnsTabDefinition)schemeTrl.Definition;
             string name = BaseTrlDefinition.FindColumnString(row, columnDef.NameColumn);
             return new ProjectionTrl(parent.ToString(), name, "", parent.Connection);
         }

@@ -39,12 +39,12 @@ namespace Quest.Toad.Odbc.Scheme.ProjectionList
 			{
 				foreach (FastRow row in table)
 				{
-					string ProjSchema = string.Empty;
+					string schema = string.Empty;
 					if ((row["projection_schema"] != null) && ! string.IsNullOrEmpty(row["projection_schema"].ToString()))
 					{
-						ProjSchema = row["projection_schema"].ToString();
+						schema = row["projection_schema"].ToString();
 					}
-					ProjectionTrl projTrl = new ProjectionTrl(Location, row["projection_name"].ToString(), ProjSchema, Connection);
+					ProjectionTrl projTrl = new ProjectionTrl(Location, row["projection_name"].ToString(), schema, Connection);
                trls.Add(projTrl);
 				}
 			}

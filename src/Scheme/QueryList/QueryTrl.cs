@@ -197,8 +197,8 @@ namespace Quest.Toad.Odbc.Scheme.QueryList
 
       public int CompareTo(object obj)
       {
-         QueryTrl trl2 = (QueryTrl)obj;
-         return Name.CompareTo(trl2.Name);
+         QueryTrl other = (QueryTrl)obj;
+         return Name.CompareTo(other.Name);
       }
 
       #endregion
