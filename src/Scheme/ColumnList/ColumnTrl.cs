@@ -228,16 +228,16 @@ namespace Quest.Toad.Odbc.Scheme.ColumnList
             // present.
             if (sb.ToString().IndexOf("(") == -1 && ! string.IsNullOrEmpty(row["DATA_TYPE"].ToString()))
             {
-               Int16 DataType = Int16.Parse(row["DATA_TYPE"].ToString());
-               if(DataType.Equals(ODBC_CONSTANTS.SQL_CHAR) || DataType.Equals(ODBC_CONSTANTS.SQL_VARCHAR) ||
-                  DataType.Equals(ODBC_CONSTANTS.SQL_WCHAR) || DataType.Equals(SQL_WVARCHAR) ||
-                  DataType.Equals(ODBC_CONSTANTS.SQL_DECIMAL) || DataType.Equals(ODBC_CONSTANTS.SQL_NUMERIC) ||
-                  DataType.Equals(ODBC_CONSTANTS.SQL_VARBINARY) || DataType.Equals(ODBC_CONSTANTS.SQL_BINARY))
+               Int16 dataType = Int16.Parse(row["DATA_TYPE"].ToString());
+               if(dataType.Equals(ODBC_CONSTANTS.SQL_CHAR) || dataType.Equals(ODBC_CONSTANTS.SQL_VARCHAR) ||
+                  dataType.Equals(ODBC_CONSTANTS.SQL_WCHAR) || dataType.Equals(SQL_WVARCHAR) ||
+                  dataType.Equals(ODBC_CONSTANTS.SQL_DECIMAL) || dataType.Equals(ODBC_CONSTANTS.SQL_NUMERIC) ||
+                  dataType.Equals(ODBC_CONSTANTS.SQL_VARBINARY) || dataType.Equals(ODBC_CONSTANTS.SQL_BINARY))
                {
                   sb.Append("(");
                   sb.Append(row["COLUMN_SIZE"]);
-                  if (DataType.Equals(ODBC_CONSTANTS.SQL_DECIMAL) ||
-                     DataType.Equals(ODBC_CONSTANTS.SQL_NUMERIC))
+                  if (dataType.Equals(ODBC_CONSTANTS.SQL_DECIMAL) ||
+                     dataType.Equals(ODBC_CONSTANTS.SQL_NUMERIC))
                   {
                      if ((row["DECIMAL_DIGITS"] != null) && ! string.IsNullOrEmpty(row["DECIMAL_DIGITS"].ToString()))
                      {

@@ -45,29 +45,29 @@ namespace Quest.Toad.Odbc.Scheme.SchemaList {
 
         public override TrlCollection GetTrls() {
             TrlCollection ret = new TrlCollection();
-            TrlParser p = new TrlParser(Location);
+            TrlParser parser = new TrlParser(Location);
             
             // One TrlParser is reused, and its Type is overwritten before each child is built, so
             // each child must be built right after its Type is set.
-            p.Type = "TABLE";
-            ret.Add(new TableListTrl(p.ToString(), Connection));
+            parser.Type = "TABLE";
+            ret.Add(new TableListTrl(parser.ToString(), Connection));
             // Access shows only tables and queries, and Excel shows only tables; all other types
             // get views and procedures, plus synonyms when enabled.
             if (((OdbcToadConnection)Connection).OdbcDBType.Equals("ACCESS", System.StringComparison.InvariantCultureIgnoreCase)) {
-                p.Type = "QUERY";
-                ret.Add(new QueryListTrl(p.ToString(), Connection));
+                parser.Type = "QUERY";
+                ret.Add(new QueryListTrl(parser.ToString(), Connection));
                 
             } else {
                 if (!((OdbcToadConnection)Connection).OdbcDBType.Equals("EXCEL", System.StringComparison.InvariantCultureIgnoreCase)) {
-                    p.Type = "VIEW";
-                    ret.Add(new ViewListTrl(p.ToString(), Connection));
+                    parser.Type = "VIEW";
+                    ret.Add(new ViewListTrl(parser.ToString(), Connection));
 
-                    p.Type = "STOREDPROC";
-                    ret.Add(new ProcedureListTrl(p.ToString(), Connection));
+                    parser.Type = "STOREDPROC";
+                    ret.Add(new ProcedureListTrl(parser.ToString(), Connection));
 
                     if (((OdbcToadConnection)Connection).EnableSynonyms) {
-                        p.Type = "SYNONYM";
-                        ret.Add(new SynonymListTrl(p.ToString(), Connection));
+                        parser.Type = "SYNONYM";
+                        ret.Add(new SynonymListTrl(parser.ToString(), Connection));
                     }
 
                     if (((OdbcToadConnection) Connection).OdbcDBType.IndexOf("Vertica",
@@ -75,7 +75,7 @@ namespace Quest.Toad.Odbc.Scheme.SchemaList {
                                                                                  InvariantCultureIgnoreCase) >= 0) {
                         // No Type is set, so the projection list gets the location last set, which
                         // is STOREDPROC or SYNONYM.
-                        ret.Add(new ProjectionListTrl(p.ToString(), Connection));
+                        ret.Add(new ProjectionListTrl(parser.ToString(), Connection));
                     }
 
                 }

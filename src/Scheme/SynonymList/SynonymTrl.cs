@@ -105,16 +105,16 @@ namespace Quest.Toad.Odbc.Scheme.SynonymList {
             // The schema-object lists are added only when this node's type is the scheme's schema
             // type itself; other types get just their tab nodes.
             if (schemeDefinition.SchemaType == baseTypeTrlDefinition) {
-                TrlParser timeParser = new TrlParser(this);
+                TrlParser parser = new TrlParser(this);
                 // Clearing the object name turns the copied path into a schema-level location, so
                 // each added node lists every object of type td.Id rather than this synonym.
-                timeParser.DatabaseObject = null;
+                parser.DatabaseObject = null;
 
                 foreach (TypeTrlDefinition td in schemeDefinition.Types) {
                     // Types not marked InSchema are skipped and produce no child node.
                     if (!td.InSchema) continue;
-                    timeParser.Type = td.Id;
-                    trls.Add(td.BaseTrlImplementation.CreateTrl(Connection, timeParser.Trl, td));
+                    parser.Type = td.Id;
+                    trls.Add(td.BaseTrlImplementation.CreateTrl(Connection, parser.Trl, td));
                 }
             }
 

@@ -131,15 +131,15 @@ namespace Quest.Toad.Odbc.Scheme.TableList
             {
                 // Asks the driver for its own word for tables; if the driver gives none, "Tables"
                 // is used.
-                NativeOdbcConnection conn1 = (NativeOdbcConnection) Connection.Db(ConnectionType.Pooled);
+                NativeOdbcConnection conn = (NativeOdbcConnection) Connection.Db(ConnectionType.Pooled);
                 String tableTerm;
                 try
                 {
-                    tableTerm = conn1.DataSourceInformation.TableTerm;
+                    tableTerm = conn.DataSourceInformation.TableTerm;
                 }
                 finally
                 {
-                    Connection.Release(conn1);
+                    Connection.Release(conn);
                 }
                 if (!String.IsNullOrEmpty(tableTerm))
                 {

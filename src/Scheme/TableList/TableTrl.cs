@@ -364,11 +364,11 @@ namespace Quest.Toad.Odbc.Scheme.TableList
 		{
 			TrlCollection toReturn = new TrlCollection();
 
-			SchemeDefinition sd = ((OdbcToadConnection)Connection).SchemeDefinition;
+			SchemeDefinition schemeDefinition = ((OdbcToadConnection)Connection).SchemeDefinition;
 
-			TypeTrlDefinition tt = sd.GetType(base.Parser.Type);
+			TypeTrlDefinition type = schemeDefinition.GetType(base.Parser.Type);
 
-			foreach(BaseTrlDefinition def in tt.TabTrls)
+			foreach(BaseTrlDefinition def in type.TabTrls)
 			{
 				if (def.CanHandle(Connection))
 					toReturn.Add(def.BaseTrlImplementation.CreateTrl(Connection, this.Location, def));
@@ -376,12 +376,12 @@ namespace Quest.Toad.Odbc.Scheme.TableList
 
 			// When this node's type is the schema type, one child per in-schema type is added,
 			// with the object name cleared so each child lists that whole type.
-			if (sd.SchemaType == tt)
+			if (schemeDefinition.SchemaType == type)
 			{
 				TrlParser parser = new TrlParser(this);
 				parser.DatabaseObject = null;
 
-				foreach(TypeTrlDefinition def in sd.Types)
+				foreach(TypeTrlDefinition def in schemeDefinition.Types)
 				{
 					if (def.InSchema)
 					{
@@ -485,12 +485,12 @@ namespace Quest.Toad.Odbc.Scheme.TableList
 						currentTableRef = null;
 						//enumerate tables with this table name
 						TableListTrl tblListTrl = new TableListTrl(Parser.BaseTrl + "/TABLE/" + TrlParser.Encode(Parser.Schema), this.Connection);
-						foreach (TableTrl ttt in tblListTrl.GetTrls())
+						foreach (TableTrl tableTrl in tblListTrl.GetTrls())
 						{
-							if (tableName.Equals(ttt.Name))
+							if (tableName.Equals(tableTrl.Name))
 							{
 								//found the target table
-								currentTableRef = ttt;
+								currentTableRef = tableTrl;
 								break;
 							}
 						}
@@ -612,12 +612,12 @@ namespace Quest.Toad.Odbc.Scheme.TableList
 						currentTableRef = null;
 						//enumerate tables with this table name
 						TableListTrl tblListTrl = new TableListTrl(Parser.BaseTrl + "/TABLE/" + TrlParser.Encode(Parser.Schema), this.Connection);
-						foreach (TableTrl ttt in tblListTrl.GetTrls())
+						foreach (TableTrl tableTrl in tblListTrl.GetTrls())
 						{
-							if (tableName.Equals(ttt.Name))
+							if (tableName.Equals(tableTrl.Name))
 							{
 								//found the target table
-								currentTableRef = ttt;
+								currentTableRef = tableTrl;
 								break;
 							}
 						}

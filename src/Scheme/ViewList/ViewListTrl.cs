@@ -28,7 +28,7 @@ namespace Quest.Toad.Odbc.Scheme.ViewList {
 		        Connection.Release(connection);
 		    }
 
-		    bool systemTabs =  ((OdbcConnectMediator)Connection.ConnectOptions).IncludeSystemTables;
+		    bool includeSystemTables =  ((OdbcConnectMediator)Connection.ConnectOptions).IncludeSystemTables;
 
 		    if (viewTables != null && viewTables.Rows.Count > 0) {
 		        foreach (FastRow row in viewTables.Rows) {
@@ -36,7 +36,7 @@ namespace Quest.Toad.Odbc.Scheme.ViewList {
 		            string name = row["TABLE_NAME"].ToString();
 		            bool isSystemView = SystemViewCheck(row);
 		            // System views appear only when the connection options include system tables.
-		            if (systemTabs || !isSystemView) {
+		            if (includeSystemTables || !isSystemView) {
 		                // TABLE_SCHEM is used only when the driver supports catalogs and the value
 		                // is not empty; otherwise the view gets an empty schema.
 		                if (hasCatalogSupport && row["TABLE_SCHEM"] != null &&
