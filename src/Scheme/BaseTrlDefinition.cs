@@ -167,8 +167,7 @@ namespace Quest.Toad.Odbc.Scheme
                 int index = row.Table.Columns.IndexOf(col);
                 if (index >= 0)
                 {
-                    object data = row[index];
-                    return data;
+                    return row[index];
                 }
             }
             return null;
@@ -212,8 +211,7 @@ namespace Quest.Toad.Odbc.Scheme
                 int index = row.Table.Columns.IndexOf(col);
                 if (index >= 0)
                 {
-                    object data = row[index];
-                    return data;
+                    return row[index];
                 }
             }
             return null;

@@ -18,8 +18,7 @@ namespace Quest.Toad.Odbc.Scheme.OwnerList
         /// </summary>
         public override TrlCollection GetTrls()
         {
-            TrlCollection trls = new TrlCollection();
-            return trls;
+            return new TrlCollection();
         }
 
         public override string Name

@@ -45,8 +45,7 @@ namespace Quest.Toad.Odbc.Scheme.ProjectionList
 			public override BaseTrlDefinition CreateDefinition(Facility facility, XmlElement rootElement)
 			{
 				// Throws InvalidCastException if the base returns another definition type.
-				ObjectListDefinition def = (ObjectListDefinition)base.CreateDefinition(facility, rootElement);
-				return def;
+				return (ObjectListDefinition)base.CreateDefinition(facility, rootElement);
 			}
 
             public override ITrl CreateTrl(IConnection connection, string path, BaseTrlDefinition definition)

@@ -77,8 +77,7 @@ namespace Quest.Toad.Odbc.Scheme.ProjectionList {
 		/// </summary>
 		public string RecreateSource {
 			get {
-				ProjectionSourceTrl src = new ProjectionSourceTrl(this);
-				return (src.Source);
+				return new ProjectionSourceTrl(this).Source;
 			}
 		}
 

@@ -110,10 +110,8 @@ namespace Quest.Toad.Odbc.Scheme.QueryList
       {
          get
          {
-            QueryTypeEnum val = _type;
-
             // Views show a composite of two images; procedures show one image.
-            if( val ==  QueryTypeEnum.View )
+            if( _type ==  QueryTypeEnum.View )
                return CompositeImageManager.CompositeImageIndex(new int[] { 545, 197 });
             return 197;
          }

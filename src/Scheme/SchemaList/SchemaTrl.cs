@@ -39,8 +39,7 @@ namespace Quest.Toad.Odbc.Scheme.SchemaList {
             }
         }
         public object Clone() {
-            SchemaTrl ret = new SchemaTrl(Location, Name, Connection);
-            return ret;
+            return new SchemaTrl(Location, Name, Connection);
         }
 
         public override TrlCollection GetTrls() {

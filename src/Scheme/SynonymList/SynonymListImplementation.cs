@@ -39,10 +39,9 @@ namespace Quest.Toad.Odbc.Scheme.SynonymList {
 			if( parser.DatabaseObject != null ) {
 				return new SynonymTrl(path, null, null, connection);
 			}
-			DataTypeEnum dataType = version.DataType;
 			// Schema-typed data gets the synonym list. Every other data type falls back to the
 			// SQL-backed object list.
-			if( dataType == DataTypeEnum.Schema ) {
+			if( version.DataType == DataTypeEnum.Schema ) {
 				return new SynonymListTrl(path, connection);
 			} else {
 				return new global::Quest.Toad.Odbc.Scheme.ObjectList.ObjectListSqlTrl(objDef, path, connection);

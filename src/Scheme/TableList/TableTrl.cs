@@ -239,10 +239,8 @@ namespace Quest.Toad.Odbc.Scheme.TableList
 		{
 			get
 			{
-				Odbc.Scheme.ScriptTab.DDLScriptTrl table;
 				// The DDL comes from the node's SCRIPT child and is rebuilt on every read.
-				table = new Odbc.Scheme.ScriptTab.DDLScriptTrl(this.Location + "/SCRIPT", this.Connection);
-				return table.DDLScript;
+				return new Odbc.Scheme.ScriptTab.DDLScriptTrl(this.Location + "/SCRIPT", this.Connection).DDLScript;
 			}
 		}
 
@@ -544,8 +542,7 @@ namespace Quest.Toad.Odbc.Scheme.TableList
 					this, (ITrl[])currentTargets.ToArray(typeof(ITrl)),
 					currentTableRef, (ITrl[])currentSources.ToArray(typeof(ITrl))));
 			}
-			TrlRelation[] toReturn = (TrlRelation[])relations.ToArray(typeof(TrlRelation));
-			return toReturn;
+			return (TrlRelation[])relations.ToArray(typeof(TrlRelation));
 		}
 
 		/// <summary>
@@ -668,8 +665,7 @@ namespace Quest.Toad.Odbc.Scheme.TableList
 					(ITrl[])currentTargets.ToArray(typeof(ITrl))));
 
 			}
-			TrlRelation[] toReturn = (TrlRelation[])relations.ToArray(typeof(TrlRelation));
-			return toReturn;
+			return (TrlRelation[])relations.ToArray(typeof(TrlRelation));
 		}
 
 		#endregion Methods

@@ -62,11 +62,9 @@ namespace Quest.Toad.Odbc.Scheme.ViewList
                 return new ViewTrl(path, null, null, connection);
             }
 
-            DataTypeEnum dt = version.DataType;
-
             // A Schema data type gets the native view list. Every other type falls back to the
             // SQL-driven object list.
-            if (DataTypeEnum.Schema == dt)
+            if (DataTypeEnum.Schema == version.DataType)
             {
                 return new ViewListTrl(path, connection);
             }
