@@ -1,5 +1,5 @@
 //
-// FILENAME: ProcedureColumnsTrl.cs
+// FILENAME: ProcedureColumnsTabDefinition.cs
 //
 // NOTES:  Columns Definitions Tab for Procedures
 //

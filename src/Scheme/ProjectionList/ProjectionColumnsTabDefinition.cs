@@ -1,5 +1,5 @@
 //
-// FILENAME: ProjectionColumnsTrl.cs
+// FILENAME: ProjectionColumnsTabDefinition.cs
 //
 // NOTES:  Columns Definitions Tab for Projections
 //
