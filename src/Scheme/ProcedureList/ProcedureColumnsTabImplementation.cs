@@ -17,9 +17,9 @@ namespace Quest.Toad.Odbc.Scheme.ProcedureList
     internal sealed class ProcedureColumnsTabImplementation : BaseTrlImplementation
     {
         /// <summary>
-        /// Hides the base Facility so this tab resolves its own facility path.
+        /// This tab resolves its own facility path.
         /// </summary>
-        public static new Facility Facility
+        public static Facility Facility
         {
             get { return FacilityFactory.GetFacility("Database:Odbc/Scheme:Odbc/Tabs:ProcedureColumns"); }
         }
@@ -48,10 +48,10 @@ namespace Quest.Toad.Odbc.Scheme.ProcedureList
         {
             ITrlSchemeDefinition def = (ITrlSchemeDefinition)parent;
             ProcedureColumnsTabDefinition tabdef = (ProcedureColumnsTabDefinition)def.Definition;
-            string Name = BaseTrlDefinition.FindColumnString(row, tabdef.NameColumn);
+            string name = BaseTrlDefinition.FindColumnString(row, tabdef.NameColumn);
             // The parent's string form serves as the child's location, and the schema is left
             // empty.
-            return new ProcedureTrl(parent.ToString(), Name, "", parent.Connection);
+            return new ProcedureTrl(parent.ToString(), name, "", parent.Connection);
         }
 
         public override BaseTrlDefinition CreateDefinition(Facility facility, XmlElement rootElement)

@@ -110,10 +110,8 @@ namespace Quest.Toad.Odbc.Scheme.QueryList
       {
          get
          {
-            QueryTypeEnum val = _type;
-
             // Views show a composite of two images; procedures show one image.
-            if( val ==  QueryTypeEnum.View )
+            if( _type ==  QueryTypeEnum.View )
                return CompositeImageManager.CompositeImageIndex(new int[] { 545, 197 });
             return 197;
          }
@@ -156,7 +154,7 @@ namespace Quest.Toad.Odbc.Scheme.QueryList
          foreach (BaseTrlDefinition tabTrl in type.TabTrls)
          {
             if (tabTrl.CanHandle(Connection))
-               (trls as List<ITrl>).Add(tabTrl.BaseTrlImplementation.CreateTrl(Connection, Location, tabTrl));
+               trls.Add(tabTrl.BaseTrlImplementation.CreateTrl(Connection, Location, tabTrl));
          }
 
          if(definition.SchemaType == type)
@@ -171,7 +169,7 @@ namespace Quest.Toad.Odbc.Scheme.QueryList
                if(td.InSchema)
                {
                   parser.Type = td.Id;
-                  (trls as List<ITrl>).Add(td.BaseTrlImplementation.CreateTrl(Connection, parser.Trl, td));
+                  trls.Add(td.BaseTrlImplementation.CreateTrl(Connection, parser.Trl, td));
                }
             }
          }
@@ -197,8 +195,8 @@ namespace Quest.Toad.Odbc.Scheme.QueryList
 
       public int CompareTo(object obj)
       {
-         QueryTrl trl2 = (QueryTrl)obj;
-         return Name.CompareTo(trl2.Name);
+         QueryTrl other = (QueryTrl)obj;
+         return Name.CompareTo(other.Name);
       }
 
       #endregion
